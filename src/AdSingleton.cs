@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class AdSingleton<Instance> : MonoBehaviour where Instance : AdSingleton<Instance> {
+
+    public static Instance instance;
+
+    public bool isPersistant;
+
+    public virtual void Awake()
+    {
+        if (isPersistant)
+        {
+            if (!AdSingleton<Instance>.instance)
+            {
+                AdSingleton<Instance>.instance = this as Instance;
+            }
+            else
+            {
+                Destroy(gameObject);
+            }
+            DontDestroyOnLoad(gameObject);
+        }
+        else
+        {
+            AdSingleton<Instance>.instance = this as Instance;
+        }
+
+    }
+}

@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class AnalyticsToWordGame : MonoBehaviour {
+
+    public WordGameCreator allWordGames;
+    public GAParser gaParser;
+
+    void ReadAllWordGames()
+    {
+        for (var i = 0; i < allWordGames.wordGameList.Count; i++)
+        {
+            WordGame currentGame = allWordGames.wordGameList[i];
+            for (var j = 0; j < currentGame.WordObjects.Count; j++)
+            {
+                WordObject currentWordObject = currentGame.WordObjects[j];
+                SetWordGameProperties(i,j,currentWordObject);
+            }
+        }
+    }
+
+    public void SetWordGameProperties(int level, int layer, WordObject currentWordObject)
+    {
+        Debug.Log(" Level : " + (level + 1) + "  Layer : " + layer);
+        string dataByLevelString = gaParser.GetDataByLevelLayer(level + 1, layer, true);
+        Debug.Log(dataByLevelString);
+        if (dataByLevelString != string.Empty)
+        {
+            string[] dataByLevelArray;
+            dataByLevelArray = dataByLevelString.Split('|');
+            List<string> copies = new List<string>();
+            for (int i = 0; i < dataByLevelArray.Length; i++)
+            {
+                string str = dataByLevelArray[i];
+
+                copies.Add(str.Split('/')[0] + "_" + str.Split('/')[1] + "-" + str.Split('/')[2] + "-" + str.Split('/')[4]);
+            }
+            currentWordObject.Copies = copies;
+        }
+    }
+
+    public void SetAverageTime(List<string> hardnessList)
+    {
+        return;
+    }
+
+    void Start()
+    {
+        Invoke("ReadAllData", 1f);
+    }
+
+    void ReadAllData()
+    {
+        ReadAllWordGames();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (Input.GetKeyDown(KeyCode.Space))
+        {
+        }
+    }
+}

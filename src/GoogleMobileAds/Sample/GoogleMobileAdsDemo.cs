@@ -1,0 +1,12 @@
+namespace GoogleMobileAds.Sample
+{
+    using GoogleMobileAds.Api;
+    using UnityEngine;
+
+    /// <summary>
+    /// Empty sample class.
+    /// </summary>
+    public class GoogleMobileAdsDemo : MonoBehaviour
+    {
+    }
+}
