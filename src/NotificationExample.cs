@@ -1,0 +1,48 @@
+using System;
+using UnityEngine;
+using Assets.SimpleAndroidNotifications;
+
+/// <summary>
+/// Schedules the local notifications: a come-back reminder and the next daily gift.
+/// </summary>
+public class NotificationExample : MonoBehaviour
+{
+    // Each notification keeps its own id, so scheduling it again replaces the earlier one.
+    const int DailyNotificationId = 1;
+    const int ComeBackNotificationId = 2;
+    // The come-back reminder arrives three days after it is scheduled.
+    const int ComeBackDays = 3;
+
+    /// <summary>
+    /// Schedules the reminder that calls the player back to the game.
+    /// </summary>
+    public void StartNotif()
+    {
+        Send(ComeBackNotificationId, TimeSpan.FromDays(ComeBackDays), "The words are waiting", "Come back and solve the next level!", NotificationIcon.Clock);
+    }
+
+    /// <summary>
+    /// Schedules the next daily gift one day after PlayDate, the day of the last claimed gift
+    /// (a claim just made saves PlayDate as now, so the delay is one day).
+    /// </summary>
+    public void DailyNotif()
+    {
+        DateTime nextGift = Convert.ToDateTime(PlayerPrefs.GetString("PlayDate")).AddDays(1);
+        // PlayDate is saved to the second, so the delay is rounded up to whole seconds.
+        TimeSpan delay = TimeSpan.FromSeconds(Math.Max(0, Math.Ceiling((nextGift - DateTime.Now).TotalSeconds)));
+        Send(DailyNotificationId, delay, "Your daily gift is ready", "Open the game and collect today's gift!", NotificationIcon.Star);
+    }
+
+    void Send(int id, TimeSpan delay, string title, string message, NotificationIcon icon)
+    {
+        NotificationManager.SendCustom(new NotificationParams
+        {
+            Id = id,
+            Delay = delay,
+            Title = title,
+            Message = message,
+            Ticker = message,
+            SmallIcon = icon
+        });
+    }
+}

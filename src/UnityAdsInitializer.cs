@@ -1,0 +1,66 @@
+using UnityEngine;
+using UnityEngine.Advertisements;
+
+/// <summary>
+/// Initializes the ads SDK and shows interstitial and rewarded ads. A finished rewarded ad grants
+/// the reward of where it was shown: the menu's x2 daily gift or, in a level, the gift.
+/// </summary>
+public class UnityAdsInitializer : MonoBehaviour
+{
+    public string gameId;
+
+    const string InterstitialPlacement = "video";
+    const string RewardedPlacement = "rewardedVideo";
+
+    void Awake()
+    {
+        Advertisement.Initialize(gameId);
+    }
+
+    public bool isReady(bool rewarded)
+    {
+        return Advertisement.IsReady(rewarded ? RewardedPlacement : InterstitialPlacement);
+    }
+
+    public void ShowAd()
+    {
+        if (isReady(false))
+        {
+            Advertisement.Show(InterstitialPlacement);
+        }
+    }
+
+    public void ShowAdRewarded()
+    {
+        if (isReady(true))
+        {
+            Advertisement.Show(RewardedPlacement, new ShowOptions { resultCallback = HandleRewardedResult });
+        }
+    }
+
+    void HandleRewardedResult(ShowResult result)
+    {
+        // A skipped or failed ad grants nothing.
+        if (result != ShowResult.Finished)
+        {
+            Debug.Log("Rewarded ad not finished: " + result);
+            return;
+        }
+        // MenuController and InputManager are on the main camera of their scenes.
+        if (Camera.main == null)
+        {
+            return;
+        }
+        MenuController menu = Camera.main.GetComponent<MenuController>();
+        InputManager level = Camera.main.GetComponent<InputManager>();
+        if (menu != null)
+        {
+            // Collectx2Gift reads the collectedGiftIndex the menu set when the gift was claimed.
+            menu.Collectx2Gift();
+        }
+        else if (level != null)
+        {
+            level.CollectGift();
+        }
+    }
+}
