@@ -61,4 +61,18 @@ public class RequestTests : GameTest
         Assert.False(parser.parseSessionLiveController(empty));
         Assert.Equal(0, parser.parseSessionUserController(empty, "u1"));
     }
+
+    [Fact]
+    public void J30_ApiItemCoverUrlAndPurchaseLabels()
+    {
+        var parser = new ResponseParser();
+        var reply = new JSONObject(@"{""options"":{""api"":{""id"":""a"",""token"":""t"",""tag"":""g""},""user"":{""id"":""u"",""caption"":""c"",""cover_url"":""http:\\/\\/x\\/p.png""}}}");
+        var api = (CommandApiItem)parser.parseOptionsItems(reply, CommandListItem.CommandList.API_REFRESHED);
+        Assert.Equal(("a", "t", "g"), (api.Id, api.Token, api.Tag));
+        Assert.Equal("http://x/p.png", ((CommandUserItem)parser.parseOptionsItems(reply, CommandListItem.CommandList.USER_REFRESHED)).Cover);
+
+        var form = new CreateFormField("tok");
+        Assert.Equal("0f19ef1a-2481-4944-9413-c5406daa521e", form.BuyActivity(2).GetField("data").GetField("label_ids").GetField("0f19ef1a-2481-4944-9413-c5406daa521e").str);
+        Assert.Equal("{\"\":\"\"}", form.BuyActivity(8).GetField("data").GetField("label_ids").ToString());
+    }
 }
