@@ -42,6 +42,7 @@ public class SlotManager : MonoBehaviour {
     }
     IEnumerator ScaleDelay(float delay, GameObject targetChar) {
         yield return new WaitForSeconds(delay);
+        targetChar.transform.localScale = Vector3.one;
         targetChar.GetComponent<CheckPosition>().scaleFlag = true;
     }
     /// <summary>

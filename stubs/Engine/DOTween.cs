@@ -135,7 +135,7 @@ namespace DG.Tweening
             return Add(id, owner, duration, relative =>
             {
                 Vector3 from = get(), to = relative ? from + value : value;
-                return p => set(from + (to - from) * p);
+                return p => set(p >= 1f ? to : from + (to - from) * p);
             });
         }
 
@@ -144,7 +144,7 @@ namespace DG.Tweening
             return Add(id, owner, duration, relative =>
             {
                 float from = get(), to = relative ? from + value : value;
-                return p => set(from + (to - from) * p);
+                return p => set(p >= 1f ? to : from + (to - from) * p);
             });
         }
 
@@ -239,7 +239,7 @@ namespace DG.Tweening
             return TweenEngine.Add(target, target, duration, relative =>
             {
                 Color from = get();
-                return p => set(new Color(from.r + (end.r - from.r) * p, from.g + (end.g - from.g) * p,
+                return p => set(p >= 1f ? end : new Color(from.r + (end.r - from.r) * p, from.g + (end.g - from.g) * p,
                     from.b + (end.b - from.b) * p, from.a + (end.a - from.a) * p));
             });
         }

@@ -1,0 +1,466 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>J31-J39: the editor scenes' tools, data checks, tile looks and singletons.</summary>
+public class ToolTests : GameTest
+{
+    static WordGameCreator Creator(params WordGame[] games)
+    {
+        var creator = ScriptableObject.CreateInstance<WordGameCreator>();
+        creator.wordGameList = games.ToList();
+        return creator;
+    }
+
+    static WordGame Game(params string[][] sets)
+    {
+        var game = new WordGame();
+        foreach (var words in sets) game.AddWordObject(new WordObject { WordList = words.ToList(), Category = "K" + game.wordObjects.Count });
+        return game;
+    }
+
+    /// <summary>A component whose inspector values are set before its Awake: built inactive, then switched on.</summary>
+    static T Inspect<T>(string name, Action<T> set) where T : Component
+    {
+        var go = Make(name);
+        go.SetActive(false);
+        var c = go.AddComponent<T>();
+        set(c);
+        go.SetActive(true);
+        return c;
+    }
+
+    static string LastLog(string prefix) => Host.Log.Last(l => l.StartsWith(prefix));
+
+    // ---- J31: level editor ----
+
+    /// <summary>The prefab "Packages/3/1": three cells in a chain, one unit apart; each cell's NearObjects points lie on its neighbours.</summary>
+    static void ChainPrefab()
+    {
+        var cells = new[] { new Vector2(-1, 0), new Vector2(0, 0), new Vector2(1, 0) };
+        var root = new GameObject("1");
+        Host.AddAsset("Packages/3/1", root);
+        var slots = root.AddComponent<SlotManager>();
+        slots.counter = 20;
+        slots.isActive = true;
+        root.transform.localPosition = new Vector3(0, -1, 0);
+        for (int i = 0; i < cells.Length; i++)
+        {
+            var cell = Make((i + 1).ToString(), root.transform, typeof(RectTransform), typeof(CheckPosition), typeof(BoxCollider2D));
+            cell.transform.localPosition = cells[i];
+            Make("Text", cell.transform, typeof(Text));
+            Make("CellSprite", cell.transform, typeof(SpriteRenderer));
+            var near = Make("NearObjects", cell.transform);
+            foreach (var other in cells)
+                if ((other - cells[i]).magnitude is > 0.5f and < 1.5f) Make("Dot", near.transform).transform.localPosition = other - cells[i];
+        }
+    }
+
+    /// <summary>The "hexagonal" scene: camera with WordsController, dropdowns, input fields, copy buttons, canvases.</summary>
+    static WordsController EditorScene(WordGameCreator creator)
+    {
+        Application.LoadLevel("hexagonal");
+        Host.Step();
+        var dropDowns = Make("DropDownSet");
+        Make("Dropdown3", dropDowns.transform, typeof(Dropdown));
+        var copyPanel = Make("CopyPanel");
+        for (int i = 0; i < 4; i++) Make("Copy" + i, copyPanel.transform, typeof(Button));
+        Make("WordCanvas_1");
+        Make("Slot0", Make("Slots", Make("SavedCanvas").transform).transform).transform.position = new Vector3(0, 3, 0);
+        Make("Category");
+        return Inspect<WordsController>("MainCamera", w =>
+        {
+            w.gameObject.tag = "MainCamera";
+            w.gameObject.AddComponent<Camera>();
+            w.index = -1;
+            w.wordGameList = creator;
+            w.colorSet = new[] { Color.white, Color.red, new Color(0, 1, 0), new Color(0, 0, 1), new Color(0, 1, 1) };
+            w.dropDownSet = dropDowns.transform;
+            w.copyPanel = copyPanel.transform;
+            w.inputField = Make("WordField", null, typeof(InputField)).GetComponent<InputField>();
+            w.catergoryInputField = Make("CategoryField", null, typeof(InputField)).GetComponent<InputField>();
+        });
+    }
+
+    /// <summary>A click a little off the cell's centre; the camera's orthographic size 5 makes the screen height 10 units.</summary>
+    static void Click(Transform cell)
+    {
+        Vector3 p = cell.position + new Vector3(0.3f, 0.2f, 0);
+        Host.MousePosition = new Vector3(Screen.width / 2f + p.x * Screen.height / 10f, Screen.height / 2f + p.y * Screen.height / 10f, 0);
+        Host.MouseButtonDown();
+        Host.Step();
+    }
+
+    /// <summary>Lays the word on the grid of set 1 and checks the path: along the chain the middle cell holds the middle letter.</summary>
+    static List<Transform> LayWord(WordsController editor, int seed)
+    {
+        editor.dropDownSet.GetChild(0).GetComponent<Dropdown>().value = 1;
+        UnityEngine.Random.InitState(seed);
+        editor.CreateSet(0);
+        var grid = GameObject.Find("WordCanvas_1").transform.GetChild(0);
+        Host.Run(0.5f);
+        var cells = Enumerable.Range(0, 3).Select(grid.GetChild).ToList();
+        Assert.Equal("full_1", cells[1].name);
+        foreach (var cell in cells)
+            Assert.Equal("ARI"[int.Parse(cell.name.Split('_')[1])].ToString(), cell.GetChild(0).GetComponent<Text>().text);
+        Assert.Equal(string.Concat(cells.Select(c => c.GetChild(0).GetComponent<Text>().text)), editor.currentWordObject.Chars);
+        return cells;
+    }
+
+    [Fact]
+    public void J31_LevelEditor()
+    {
+        var creator = Creator();
+        var editor = EditorScene(creator);
+        ChainPrefab();
+        editor.inputField.text = "ARI";
+        editor.catergoryInputField.text = "Böcekler";
+        editor.CreateSet(0);
+        Host.Step();
+        Assert.Equal(0, GameObject.Find("WordCanvas_1").transform.childCount);
+
+        // Seed 1: the path starts at an end cell and is laid at once.
+        var cells = LayWord(editor, 1);
+        var grid = cells[0].parent;
+        Assert.Equal(("1", "ARI", "Böcekler"), (grid.name, grid.GetComponent<SlotManager>().currentWord, grid.GetComponent<SlotManager>().category));
+        Assert.DoesNotContain("Error", Host.Log);
+
+        editor.SetCopyIndex(2);
+        Assert.False(editor.copyPanel.GetChild(2).GetComponent<Button>().interactable);
+        Click(cells[0]);
+        editor.SetCopyIndex(-1);
+        Click(cells[2]);
+        Assert.Equal(editor.colorSet[2], cells[0].Find("CellSprite").GetComponent<SpriteRenderer>().color);
+        Assert.Equal(editor.colorSet[4], cells[2].Find("CellSprite").GetComponent<SpriteRenderer>().color);
+
+        var pushed = editor.currentWordObject;
+        Host.PressKey(KeyCode.Space);
+        Host.Run(1.1f);
+        var order = cells.Select(c => int.Parse(c.name.Split('_')[1])).ToList();
+        Assert.Equal(new[] { "2_0_" + order[0] }, pushed.Copies);
+        Assert.Equal(new[] { 2 }, pushed.FrozenList);
+        Assert.Equal(order, pushed.IndexList);
+        Assert.Same(pushed, editor.wordGame.wordObjects.Single());
+        Assert.Equal(GameObject.Find("SavedCanvas").transform, grid.parent);
+        Assert.Equal(new Vector3(0, 3, 0), grid.position);
+        Assert.Equal(Vector3.one * 0.2f, grid.localScale);
+        Assert.All(cells, c => Assert.False(c.GetComponent<BoxCollider2D>().enabled));
+
+        editor.SaveData();
+        Host.Step();
+        Assert.Same(editor.wordGame, creator.wordGameList.Single());
+        Assert.Null(GameObject.Find("MainCamera"));
+        Assert.Equal("hexagonal", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void J31_DeadEndRestartsPath()
+    {
+        var editor = EditorScene(Creator());
+        ChainPrefab();
+        editor.inputField.text = "ARI";
+        // Seed 5: the path starts at the middle cell, its second letter lands on an end with no free neighbour.
+        var grid = LayWord(editor, 5)[0].parent;
+        Assert.Contains("Error", Host.Log);
+        Assert.True(grid.GetComponent<SlotManager>().counter < 20);
+    }
+
+    // ---- J32-J34: level data ----
+
+    [Fact]
+    public void J32_XmlToLevelList()
+    {
+        var creator = Creator();
+        Inspect<PuzzleLevelController>("Levels", p => p.wordGameList = creator);
+        Host.Step();
+        var games = creator.wordGameList;
+        Assert.Equal(new[] { "Meyveler", "Hayvanlar", "Doğa", "Renkler", "Vücut", "İçecekler" }, games.Select(g => g.wordObjects[0].Category));
+        Assert.Equal(new[] { "at", "kedi" }, games[1].wordObjects[0].WordList);
+        // "su" (a set of two letters) is dropped; "ay,su,göl" keeps its words, shortest first.
+        Assert.Equal(3, games[2].wordObjects.Count);
+        Assert.Equal("göl", games[2].wordObjects[2].WordList[2]);
+        Assert.All(games, g => Assert.All(g.wordObjects, o => Assert.True(o.WordList.Count > 0)));
+    }
+
+    [Fact]
+    public void J33_AnalyticsCsv()
+    {
+        var gaParser = Make("GA", null, typeof(GAParser)).GetComponent<GAParser>();
+        var creator = Creator(Game(new[] { "kiraz" }, new[] { "armut" }, new[] { "elma" }), Game(new[] { "kedi" }));
+        creator.wordGameList[0].wordObjects[2].Copies = new List<string> { "eski" };
+        Inspect<AnalyticsToWordGame>("Analytics", a => { a.allWordGames = creator; a.gaParser = gaParser; });
+        Host.Step();
+        Assert.Equal(4, gaParser.AllLevels.Length);
+        Assert.Equal(new[] { 2, 1 }, gaParser.AllLevels[1].Select(l => l.subFormations.Count));
+        Assert.Equal("6/1/0/6/80|6/1/1/4/55", Host.Log.Last(l => l.StartsWith("6/")));
+
+        Host.Run(1.1f);
+        var objects = creator.wordGameList[0].wordObjects;
+        Assert.Equal(new[] { "5_1-1-40", "5_1-0-25" }, objects[0].Copies);
+        Assert.Equal(new[] { "5_1-1-30" }, objects[1].Copies);
+        // Level 1 has no third layer: its copies stay as they were.
+        Assert.Equal(new[] { "eski" }, objects[2].Copies);
+        Assert.Equal(new[] { "6_1-0-80", "6_1-1-55" }, creator.wordGameList[1].wordObjects[0].Copies);
+    }
+
+    [Fact]
+    public void J33_LayersByDuration()
+    {
+        var gaParser = Make("GA", null, typeof(GAParser)).GetComponent<GAParser>();
+        Host.Step();
+        Assert.Equal("5/1/0/12/25|5/1/1/8/40", gaParser.GetDataByLevelLayer(1, 0, false));
+        Assert.Equal("7/1/0/3/130", gaParser.GetDataByLevelLayer(3, 2, true));
+        Assert.Equal(string.Empty, gaParser.GetDataByLevelLayer(5, 0, true));
+    }
+
+    [Fact]
+    public void J34_JsonRoundTrip()
+    {
+        var dummy = Make("Json", null, typeof(DummyJson)).GetComponent<DummyJson>();
+        Host.Step();
+        string json = Host.Log.First(l => l.StartsWith("{"));
+        Assert.Contains("\n", json);
+        var back = JsonUtility.FromJson<AllWordGames>(json).wordGames.Single().wordObjects;
+        Assert.Equal(new[] { "AD", "SOYAD" }, back[0].WordList);
+        Assert.Equal(new[] { "5_1-4-65", "5_2-0-32", "5_1-2-12" }, back[1].Copies);
+
+        var read = dummy.parseAllwordGames;
+        Assert.Equal(1, read.iteration);
+        Assert.Equal(("ATKEDİ", "6_1"), (read.wordGames[0].wordObjects[0].Chars, read.wordGames[0].wordObjects[0].GridType));
+        Assert.Equal(new[] { "5_1-1-50" }, read.wordGames[0].wordObjects[1].Copies);
+    }
+
+    // ---- J35-J37: encryption, debug panel, data checks ----
+
+    [Fact]
+    public void J35_Encryption()
+    {
+        PlayerPrefs.SetString("PlayerUUID", "cihaz-42");
+        Make("Decoder", null, typeof(Decoder));
+        Host.Step();
+        string sealedText = Host.Log.Last();
+        Assert.Equal("Salted__", System.Text.Encoding.ASCII.GetString(Convert.FromBase64String(sealedText), 0, 8));
+        Host.PressKey(KeyCode.Space);
+        Host.Step();
+        Assert.Equal("122334", Host.Log.Last());
+        Assert.NotEqual(sealedText, AESEncryption.Encrypt("122334", "cihaz-42"));
+    }
+
+    [Fact]
+    public void J35_OpenSslTextAndWrongPassword()
+    {
+        // Written by `openssl enc -aes-128-cbc -md md5 -pass pass:dogru` from "gizli".
+        byte[] blob = Convert.FromBase64String("U2FsdGVkX1/jVEtzHUlUARPI2t6M1y1B/Enq8u2FxP0=");
+        Assert.Equal("gizli", System.Text.Encoding.UTF8.GetString(AESEncryption.Decrypt(blob, "dogru")));
+        Assert.Null(AESEncryption.Decrypt(blob, "yanlis"));
+    }
+
+    [Fact]
+    public void J36_DebugPanel()
+    {
+        PlayerPrefs.SetInt("LastSubmittedLevel", 12);
+        PlayerPrefs.SetInt("PlayerLevelScore", 40);
+        PlayerPrefs.SetInt("LastSubmittedSet", 3);
+        var slider = Make("Slider", null, typeof(Slider)).GetComponent<Slider>();
+        var label = Make("Hardness", slider.transform, typeof(Text)).GetComponent<Text>();
+        var debugger = Make("Debugger", null, typeof(Debugger)).GetComponent<Debugger>();
+        debugger.levelInputField = Make("Level", null, typeof(InputField)).GetComponent<InputField>();
+        debugger.hardnessSlider = slider;
+        Host.Step();
+        Assert.Equal((0, "12", 0.4f, "Zorluk : 40"), (PlayerPrefs.GetInt("LastSubmittedSet"), debugger.levelInputField.text, slider.value, label.text));
+
+        slider.value = 0.25f;
+        debugger.SetSlider();
+        Assert.Equal(40, PlayerPrefs.GetInt("PlayerLevelScore"));
+        Host.Run(1.05f);
+        debugger.SetSlider();
+        Assert.Equal((25, "Zorluk : 25"), (PlayerPrefs.GetInt("PlayerLevelScore"), label.text));
+
+        debugger.levelInputField.text = "30";
+        debugger.SetLastSubmitted();
+        Assert.Equal(30, PlayerPrefs.GetInt("LastSubmittedLevel"));
+    }
+
+    [Fact]
+    public void J37_DataChecks()
+    {
+        var checkedGames = Creator(Game(new[] { "kedi", "at" }, new string[0]),
+            Game(new[] { "muvaffakiyetsizlik" }, new[] { "abcdefghij", "klmnopqrs" }));
+        Inspect<ScoreCounter>("Score", s => s.wordGameCreator = checkedGames);
+        var levels = Creator(Game(), Game(), Game(), Game());
+        var kept = new[] { levels.wordGameList[0], levels.wordGameList[3] };
+        Inspect<RemoveLevel>("Remove", r => { r.wordGames = levels; r.levelIndex = 1; });
+        var resources = Make("Resources", null, typeof(ResourceController)).GetComponent<ResourceController>();
+        Host.Step();
+        Assert.Contains("kediat - 120", Host.Log);
+        Assert.Contains("Boş kelime varK1", Host.Log);
+        Assert.Contains("Kelime uzunluğu> 13K0_muvaffakiyetsizlik", Host.Log);
+        Assert.Contains("Kelime uzunluğu 18 den fazlaK1", Host.Log);
+        Assert.DoesNotContain("Kelime uzunluğu 18 den fazlaK0", Host.Log);
+        Assert.Equal("Max : 860", LastLog("Max"));
+
+        Host.PressKey(KeyCode.Space);
+        Host.Step();
+        Host.PressKey(KeyCode.Space);
+        Host.Step();
+        Assert.Equal(kept, levels.wordGameList);
+
+        var bundled = resources.myInstance.wordGames;
+        Assert.Equal(6, bundled.Count);
+        Assert.Equal(new[] { "kiraz" }, bundled[0].wordObjects[0].WordList);
+    }
+
+    [Fact]
+    public void J37_PlayerProfilerBounds()
+    {
+        var profiler = Inspect<PlayerProfiler>("Profiler", p => { p.playerLevelScore = 100; p.currentLevelReferanceScore = 60; });
+        Assert.Equal("Target Level : 0", LastLog("Target"));
+        profiler.CalculatePlayerScore(70);
+        Assert.Equal(100, PlayerPrefs.GetInt("PlayerLevelScore"));
+        profiler.CalculatePlayerScore(50);
+        profiler.CalculatePlayerScore(60);
+        Assert.Equal(95, PlayerPrefs.GetInt("PlayerLevelScore"));
+        profiler.playerLevelScore = 3;
+        profiler.CalculatePlayerScore(10);
+        Assert.Equal(0, PlayerPrefs.GetInt("PlayerLevelScore"));
+    }
+
+    // ---- J38: tile looks ----
+
+    static GameObject Cell(Transform parent, string name, bool honey, Color sprite)
+    {
+        var cell = Make(name, parent);
+        Make("Text", cell.transform, typeof(Text)).GetComponent<Text>().color = new Color(0.5f, 0.5f, 0.5f);
+        Make("NearObjects", cell.transform);
+        Make("Highlight", cell.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>().sortingOrder = 10;
+        var cellSprite = Make("CellSprite", cell.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+        cellSprite.sortingOrder = 11;
+        cellSprite.color = sprite;
+        if (honey) Make("Honey", cell.transform, typeof(SpriteRenderer)).tag = "Frozen";
+        return cell;
+    }
+
+    static SpriteRenderer Sprite(GameObject cell, string child) => cell.transform.Find(child).GetComponent<SpriteRenderer>();
+    static Text Letter(GameObject cell) => cell.transform.Find("Text").GetComponent<Text>();
+
+    [Fact]
+    public void J38_TileLooks()
+    {
+        var board = Make("WordCanvas_2", null, typeof(Canvas), typeof(WordCanvas));
+        board.GetComponent<Canvas>().sortingOrder = 500;
+        var set = Make("Set", board.transform).transform;
+        var plain = Cell(set, "1", false, new Color(0, 1, 0));
+        var honey = Cell(set, "2", true, new Color(0, 1, 0));
+        plain.AddComponent<CellColorController>();
+        honey.AddComponent<CellColorController>();
+        Host.Step();
+        ColorUtility.TryParseHtmlString("#BC8953FF", out Color passive);
+        float dark = 0.5f - 0.11764706f;
+
+        board.GetComponent<WordCanvas>().SetState(false);
+        Host.Run(1.05f);
+        Assert.Equal(2, board.GetComponent<WordCanvas>().wordCanvasIndex);
+        Assert.Equal((-1500, -1990, -1989), (board.GetComponent<Canvas>().sortingOrder, Sprite(plain, "Highlight").sortingOrder, Sprite(plain, "CellSprite").sortingOrder));
+        Assert.Equal(Vector3.one * 0.997f, board.transform.localScale);
+        Assert.False(Letter(plain).raycastTarget);
+        Assert.Equal((passive, new Color(dark, dark, dark, 0.5f)), (Sprite(plain, "CellSprite").color, Letter(plain).color));
+        Assert.Equal((passive, new Color(dark, dark, dark, 0.2f)), (Sprite(honey, "Honey").color, Letter(honey).color));
+
+        board.GetComponent<WordCanvas>().SetState(true);
+        Host.Run(1.05f);
+        Assert.Equal((500, 10, 11), (board.GetComponent<Canvas>().sortingOrder, Sprite(plain, "Highlight").sortingOrder, Sprite(plain, "CellSprite").sortingOrder));
+        Assert.True(Letter(plain).raycastTarget);
+        Assert.Equal((new Color(0, 1, 0), new Color(0.5f, 0.5f, 0.5f)), (Sprite(plain, "CellSprite").color, Letter(plain).color));
+        Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 0.2f), Letter(honey).color);
+    }
+
+    [Fact]
+    public void J38_BurnFreezeGolden()
+    {
+        // In the editor scene a cell wakes without the level's InputManager.
+        Application.LoadLevel("hexagonal");
+        Host.Step();
+        var slot = Make("Slot");
+        slot.SetActive(false);
+        var frozen = Cell(slot.transform, "Frozen1", true, Color.white);
+        var golden = Cell(slot.transform, "2", false, new Color(1, 0.8f, 0));
+        golden.tag = "Golden";
+        var shine = Sprite(golden, "CellSprite").gameObject.AddComponent<_2dxFX_Shiny_Reflect>();
+        shine.Intensity = 1;
+        shine.UseShinyCurve = true;
+        foreach (var cell in new[] { frozen, golden }) cell.AddComponent<RectTransform>().gameObject.AddComponent<CheckPosition>();
+        slot.SetActive(true);
+        Host.Step();
+        Assert.Equal(12, Sprite(frozen, "Honey").sortingOrder);
+
+        frozen.GetComponent<CheckPosition>().FreezeDelay();
+        Host.Run(2f);
+        Assert.Equal(Vector3.one * 26.2f, Sprite(frozen, "Honey").transform.localScale);
+        Assert.Equal(0.15f, Letter(frozen).color.a);
+
+        golden.GetComponent<CheckPosition>().Burn();
+        golden.GetComponent<CheckPosition>().DeactiveGolden();
+        Host.Run(1.05f);
+        Assert.Equal(("1", 0f, 1f), (frozen.name, Sprite(frozen, "Honey").color.a, Letter(frozen).color.a));
+        Assert.Equal((Color.white, "Untagged", 0f, false), (Sprite(golden, "CellSprite").color, golden.tag, shine.Intensity, shine.UseShinyCurve));
+    }
+
+    [Fact]
+    public void J38_CopyStickerSphereTrail()
+    {
+        var main = Make("Main", null, typeof(Text)).GetComponent<Text>();
+        main.text = "Tebrikler";
+        main.resizeTextMaxSize = 50;
+        main.color = Color.red;
+        var copy = Make("Ref", null, typeof(Text)).GetComponent<Text>();
+        var controller = Make("Copier", null, typeof(ComponentController)).GetComponent<ComponentController>();
+        controller.mainGameObject = main.gameObject;
+        controller.refGameObject = copy.gameObject;
+        var stickers = new[] { new Sprite(), new Sprite() };
+        var sticker = Make("Final", null, typeof(Image), typeof(FinalText));
+        sticker.GetComponent<FinalText>().stickers = stickers;
+        var sphere = Make("Sphere");
+        for (int i = 0; i < 3; i++) Make("Dot", sphere.transform, typeof(SpriteRenderer));
+        sphere.AddComponent<SphereAnim>();
+        var trail = Make("Trail", null, typeof(TrailRenderer), typeof(OrderTrail)).GetComponent<TrailRenderer>();
+        Host.Run(0.5f);
+
+        // Only members declared on Text itself are copied, not the colour of its base.
+        Assert.Equal(("Tebrikler", 50, Color.white), (copy.text, copy.resizeTextMaxSize, copy.color));
+        Assert.Null(sticker.GetComponent<Image>().GetCopyOf(main));
+        Assert.Contains(sticker.GetComponent<Image>().sprite, stickers);
+        foreach (Transform dot in sphere.transform) Assert.InRange(dot.GetComponent<SpriteRenderer>().color.a, 0.2f, 0.9999f);
+        Assert.Equal(("Background", 20000), (trail.sortingLayerName, trail.sortingOrder));
+    }
+
+    // ---- J39: singletons ----
+
+    [Fact]
+    public void J39_Singletons()
+    {
+        var keeper = Inspect<SingletonObject>("Keeper", s => s.isPersistant = true);
+        var set = Inspect<ObjectSet>("ObjectSet", s => s.isPersistant = true);
+        var ads = Inspect<AdManager>("AdManager", a => { a.gameObject.AddComponent<UnityAdsInitializer>(); a.isPersistant = true; });
+        var sound = Make("S&M", null, typeof(SoundAndMusic)).GetComponent<SoundAndMusic>();
+        Application.LoadLevel("Menu");
+        Host.Step();
+        Assert.True(keeper && set && ads);
+        Assert.False(sound);
+
+        // The new scene holds its own copies: persistent ones are destroyed, plain ones take over.
+        var copies = new MonoBehaviour[]
+        {
+            Inspect<SingletonObject>("Keeper", s => s.isPersistant = true),
+            Inspect<ObjectSet>("ObjectSet", s => s.isPersistant = true),
+            Inspect<AdManager>("AdManager", a => { a.gameObject.AddComponent<UnityAdsInitializer>(); a.isPersistant = true; }),
+        };
+        var sound2 = Make("S&M", null, typeof(SoundAndMusic)).GetComponent<SoundAndMusic>();
+        var users = new[] { Make("UserObject", null, typeof(UserObjectParent)), Make("UserObject", null, typeof(UserObjectParent)) };
+        Host.Step();
+        Assert.All(copies, c => Assert.False(c));
+        Assert.Equal((keeper, set, ads), (SingletonObject.instance, ObjectSet.instance, AdManager.instance));
+        Assert.Same(sound2, SoundAndMusic.instance);
+        Assert.Same(users[1].GetComponent<UserObjectParent>(), UserObjectParent.instance);
+        Assert.True(users[0]);
+    }
+}
