@@ -1,5 +1,6 @@
 using Server;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>J01-J03: the Splash start, the session token and the level data, with the example's scene builders.</summary>
@@ -150,5 +151,25 @@ public class StartupTests : GameTest
         PlayerPrefs.SetInt("LastSubmittedRecord", 1000);
         Launch();
         Assert.True(MenuController.forceUpdate);
+    }
+
+    [Fact]
+    public void J03_NoAnswerWithinTimeoutFallsBack()
+    {
+        // A stored token whose check never answers (no ServerOperations): DataController's timer gives up at 10.5 s.
+        PlayerPrefs.SetInt("LastSubmittedRecord", 1000);
+        PlayerPrefs.SetString("TOKEN", "stalled");
+        SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            if (scene.name != "Splash") return;
+            Make("LevelServiceEvents", null, typeof(LevelServiceEvents));
+            Make("ServiceEvents", null, typeof(DataController), typeof(PuzzleLevelParser));
+            Make("UserObject", null, typeof(UserObject), typeof(SessionConstants), typeof(SessionController));
+        };
+        Application.LoadLevel("Splash");
+        Host.Step();
+        Assert.True(Host.RunUntil(() => Application.loadedLevelName == "Menu", 12f));
+        Assert.InRange(Time.time, 10.5f, 10.6f);
+        Assert.Equal(6, PlayerPrefs.GetInt("LevelCount"));
     }
 }
