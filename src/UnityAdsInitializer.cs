@@ -46,13 +46,10 @@ public class UnityAdsInitializer : MonoBehaviour
             Debug.Log("Rewarded ad not finished: " + result);
             return;
         }
-        // MenuController and InputManager are on the main camera of their scenes.
-        if (Camera.main == null)
-        {
-            return;
-        }
-        MenuController menu = Camera.main.GetComponent<MenuController>();
-        InputManager level = Camera.main.GetComponent<InputManager>();
+        // MenuController is on the menu's main camera; a level registers its InputManager with
+        // AdManager when it starts, the link ShowVideoAd and FacebookClose show the video for.
+        MenuController menu = Camera.main != null ? Camera.main.GetComponent<MenuController>() : null;
+        InputManager level = GetComponent<AdManager>().inputManager;
         if (menu != null)
         {
             // Collectx2Gift reads the collectedGiftIndex the menu set when the gift was claimed.
