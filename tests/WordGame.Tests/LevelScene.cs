@@ -7,8 +7,8 @@ using UnityEngine.UI;
 /// <summary>
 /// The "Level2" scene as its objects are named and wired for the scripts, built each time the scene
 /// loads, and the engine assets the level instantiates (word canvas, grids, bottom packages, stars).
-/// Grid tiles lie on a line 50 units apart: tile i and i+1 are within IsNearObject's radius (60),
-/// tiles further apart are not.
+/// Grid tiles lie on a line 50 units apart: tile i and i+1 are within IsNearObject's radius (60, both
+/// times the grid's scale), tiles further apart are not.
 /// </summary>
 public sealed class LevelScene
 {
