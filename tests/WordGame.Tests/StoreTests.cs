@@ -1,4 +1,3 @@
-using System.Reflection;
 using Assets.SimpleAndroidNotifications;
 using Facebook.Unity;
 using Server;
@@ -72,15 +71,6 @@ public class StoreTests : GameTest
         Make("GiftImageSticker");
         Make("GiftImageText");
         return Asleep("Level").AddComponent<InputManager>();
-    }
-
-    /// <summary>InputManager.Start as the engine runs it; with no boards built it stops at them after its start-up steps.</summary>
-    static void StartLevel(InputManager level)
-    {
-        var start = typeof(InputManager).GetMethod("Start", BindingFlags.Instance | BindingFlags.NonPublic);
-        var e = Assert.Throws<TargetInvocationException>(() => start.Invoke(level, null));
-        Assert.IsType<NullReferenceException>(e.InnerException);
-        Assert.Null(level.groups);
     }
 
     /// <summary>"S&amp;M": child 0 plays the music and schedules notifications, child 1 plays the sounds.</summary>
@@ -421,35 +411,36 @@ public class StoreTests : GameTest
         Menu();
         Assert.Equal(1, Count("GoogleAnalyticsV3.StartSession"));
         Assert.Equal(1, Count("GoogleAnalyticsV3.LogScreen", "Menu"));
-        var level = Level();
-        level.levelIndex = 4;
-        StartLevel(level);
+        PlayerPrefs.SetInt("LastSubmittedLevel", 4);
+        new LevelScene().Load();
+        Host.Step();
         Assert.Equal(1, Count("Answers.LogLevelStart", "Level: 5"));
     }
 
     [Fact]
     public void J22_Notifications()
     {
-        var music = SoundAndMusic();
-        var levels = new AllWordGames();
-        for (int i = 0; i < 12; i++)
-            levels.wordGames.Add(new WordGame(new List<WordObject> { new WordObject(new List<string> { i == 10 ? "ELMA" : "KİRAZ" }, "", "Meyve", "", null) }));
-        Make("LevelServiceEvents", null, typeof(LevelServiceEvents)).GetComponent<LevelServiceEvents>().allWordGames = levels;
-        var level = Level();
+        // The bundled levels repeated to twelve, so that level 10 (index 10: "el,kol") exists.
+        var games = LevelScene.Bundled();
+        while (games.wordGames.Count < 12) games.wordGames.Add(games.wordGames[games.wordGames.Count - 6]);
+        var scene = new LevelScene(games);
         PlayerPrefs.SetInt("LastSubmittedLevel", 9);
-        StartLevel(level);
+        scene.Load();
+        Host.Step();
         Assert.Empty(NotificationManager.Scheduled);
 
         PlayerPrefs.SetInt("LastSubmittedLevel", 10);
-        StartLevel(level);
+        scene.Load();
+        Host.Step();
         Assert.Equal(1, PlayerPrefs.GetInt("NotifFlag"));
-        Assert.NotNull(music.GetComponent<FirebaseDataController>());
+        Assert.NotNull(GameObject.Find("S&M").transform.GetChild(0).GetComponent<FirebaseDataController>());
         var letter = NotificationManager.Scheduled.Single(n => n.Id == 3);
         Assert.Equal(TimeSpan.FromDays(2), letter.Delay);
-        Assert.Contains("starts with E.", letter.Message);
+        Assert.Contains("starts with e.", letter.Message);
         Assert.Equal(TimeSpan.FromDays(3), NotificationManager.Scheduled.Single(n => n.Id == 2).Delay);
         NotificationManager.Scheduled.Clear();
-        StartLevel(level);
+        scene.Load();
+        Host.Step();
         Assert.Empty(NotificationManager.Scheduled);
 
         Ads();
