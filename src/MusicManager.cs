@@ -96,15 +96,7 @@ public class MusicManager : MonoBehaviour
         {
             return;
         }
-        string message = "The next word starts with " + letter + ". Come and find it!";
-        NotificationManager.SendCustom(new NotificationParams
-        {
-            Id = LetterNotificationId,
-            Delay = System.TimeSpan.FromDays(LetterNotificationDays),
-            Title = "A hint for you",
-            Message = message,
-            Ticker = message,
-            SmallIcon = NotificationIcon.Message
-        });
+        NotificationExample.Send(LetterNotificationId, System.TimeSpan.FromDays(LetterNotificationDays), "A hint for you",
+            "The next word starts with " + letter + ". Come and find it!", NotificationIcon.Message);
     }
 }

@@ -33,7 +33,10 @@ public class NotificationExample : MonoBehaviour
         Send(DailyNotificationId, delay, "Your daily gift is ready", "Open the game and collect today's gift!", NotificationIcon.Star);
     }
 
-    void Send(int id, TimeSpan delay, string title, string message, NotificationIcon icon)
+    /// <summary>
+    /// Schedules one notification; MusicManager's letter reminder goes through here too.
+    /// </summary>
+    public static void Send(int id, TimeSpan delay, string title, string message, NotificationIcon icon)
     {
         NotificationManager.SendCustom(new NotificationParams
         {

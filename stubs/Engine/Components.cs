@@ -54,9 +54,4 @@ namespace UnityEngine
     {
         public Vector2 size = Vector2.one;
     }
-
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-    }
 }

@@ -31,14 +31,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return o != null; }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Host.Clone(original, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Host.Clone(original, parent); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T copy = Instantiate(original);
-            Transform t = copy is GameObject g ? g.transform : (copy as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return copy;
-        }
         public static void Destroy(Object obj, float t = 0f) { Host.Destroy(obj, t); }
         public static void DestroyObject(Object obj, float t = 0f) { Host.Destroy(obj, t); }
         public static void DontDestroyOnLoad(Object target)
@@ -144,7 +136,6 @@ namespace UnityEngine
                 if (gameObject != null && gameObject.InScene && gameObject.activeInHierarchy && awoken) Host.Call(this, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled { get { return enabledFlag && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -155,12 +146,8 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Host.CancelInvokes(this, null); }
         public void CancelInvoke(string methodName) { Host.CancelInvokes(this, methodName); }
-        public bool IsInvoking(string methodName) { return Host.IsInvoking(this, methodName); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine((IEnumerator)Host.Call(this, methodName)); }
-        public void StopCoroutine(Coroutine routine) { Host.StopCoroutines(this, routine); }
-        public void StopCoroutine(IEnumerator routine) { Host.StopCoroutines(this, routine); }
         public void StopAllCoroutines() { Host.StopCoroutines(this, null); }
 
     }

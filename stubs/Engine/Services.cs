@@ -329,15 +329,12 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene { public string name; public int buildIndex { get { return Application.SceneIndex(name); } } }
+    public struct Scene { public string name; }
     public enum LoadSceneMode { Single }
 
     public static class SceneManager
     {
         public static Action<Scene, LoadSceneMode> sceneLoaded;
-        public static void LoadScene(string sceneName) { Application.LoadLevel(sceneName); }
-        public static void LoadScene(int sceneBuildIndex) { Application.LoadLevel(sceneBuildIndex); }
-        public static Scene GetActiveScene() { return new Scene { name = Application.loadedLevelName }; }
     }
 }
 

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's Transform and RectTransform: a parent chain with local position,
 // scale and rotation. World position = parent position + parent lossy scale x local position
 // (rotation does not move children).
+using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -35,7 +36,6 @@ namespace UnityEngine
             set { localEulerAngles = parentTransform == null ? value : value - parentTransform.eulerAngles; }
         }
         public Quaternion rotation { get { return Quaternion.Euler(eulerAngles); } set { eulerAngles = value.eulerAngles; } }
-        public Quaternion localRotation { get { return Quaternion.Euler(localEulerAngles); } set { localEulerAngles = value.eulerAngles; } }
 
         static Vector3 Divide(Vector3 a, Vector3 b)
         {
@@ -66,10 +66,8 @@ namespace UnityEngine
             if (parentTransform == null) return;
             var list = parentTransform.children;
             list.Remove(this);
-            list.Insert(Mathf.Clamp(index, 0, list.Count), this);
+            list.Insert(Math.Min(Math.Max(index, 0), list.Count), this);
         }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
 
         /// <summary>A direct child by name, or a path of names separated by '/'.</summary>
         public Transform Find(string path)

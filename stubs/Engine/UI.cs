@@ -18,7 +18,6 @@ namespace UnityEngine.Events
     {
         List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
         internal override UnityEventBase Copy()
@@ -102,10 +101,9 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         public string text = string.Empty;
-        public bool isFocused { get; private set; }
-        public virtual void OnSelect(BaseEventData eventData) { isFocused = true; }
-        public virtual void OnPointerDown(PointerEventData eventData) { isFocused = true; }
-        public virtual void OnDeselect(BaseEventData eventData) { isFocused = false; }
+        public virtual void OnSelect(BaseEventData eventData) { }
+        public virtual void OnPointerDown(PointerEventData eventData) { }
+        public virtual void OnDeselect(BaseEventData eventData) { }
     }
 
     public class Slider : Selectable
