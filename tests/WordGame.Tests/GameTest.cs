@@ -43,9 +43,19 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>A scene object with the given components, as the scene file would hold it.</summary>
-    protected static GameObject Make(string name, Transform parent = null, params Type[] components)
+    internal static GameObject Make(string name, Transform parent = null, params Type[] components)
     {
         var go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent, false);
+        foreach (var c in components) go.AddComponent(c);
+        return go;
+    }
+
+    /// <summary>An object whose Awake waits for SetActive(true), so inspector values can be set first, as a scene's objects get them.</summary>
+    internal static GameObject Inactive(string name, Transform parent = null, params Type[] components)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
         if (parent != null) go.transform.SetParent(parent, false);
         foreach (var c in components) go.AddComponent(c);
         return go;

@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using static GameTest;
 
 /// <summary>
 /// The "Level2" scene as its objects are named and wired for the scripts, built each time the scene
@@ -76,23 +77,6 @@ public sealed class LevelScene
         Host.Step();
     }
 
-    static GameObject Make(string name, Transform parent, params Type[] components)
-    {
-        var go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent, false);
-        foreach (var c in components) go.AddComponent(c);
-        return go;
-    }
-
-    /// <summary>An object whose Awake waits for SetActive(true), so inspector values can be set first.</summary>
-    static GameObject Inactive(string name, params Type[] components)
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        foreach (var c in components) go.AddComponent(c);
-        return go;
-    }
-
     static GameObject Asset(string path, params Type[] components)
     {
         var root = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
@@ -149,7 +133,7 @@ public sealed class LevelScene
         if (!GameObject.Find("LevelServiceEvents"))
         {
             // Kept from the Splash scene, as the game keeps it.
-            var service = Inactive("LevelServiceEvents", typeof(LevelServiceEvents));
+            var service = Inactive("LevelServiceEvents", null, typeof(LevelServiceEvents));
             var events = service.GetComponent<LevelServiceEvents>();
             events.isPersistant = true;
             events.allWordGames = games;
@@ -228,12 +212,12 @@ public sealed class LevelScene
         Make("Price", Make("AdvantageBuy", panel.advantagePopUp, typeof(Button)).transform, typeof(Text));
         Make("StoreMask", ui, typeof(Image));
 
-        var ads = Inactive("AdManager", typeof(AdManager), typeof(UnityAdsInitializer), typeof(InAppPurchaseController), typeof(FacebookShare));
+        var ads = Inactive("AdManager", null, typeof(AdManager), typeof(UnityAdsInitializer), typeof(InAppPurchaseController), typeof(FacebookShare));
         ads.GetComponent<UnityAdsInitializer>().gameId = "level-scene";
         ads.SetActive(true);
 
         // The main camera last: InputManager.Awake builds the level from everything above.
-        var camera = Inactive("Main Camera", typeof(Camera), typeof(InputManager), typeof(ScoreController), typeof(DailyScoreController),
+        var camera = Inactive("Main Camera", null, typeof(Camera), typeof(InputManager), typeof(ScoreController), typeof(DailyScoreController),
             typeof(StoreController), typeof(GuideController));
         camera.tag = "MainCamera";
         var input = camera.GetComponent<InputManager>();

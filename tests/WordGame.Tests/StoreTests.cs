@@ -25,18 +25,10 @@ public class StoreTests : GameTest
     static int Hints => PlayerPrefsController.GetPowerUpCount(PowerUps.HINT);
     static int Count(string method, string name = null) => Vendors.Calls.Count(c => c.Method == method && (name == null || c.Name == name));
 
-    /// <summary>An object that wakes only after the inspector values are set, as a scene's objects do.</summary>
-    static GameObject Asleep(string name, Transform parent = null)
-    {
-        var go = Make(name, parent);
-        go.SetActive(false);
-        return go;
-    }
-
     /// <summary>"AdManager" with its scripts and inspector values.</summary>
     static AdManager Ads(string gameId = "ads-game")
     {
-        var go = Asleep("AdManager");
+        var go = Inactive("AdManager");
         var ads = go.AddComponent<AdManager>();
         go.AddComponent<UnityAdsInitializer>().gameId = gameId;
         go.AddComponent<InAppPurchaseController>().productIds = ProductIds;
@@ -49,7 +41,7 @@ public class StoreTests : GameTest
     /// <summary>A level's main camera with StoreController, its panels, markers and masks, and the share button.</summary>
     static StoreController LevelCamera()
     {
-        var cam = Asleep("Main Camera");
+        var cam = Inactive("Main Camera");
         cam.tag = "MainCamera";
         cam.AddComponent<Camera>();
         var store = cam.AddComponent<StoreController>();
@@ -70,7 +62,7 @@ public class StoreTests : GameTest
     {
         Make("GiftImageSticker");
         Make("GiftImageText");
-        return Asleep("Level").AddComponent<InputManager>();
+        return Inactive("Level").AddComponent<InputManager>();
     }
 
     /// <summary>"S&amp;M": child 0 plays the music and schedules notifications, child 1 plays the sounds.</summary>
@@ -87,7 +79,7 @@ public class StoreTests : GameTest
     {
         Make("LevelText", null, typeof(Text));
         Make("GAv3", null, typeof(GoogleAnalyticsV3));
-        var cam = Asleep("Main Camera");
+        var cam = Inactive("Main Camera");
         cam.tag = "MainCamera";
         cam.AddComponent<Camera>();
         var menu = cam.AddComponent<MenuController>();
@@ -110,7 +102,7 @@ public class StoreTests : GameTest
         var inner = Make("InnerGift", menu.giftPackage.transform);
         for (int i = 0; i < 7; i++)
         {
-            var gift = Asleep("Gift" + (i + 1), inner.transform);
+            var gift = Inactive("Gift" + (i + 1), inner.transform);
             foreach (var item in new[] { "Hint", "Mixer" }) Make("Value", Make(item, gift.transform).transform, typeof(Text)).GetComponent<Text>().text = "1";
         }
         Make("Flash", menu.giftPackage.transform, typeof(SpriteRenderer));
@@ -121,7 +113,7 @@ public class StoreTests : GameTest
     /// <summary>The store panel: tabs and pages, buy buttons with their price labels, the package and the advantage popup.</summary>
     static StorePanelinitializer StorePanel()
     {
-        var panel = Asleep("StorePanel");
+        var panel = Inactive("StorePanel");
         var store = panel.AddComponent<StorePanelinitializer>();
         store.tabButtonList = Make("Tabs", panel.transform).transform;
         store.scrollList = Make("Pages", panel.transform).transform;
