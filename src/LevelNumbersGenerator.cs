@@ -8,7 +8,7 @@ using DG.Tweening;
 /// </summary>
 public class LevelNumbersGenerator : MonoBehaviour
 {
-    const float FadeTime = 0.3f;
+    const float FADE_TIME = 0.3f;
 
     bool isShown = true;
 
@@ -29,6 +29,6 @@ public class LevelNumbersGenerator : MonoBehaviour
         isShown = state;
         Text levelText = GetComponent<Text>();
         levelText.DOKill();
-        levelText.DOFade(state ? 1f : 0f, FadeTime);
+        levelText.DOFade(state ? 1f : 0f, FADE_TIME);
     }
 }

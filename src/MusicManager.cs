@@ -9,10 +9,10 @@ using Assets.SimpleAndroidNotifications;
 public class MusicManager : MonoBehaviour
 {
     // Fade-in time of the music when it starts with a scene.
-    const float FadeTime = 1f;
+    const float FADE_TIME = 1f;
+    const int LETTER_NOTIFICATION_ID = 3;
     // The next-word reminder comes two days after it is scheduled.
-    const int LetterNotificationId = 3;
-    const int LetterNotificationDays = 2;
+    const int LETTER_NOTIFICATION_DAYS = 2;
 
     /// <summary>
     /// Plays the music at full volume when it is on and not yet playing; stops it when it is off.
@@ -60,7 +60,7 @@ public class MusicManager : MonoBehaviour
         while (music.volume < 1f)
         {
             yield return null;
-            music.volume = Mathf.Min(1f, music.volume + Time.deltaTime / FadeTime);
+            music.volume = Mathf.Min(1f, music.volume + Time.deltaTime / FADE_TIME);
         }
     }
 
@@ -96,7 +96,7 @@ public class MusicManager : MonoBehaviour
         {
             return;
         }
-        NotificationExample.Send(LetterNotificationId, System.TimeSpan.FromDays(LetterNotificationDays), "A hint for you",
+        NotificationExample.Send(LETTER_NOTIFICATION_ID, System.TimeSpan.FromDays(LETTER_NOTIFICATION_DAYS), "A hint for you",
             "The next word starts with " + letter + ". Come and find it!", NotificationIcon.Message);
     }
 }

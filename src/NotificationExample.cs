@@ -8,17 +8,17 @@ using Assets.SimpleAndroidNotifications;
 public class NotificationExample : MonoBehaviour
 {
     // Each notification keeps its own id, so scheduling it again replaces the earlier one.
-    const int DailyNotificationId = 1;
-    const int ComeBackNotificationId = 2;
+    const int DAILY_NOTIFICATION_ID = 1;
+    const int COME_BACK_NOTIFICATION_ID = 2;
     // The come-back reminder arrives three days after it is scheduled.
-    const int ComeBackDays = 3;
+    const int COME_BACK_DAYS = 3;
 
     /// <summary>
     /// Schedules the reminder that calls the player back to the game.
     /// </summary>
     public void StartNotif()
     {
-        Send(ComeBackNotificationId, TimeSpan.FromDays(ComeBackDays), "The words are waiting", "Come back and solve the next level!", NotificationIcon.Clock);
+        Send(COME_BACK_NOTIFICATION_ID, TimeSpan.FromDays(COME_BACK_DAYS), "The words are waiting", "Come back and solve the next level!", NotificationIcon.Clock);
     }
 
     /// <summary>
@@ -30,7 +30,7 @@ public class NotificationExample : MonoBehaviour
         DateTime nextGift = Convert.ToDateTime(PlayerPrefs.GetString("PlayDate")).AddDays(1);
         // PlayDate is saved to the second, so the delay is rounded up to whole seconds.
         TimeSpan delay = TimeSpan.FromSeconds(Math.Max(0, Math.Ceiling((nextGift - DateTime.Now).TotalSeconds)));
-        Send(DailyNotificationId, delay, "Your daily gift is ready", "Open the game and collect today's gift!", NotificationIcon.Star);
+        Send(DAILY_NOTIFICATION_ID, delay, "Your daily gift is ready", "Open the game and collect today's gift!", NotificationIcon.Star);
     }
 
     /// <summary>

@@ -8,7 +8,7 @@ public static class PlayerPrefsController
 {
     // Tutorial steps as the callers number them: 0 category (level 0), 1 hint (level 1),
     // 2 mixer then skip, 3 ice, 4 golden, 5 all done.
-    private const int AllTutorialsCompletedIndex = 5;
+    private const int ALL_TUTORIALS_COMPLETED_INDEX = 5;
 
     private static string GetPowerUpKey(PowerUps powerUp)
     {
@@ -50,7 +50,7 @@ public static class PlayerPrefsController
 
     public static bool IsAllTutorialsCompleted()
     {
-        return PlayerPrefs.GetInt(ConstantPlayerPrefKeys.KEY_TUTORIAL_ALL_COMPLETED) >= AllTutorialsCompletedIndex;
+        return PlayerPrefs.GetInt(ConstantPlayerPrefKeys.KEY_TUTORIAL_ALL_COMPLETED) >= ALL_TUTORIALS_COMPLETED_INDEX;
     }
 
     // The step at which a tutorial type is shown. Mixer and skip share step 2.

@@ -9,8 +9,8 @@ public class UnityAdsInitializer : MonoBehaviour
 {
     public string gameId;
 
-    const string InterstitialPlacement = "video";
-    const string RewardedPlacement = "rewardedVideo";
+    const string INTERSTITIAL_PLACEMENT = "video";
+    const string REWARDED_PLACEMENT = "rewardedVideo";
 
     void Awake()
     {
@@ -19,14 +19,14 @@ public class UnityAdsInitializer : MonoBehaviour
 
     public bool isReady(bool rewarded)
     {
-        return Advertisement.IsReady(rewarded ? RewardedPlacement : InterstitialPlacement);
+        return Advertisement.IsReady(rewarded ? REWARDED_PLACEMENT : INTERSTITIAL_PLACEMENT);
     }
 
     public void ShowAd()
     {
         if (isReady(false))
         {
-            Advertisement.Show(InterstitialPlacement);
+            Advertisement.Show(INTERSTITIAL_PLACEMENT);
         }
     }
 
@@ -34,7 +34,7 @@ public class UnityAdsInitializer : MonoBehaviour
     {
         if (isReady(true))
         {
-            Advertisement.Show(RewardedPlacement, new ShowOptions { resultCallback = HandleRewardedResult });
+            Advertisement.Show(REWARDED_PLACEMENT, new ShowOptions { resultCallback = HandleRewardedResult });
         }
     }
 

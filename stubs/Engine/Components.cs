@@ -52,6 +52,6 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        internal Vector2 size = Vector2.one;
     }
 }

@@ -10,7 +10,7 @@ using Object = UnityEngine.Object;
 namespace DG.Tweening
 {
     public enum Ease { Linear, InSine, InOutSine, OutBack, InOutBack }
-    public enum LoopType { Restart, Yoyo }
+    public enum LoopType { Yoyo }
     public enum PathType { Linear, CatmullRom }
     public enum PathMode { Ignore, Full3D }
 

@@ -1,7 +1,6 @@
 // Stands in for the JSON plug-in the scripts use (class JSONObject): a JSON tree the scripts build
 // request bodies with and read server answers from. Parsing hands on to System.Text.Json.
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Text.Encodings.Web;
@@ -9,9 +8,9 @@ using System.Text.Json;
 
 public class JSONObject
 {
-    public enum Type { NULL, STRING, NUMBER, OBJECT, ARRAY, BOOL }
+    enum Type { NULL, STRING, NUMBER, OBJECT, ARRAY, BOOL }
 
-    public Type type = Type.NULL;
+    Type type = Type.NULL;
     // Values of an array, or of an object in field order (names in keys); null for other types.
     public List<JSONObject> list;
     public string str;
@@ -108,13 +107,6 @@ public class JSONObject
     public void AddField(string name, int value)
     {
         AddField(name, new JSONObject { type = Type.NUMBER, isInt = true, l = value, n = value });
-    }
-
-    public void AddField(string name, float value)
-    {
-        // Kept as the float's shortest text so that 0.1f is written as 0.1.
-        double d = double.Parse(value.ToString("R", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
-        AddField(name, new JSONObject { type = Type.NUMBER, n = d });
     }
 
     public void AddField(string name, JSONObject value)

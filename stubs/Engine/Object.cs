@@ -61,7 +61,7 @@ namespace UnityEngine
         public Transform transform { get { return transformComponent; } }
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return activeFlag; } }
-        public bool activeInHierarchy
+        internal bool activeInHierarchy
         {
             get { return !destroyed && activeFlag && (transformComponent.parent == null || transformComponent.parent.gameObject.activeInHierarchy); }
         }
@@ -95,7 +95,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-        public Component GetComponent(Type type)
+        internal Component GetComponent(Type type)
         {
             foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
             return null;
@@ -144,7 +144,6 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Host.CancelInvokes(this, null); }
         public void CancelInvoke(string methodName) { Host.CancelInvokes(this, methodName); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }

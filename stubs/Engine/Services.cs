@@ -112,7 +112,7 @@ namespace UnityEngine
         public static bool HasKey(string key) { return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key); }
         public static void DeleteKey(string key) { DeleteKey(key, true); }
         public static void DeleteAll() { store = new Store(); loadedFrom = FilePath; Save(); }
-        public static void Save() { File.WriteAllText(FilePath, JsonConvert.SerializeObject(Data)); }
+        static void Save() { File.WriteAllText(FilePath, JsonConvert.SerializeObject(Data)); }
     }
 
     public enum SystemLanguage { English, Turkish, German, French, Spanish, Italian, Russian, Arabic, Unknown }
@@ -232,7 +232,7 @@ namespace UnityEngine
             return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
         }
         public static T FromJson<T>(string json) { return JsonConvert.DeserializeObject<T>(json, settings); }
-        public static void FromJsonOverwrite(string json, object objectToOverwrite) { JsonConvert.PopulateObject(json, objectToOverwrite, settings); }
+        internal static void FromJsonOverwrite(string json, object objectToOverwrite) { JsonConvert.PopulateObject(json, objectToOverwrite, settings); }
     }
 
     public class WWWForm
@@ -241,20 +241,15 @@ namespace UnityEngine
     }
 
     /// <summary>An HTTP request done when constructed: POST with a body, else GET.</summary>
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
-        public string url { get; private set; }
         public string text { get; private set; } = string.Empty;
         public string error { get; private set; }
-        public bool isDone { get { return true; } }
 
-        public WWW(string url) : this(url, null, null) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
-            this.url = url;
             string server = Environment.GetEnvironmentVariable("GAME_SERVER");
             if (!string.IsNullOrEmpty(server) && Uri.TryCreate(url, UriKind.Absolute, out Uri uri)) url = server.TrimEnd('/') + uri.PathAndQuery;
             try
@@ -274,7 +269,6 @@ namespace UnityEngine
         }
 
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
-        public void Dispose() { }
     }
 
     public static class Physics2D
@@ -306,12 +300,11 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public class Camera : Behaviour
     {
-        public float orthographicSize = 5f;
+        float orthographicSize = 5f;
         /// <summary>The camera tagged "MainCamera" on an active object.</summary>
         public static Camera main
         {

@@ -16,7 +16,6 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id;
-        public ProductType type;
     }
 
     public class ProductMetadata
@@ -29,13 +28,12 @@ namespace UnityEngine.Purchasing
     {
         public ProductDefinition definition;
         public ProductMetadata metadata;
-        public bool availableToPurchase;
+        internal bool availableToPurchase;
     }
 
     public class ProductCollection
     {
         public Product[] all;
-        public Product WithID(string id) { return all.FirstOrDefault(p => p.definition.id == id); }
     }
 
     public class PurchaseEventArgs
@@ -73,7 +71,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            definitions.Add(new ProductDefinition { id = id, type = type });
+            definitions.Add(new ProductDefinition { id = id });
             return this;
         }
     }

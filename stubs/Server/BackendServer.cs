@@ -41,13 +41,11 @@ namespace Server
         public readonly List<LevelStat> LevelStats = new List<LevelStat>();
         public readonly List<ShareEvent> ShareEvents = new List<ShareEvent>();
         public readonly List<ActivityEvent> Activities = new List<ActivityEvent>();
-        public readonly Parent TheParent = new Parent("parent-1", ParentGsm, ParentPassword, "Veli", "veli@example.com", null, "channel-1", "PARENT");
+        readonly Parent TheParent = new Parent("parent-1", ParentGsm, ParentPassword, "Veli", "veli@example.com", null, "channel-1", "PARENT");
         public int LevelIteration { get; set; }
         public string AndroidVer { get; set; }
-        public string IosVer { get; set; }
+        public string IosVer { get; }
         public JsonArray WordGames { get; }
-        /// <summary>Today for the daily, weekly and monthly boards.</summary>
-        public Func<DateTime> Clock = () => DateTime.Now;
 
         readonly HttpListener listener;
         public string Origin { get; }
@@ -178,7 +176,7 @@ namespace Server
                         int limit = Int(data?["limit"]) ?? 10;
                         var result = new JsonObject();
                         if (!leaders) result["total"] = Board(me, p => p.BestScore, limit, true);
-                        foreach (var (name, days) in new[] { ("daily", 1), ("weekly", 7), ("monthly", 30), ("yearly", 365) })
+                        foreach (var (name, days) in new[] { ("daily", 1), ("weekly", 7), ("monthly", 30) })
                             if (data?[name] is JsonValue v && v.TryGetValue(out bool on) && on)
                                 result[name] = Board(me, p => Period(p, days), limit, !leaders);
                         return Ok(result);
@@ -282,7 +280,7 @@ namespace Server
         /// <summary>Sum of the player's daily scores over today and the days-1 days before.</summary>
         int Period(Player p, int days)
         {
-            DateTime today = Clock().Date;
+            DateTime today = DateTime.Now.Date;
             return p.DailyScores.Where(kv => kv.Key <= today && kv.Key > today.AddDays(-days)).Sum(kv => kv.Value);
         }
 
