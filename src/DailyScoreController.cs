@@ -57,10 +57,9 @@ public class DailyScoreController : MonoBehaviour {
 		TimeSpan timeReference = now.Subtract(dt);
 
 		Debug.Log("Zaman Farkı : "+timeReference.Hours);
-		// TimeSpan.Hours is only the hours component, so this fires only when the clock moved
-		// backwards by more than one hour within a day's remainder; the score is then discarded,
-		// not added.
-		if(timeReference.Hours < -1)
+		// TotalHours is the whole span, so this fires when the clock moved backwards by more than
+		// one hour, however many days; the score is then discarded, not added.
+		if(timeReference.TotalHours < -1)
 		{
 			Debug.Log("Reset All Scores");
 			ResetAllScores();

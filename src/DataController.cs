@@ -107,7 +107,7 @@ public class DataController : MonoBehaviour
     {
         if (!timeOutFlag)
         {
-            StartCoroutine(CR_GetAllUsers(true));
+            StartCoroutine(CR_GetAllUsers(status));
         }
     }
 
@@ -749,7 +749,7 @@ public class WordsController : MonoBehaviour
 
     public void Remove()
     {
-        wordGame.RemoveWordObject(currentWordObject);
+        wordGame.RemoveWordObject(wordGame.wordObjects.LastOrDefault());
     }
 
     public void SaveData()

@@ -243,6 +243,10 @@ public class EnrollOperations : MonoBehaviour
         if (success)
         {
             Debug.Log("TOKEN VALID");
+            if (WaitPanel != null)
+            {
+                WaitPanel.SetActive(false);
+            }
             yield return "true";
         }
         else

@@ -1181,6 +1181,7 @@ public class GroupController : MonoBehaviour {
                 // found twice also counts toward it.
                 if (correctWordCount == currentWords.Count)
                 {
+                    SendScreenLog();
                     // Score is adjusted only for rounds with a fixed layout index.
                     if (targetSortingTypeIndex != -1)
                     {
@@ -1245,7 +1246,7 @@ public class GroupController : MonoBehaviour {
             currentScore = Mathf.Max(0, currentScore - 5);
         }
 
-        // The timer is reset here, so SendScreenLog reports zero if called after scoring.
+        // The timer is reset here, after CheckWords has sent the round's time with SendScreenLog.
         Camera.main.GetComponent<InputManager>().levelTimer = 0.0f;
         PlayerPrefs.SetInt("PlayerLevelScore", currentScore);
     }

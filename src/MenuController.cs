@@ -233,7 +233,7 @@ public class MenuController : MonoBehaviour
     }
     public void RateUs()
     {
-        string url = "market://details?id=com.lorveria.bikelime";
+        string url = "market://details?id=com.torvidex.hiddenwordz";
         Application.OpenURL(url);
     }
     private string MyEscapeURL(string url)
