@@ -1,3 +1,4 @@
+global using static Scenes;
 using System.Reflection;
 using Server;
 using UnityEngine;
@@ -7,8 +8,9 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Base of every test: an empty world, fresh PlayerPrefs and files in a folder of the test's own,
-/// the game's static fields back to their start values, and the backend stand-in on demand.
+/// Base of every test: an empty world whose scenes example/Scenes.cs builds, fresh PlayerPrefs and
+/// files in a folder of the test's own, the game's static fields back to their start values, and the
+/// backend stand-in on demand.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
@@ -22,6 +24,14 @@ public abstract class GameTest : IDisposable
         Host.Reset();
         PlayerPrefs.DeleteAll();
         ResetGameStatics();
+        Scenes.Register();
+    }
+
+    /// <summary>Loads a scene as the engine does: its objects wake at the end of this frame.</summary>
+    protected static void Load(string scene)
+    {
+        Application.LoadLevel(scene);
+        Host.Step();
     }
 
     /// <summary>The game keeps flags and singletons in static fields; a new run starts them at their defaults.</summary>
@@ -40,25 +50,6 @@ public abstract class GameTest : IDisposable
         server = BackendServer.Start();
         Environment.SetEnvironmentVariable("GAME_SERVER", server.Origin);
         return server;
-    }
-
-    /// <summary>A scene object with the given components, as the scene file would hold it.</summary>
-    internal static GameObject Make(string name, Transform parent = null, params Type[] components)
-    {
-        var go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent, false);
-        foreach (var c in components) go.AddComponent(c);
-        return go;
-    }
-
-    /// <summary>An object whose Awake waits for SetActive(true), so inspector values can be set first, as a scene's objects get them.</summary>
-    internal static GameObject Inactive(string name, Transform parent = null, params Type[] components)
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        if (parent != null) go.transform.SetParent(parent, false);
-        foreach (var c in components) go.AddComponent(c);
-        return go;
     }
 
     public virtual void Dispose()

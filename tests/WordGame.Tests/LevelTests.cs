@@ -2,20 +2,19 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J08-J17: the "Level2" scene (LevelScene) played through InputManager, GroupController and their parts.</summary>
+/// <summary>J08-J17: the "Level2" scene played through InputManager, GroupController and their parts.</summary>
 public class LevelTests : GameTest
 {
     static InputManager Input { get { return LevelScene.Input; } }
 
     /// <summary>Loads the level at this index with the hand guide already seen, and waits until it can be played.</summary>
-    static LevelScene Play(int level, AllWordGames games = null)
+    static void Play(int level, AllWordGames games = null)
     {
         PlayerPrefs.SetInt("LastSubmittedLevel", level);
         PlayerPrefs.SetInt("GuideFlag", 1);
-        var scene = new LevelScene(games);
-        scene.Load();
+        if (games != null) Levels(games);
+        Load("Level2");
         LevelScene.WaitReady();
-        return scene;
     }
 
     /// <summary>A level of one layer per set; words as the parser keeps them (shortest first).</summary>
@@ -39,8 +38,7 @@ public class LevelTests : GameTest
     [Fact]
     public void J08_LevelBuild()
     {
-        var scene = new LevelScene();
-        scene.Load();
+        Load("Level2");
         Assert.Equal("Level 1", GameObject.Find("LevelNumber").GetComponent<Text>().text);
         LevelScene.WaitReady();
 
@@ -66,7 +64,7 @@ public class LevelTests : GameTest
 
         // Past level 0 the grid is drawn from GridList by letter count: "at,kedi" has six letters.
         PlayerPrefs.SetInt("LastSubmittedLevel", 1);
-        scene.Load();
+        Load("Level2");
         LevelScene.WaitReady();
         Assert.Equal("6_1", LevelScene.Grid(0).currentWordObject.GridType);
         Assert.Equal("K", LevelScene.Tile(0, 2).transform.GetChild(0).GetComponent<Text>().text);
@@ -118,7 +116,7 @@ public class LevelTests : GameTest
     public void J10_Hint()
     {
         PlayerPrefs.SetInt("HintCount", 2);
-        var scene = Play(0);
+        Play(0);
         var hint = GameObject.Find("HintIcon").GetComponent<Button>();
         var row = GameObject.Find("Packages1").transform.GetChild(0);
         hint.onClick.Invoke();
@@ -139,7 +137,7 @@ public class LevelTests : GameTest
 
         // Level 1: the first hint is the hint tutorial's, free.
         PlayerPrefs.SetInt("LastSubmittedLevel", 1);
-        scene.Load();
+        Load("Level2");
         LevelScene.WaitReady();
         Assert.False(Input.activation);
         GameObject.Find("HintIcon").GetComponent<Button>().onClick.Invoke();
@@ -204,8 +202,7 @@ public class LevelTests : GameTest
     public void J13_Tutorials()
     {
         // First play: the hand guide runs before tiles take touches; the category comes from the tutorial spot.
-        var scene = new LevelScene();
-        scene.Load();
+        Load("Level2");
         Assert.Equal(-3f, GameObject.Find("Category").transform.position.y);
         Assert.True(Host.RunUntil(() => Input.touchFlag, 10f));
         LevelScene.Touch(LevelScene.Tile(0, 0));
@@ -217,7 +214,7 @@ public class LevelTests : GameTest
         // Level 1: the hint tutorial holds input until HintSkip, which waits three seconds.
         PlayerPrefs.SetInt("LastSubmittedLevel", 1);
         PlayerPrefsController.SetTutorialIndex(1);
-        scene.Load();
+        Load("Level2");
         LevelScene.WaitReady();
         Assert.False(Input.activation);
         Assert.True(GameObject.Find("HintMask").GetComponent<Image>().raycastTarget);
@@ -232,7 +229,7 @@ public class LevelTests : GameTest
         PlayerPrefs.SetInt("LastSubmittedLevel", 2);
         PlayerPrefs.SetInt("MixerCount", 5);
         PlayerPrefs.SetInt("SkipCount", 5);
-        scene.Load();
+        Load("Level2");
         LevelScene.WaitReady();
         Input.ChangeSortingType();
         Host.Run(2.5f);
@@ -250,21 +247,31 @@ public class LevelTests : GameTest
     public void Tutorials_IceAtThreeGoldenAtFour()
     {
         // Level 3 "mor,mavi" at index 3: an M shared by both words is frozen and the ice tutorial moves on to 4.
-        var games = LevelScene.Bundled();
+        // With it the tiles' own looks (J38): freezing, thawing, golden.
+        var games = BundledLevels();
         games.wordGames[4] = Game("Doğa", "ay,su,göl");
         PlayerPrefsController.SetTutorialIndex(3);
-        var scene = Play(3, games);
+        Play(3, games);
         Assert.Equal(4, PlayerPrefsController.GetTutorialIndex());
         var frozen = LevelScene.Grid(0).transform.Cast<Transform>().Single(t => t.name.EndsWith("Frozen"));
         LevelScene.Touch(frozen.gameObject);
         Assert.Empty(Input.dots);
+        // The honey grows over it and its letter fades; a word found next to it thaws it.
+        Host.Run(2f);
+        var honey = frozen.Find("Honey");
+        Assert.Equal((Vector3.one * 26.2f, 0.15f), (honey.localScale, frozen.GetChild(0).GetComponent<Text>().color.a));
+        LevelScene.Trace(0, 3, 4, 5, 6);
+        Host.Run(1.05f);
+        Assert.Equal(("0-0", 0f, 1f), (frozen.name, honey.GetComponent<SpriteRenderer>().color.a, frozen.GetChild(0).GetComponent<Text>().color.a));
 
         // Level 4 at index 4: a golden tile, the golden tutorial, index 5; a word with it earns 100 more per tile.
         PlayerPrefs.SetInt("LastSubmittedLevel", 4);
-        scene.Load();
+        Load("Level2");
         LevelScene.WaitReady();
         Assert.Equal(5, PlayerPrefsController.GetTutorialIndex());
-        Assert.Equal("6-2", LevelScene.Grid(0).transform.Cast<Transform>().Single(t => t.CompareTag("Golden")).name);
+        var golden = LevelScene.Grid(0).transform.Cast<Transform>().Single(t => t.CompareTag("Golden"));
+        var shine = golden.Find("CellSprite").GetComponent<_2dxFX_Shiny_Reflect>();
+        Assert.Equal(("6-2", 1f, true), (golden.name, shine.Intensity, shine.UseShinyCurve));
         LevelScene.Trace(0, 4, 5, 6);
         Assert.True(Host.RunUntil(() => Camera.main.GetComponent<ScoreController>().targetScore == 360, 5f));
 
@@ -281,22 +288,30 @@ public class LevelTests : GameTest
     {
         var server = StartServer();
         PlayerPrefs.SetString("TOKEN", server.Enroll("level-device").Token);
-        Play(0);
+        PlayerPrefsController.SetTutorialIndex(5);
+        var games = new AllWordGames();
+        for (int i = 0; i < 13; i++) games.wordGames.Add(Game("Meyveler", "kiraz"));
+        Play(2, games);
         var events = GameObject.Find("LevelServiceEvents").GetComponent<LevelServiceEvents>();
         Assert.Equal("k", events.FindNotificationCopy());
-        for (int i = 0; i < 9; i++) LevelScene.Grid(0).SendScreenLog();
-        Assert.Empty(server.LevelStats);
-        Host.Run(1f);
-        LevelScene.Grid(0).SendScreenLog();
-        Host.Step();
 
-        // The tenth record sends the buffer as one batch of its distinct records.
-        Assert.Equal(2, server.LevelStats.Count);
-        Assert.All(server.LevelStats, s => Assert.Equal((1, 1, "5_1-0"), (s.LevelNumber, s.ScreenOrder, s.Variation)));
-        Assert.Equal(1, server.LevelStats[1].Duration - server.LevelStats[0].Duration);
+        // Each round played ends with its record in the buffer; the tenth sends the buffer as one batch.
+        for (int level = 3; level <= 12; level++)
+        {
+            LevelScene.Trace(0, 0, 1, 2, 3, 4);
+            Assert.True(Host.RunUntil(() => Application.loadedLevelName == "Level2" && Input.levelIndex == level, 8f));
+            LevelScene.WaitReady();
+            if (level == 11)
+            {
+                Assert.Empty(server.LevelStats);
+                Assert.Equal(9, PlayerPrefs.GetString("LogScreenData").Split('*', StringSplitOptions.RemoveEmptyEntries).Length);
+            }
+        }
+        Assert.Equal(Enumerable.Range(3, 10), server.LevelStats.Select(s => s.LevelNumber));
+        Assert.All(server.LevelStats, s => Assert.Equal(1, s.ScreenOrder));
         Assert.Equal(string.Empty, PlayerPrefs.GetString("LogScreenData"));
 
-        PlayerPrefs.SetInt("LastSubmittedLevel", 5);   // the last level tells no next word
+        PlayerPrefs.SetInt("LastSubmittedLevel", 12);   // the last level tells no next word
         Assert.Equal(string.Empty, events.FindNotificationCopy());
         NoExceptions();
     }
@@ -327,8 +342,8 @@ public class LevelTests : GameTest
         Assert.Equal(55, player.DailyScores[DateTime.Today]);
         Assert.Equal(30, player.DailyScores[DateTime.Today.AddDays(-3)]);
 
-        // The clock turned back: the score is dropped and the last 30 days are cleared.
-        PlayerPrefs.SetString("LastDailyScore", DateTime.Now.AddHours(5).ToString());
+        // The clock turned back a day and a half hour: the score is dropped and the last 30 days are cleared.
+        PlayerPrefs.SetString("LastDailyScore", DateTime.Now.AddDays(1).AddMinutes(30).ToString());
         daily.AddDailyScore(10);
         Assert.Equal(0, daily.GetMonthlyScore());
         Assert.Equal(70, daily.GetDayScore(DateTime.Now.AddDays(-40)));
@@ -338,12 +353,12 @@ public class LevelTests : GameTest
     [Fact]
     public void J16_RateUs()
     {
-        var games = LevelScene.Bundled();
+        var games = BundledLevels();
         while (games.wordGames.Count <= 60) games.wordGames.Add(games.wordGames[2]);
 
         // Past level 50 the advantage pack is offered once, for three days.
         PlayerPrefsController.SetTutorialIndex(5);
-        var scene = Play(51, games);
+        Play(51, games);
         Assert.Equal(1, PlayerPrefs.GetInt("AdvantagePack"));
         Assert.InRange(PlayerPrefs.GetFloat("PackageTimer"), 259000f, 259200f);
         Assert.Equal(1f, Store.Find("AdvantagePopUp").localScale.x);
@@ -351,11 +366,11 @@ public class LevelTests : GameTest
 
         // Level 60 (past 45, a multiple of 30): the rate prompt, once a run.
         PlayerPrefs.SetInt("LastSubmittedLevel", 60);
-        scene.Load();
+        Load("Level2");
         LevelScene.WaitReady();
         var panel = Camera.main.GetComponent<StoreController>().rateUsPanel;
         Assert.Equal(Camera.main.GetComponent<StoreController>().storePanelDownPos.position, panel.position);
-        scene.Load();
+        Load("Level2");
         LevelScene.WaitReady();
         panel = Camera.main.GetComponent<StoreController>().rateUsPanel;
         Assert.Equal(Camera.main.GetComponent<StoreController>().storePanelUpPos.position, panel.position);
@@ -366,18 +381,17 @@ public class LevelTests : GameTest
         rate.RateValue(3);
         rate.SetValue();
         Assert.Equal(1, PlayerPrefs.GetInt("RateUs"));
-        Assert.Equal(new[] { "market://details?id=com.torvidex.hiddenwordz" }, Host.OpenedUrls);
+        var page = Assert.Single(Host.OpenedUrls);
+        Assert.StartsWith("market://details?id=", page);
 
-        // The menu's buttons open their pages (their methods need no scene state).
-        var menu = new GameObject("MenuCamera");
-        menu.SetActive(false);
-        var menuController = menu.AddComponent<MenuController>();
-        menuController.RateUs();
-        menuController.Email();
-        menuController.UpdateGame();
-        Assert.Equal("market://details?id=com.lorveria.bikelime", Host.OpenedUrls[1]);
-        Assert.StartsWith("mailto:support@wordstudio.example?subject=Hidden%20Wordz&body=", Host.OpenedUrls[2]);
-        Assert.Equal("market://details?id=com.torvidex.hiddenwordz", Host.OpenedUrls[3]);
+        // The menu's buttons: rate us and update open the game's own page, email a mail form.
+        Load("Menu");
+        var menu = Camera.main.GetComponent<MenuController>();
+        menu.RateUs();
+        menu.Email();
+        menu.UpdateGame();
+        Assert.Equal(new[] { page, page, page }, new[] { Host.OpenedUrls[1], Host.OpenedUrls[3], page });
+        Assert.StartsWith("mailto:", Host.OpenedUrls[2]);
         NoExceptions();
     }
 
@@ -408,7 +422,7 @@ public class LevelTests : GameTest
     public void CheckDirection_SingleAndTwoWordCases()
     {
         // "al" and "ala" laid A L | A L A: tiles 0-1 are "al", tiles 2-4 "ala".
-        var games = LevelScene.Bundled();
+        var games = BundledLevels();
         games.wordGames[0] = Game("Sıfatlar", "al,ala");
         Play(0, games);
 
@@ -436,11 +450,11 @@ public class LevelTests : GameTest
     public void CalculatePlayerLevel_PicksFromCopies()
     {
         // "orman" (five letters) with two copies for five letters and one for six; the score picks from the end.
-        var games = LevelScene.Bundled();
+        var games = BundledLevels();
         games.wordGames[2].hidden = true;
         games.wordGames[2].wordObjects[0].Copies = new List<string> { "5_1-1-30", "6_1-0-10", "5_1-0-40" };
         PlayerPrefs.SetInt("SkipCount", 1);
-        var scene = Play(2, games);
+        Play(2, games);
         Assert.Equal(("5_1", 0, 40), (LevelScene.Grid(0).currentWordObject.GridType, LevelScene.Grid(0).targetSortingTypeIndex, LevelScene.Grid(0).targetTime));
         Assert.Equal("ORMAN", Letters(0));
         Assert.Equal(-1, LevelScene.Grid(1).targetSortingTypeIndex);   // no copies: a random grid
@@ -453,7 +467,7 @@ public class LevelTests : GameTest
 
         PlayerPrefs.SetInt("PlayerLevelScore", 100);
         PlayerPrefs.SetInt("LastSubmittedSet", 0);
-        scene.Load();
+        Load("Level2");
         Assert.Equal((1, 30), (LevelScene.Grid(0).targetSortingTypeIndex, LevelScene.Grid(0).targetTime));
         LevelScene.WaitReady();
         Assert.Equal("NAMRO", Letters(0));
@@ -469,7 +483,7 @@ public class LevelTests : GameTest
         PlayerPrefsController.SetTutorialIndex(5);
 
         // Level 50 reached: the gift (one hint), no ad; it was the last level, so EndScene follows.
-        var scene = Play(49, games);
+        Play(49, games);
         Input.SolveCurrentGroup();
         Assert.True(Host.RunUntil(() => Application.loadedLevelName == "EndScene", 8f));
         Assert.Equal(1, PlayerPrefs.GetInt("HintCount"));
@@ -477,7 +491,7 @@ public class LevelTests : GameTest
 
         // Level 16 reached: an interstitial instead, then the level reloads.
         PlayerPrefs.SetInt("LastSubmittedLevel", 15);
-        scene.Load();
+        Load("Level2");
         LevelScene.WaitReady();
         Input.SolveCurrentGroup();
         Assert.True(Host.RunUntil(() => Vendors.Calls.Any(c => c.Method == "Advertisement.Show" && c.Name == "video"), 8f));

@@ -7,91 +7,20 @@ using Xunit;
 /// <summary>J04-J07: the menu's start, daily gift, play buttons and the music and sound settings.</summary>
 public class MenuTests : GameTest
 {
-    // What each day's reward shows: hint, mixer and skip counts (0 = that item is hidden).
-    static readonly string[] RewardItems = { "110", "120", "201", "320", "021", "111", "222" };
-
     MenuController menu;
     readonly List<string> loads = new List<string>();
 
-    /// <summary>"S&M": MusicManager (+AudioSource, NotificationExample) at child 0, SoundManager 1, OtherSounds 2.</summary>
-    static void BuildSoundAndMusic()
+    public MenuTests()
     {
-        var sm = Make("S&M", null, typeof(SoundAndMusic));
-        Make("Music", sm.transform, typeof(AudioSource), typeof(MusicManager), typeof(NotificationExample));
-        var clips = Enumerable.Range(0, 4).Select(i => new AudioClip { name = "Clip" + i }).ToArray();
-        Make("Sounds", sm.transform, typeof(AudioSource), typeof(SoundManager)).GetComponent<SoundManager>().sounds = clips;
-        Make("OtherSounds", sm.transform, typeof(AudioSource), typeof(OtherSounds)).GetComponent<OtherSounds>().sounds = clips;
+        SceneManager.sceneLoaded += (scene, mode) => loads.Add(scene.name);
     }
 
-    /// <summary>The Menu scene: S&M, AdManager, the panels and gift objects; the main camera with MenuController wakes last.</summary>
-    void BuildMenu()
+    /// <summary>Loads the "Menu" scene: MenuController wakes at the end of this frame.</summary>
+    void OpenMenu()
     {
-        BuildSoundAndMusic();
-        var ads = new GameObject("AdManager");
-        ads.SetActive(false);
-        ads.AddComponent<UnityAdsInitializer>().gameId = "1234";
-        ads.AddComponent<AdManager>();
-        ads.SetActive(true);
-
-        var cam = new GameObject("Main Camera") { tag = "MainCamera" };
-        cam.SetActive(false);
-        cam.AddComponent<Camera>();
-        menu = cam.AddComponent<MenuController>();
-        Make("LevelText", null, typeof(Text));
-        Transform Marker(string name, float y) { var t = Make(name).transform; t.position = new Vector3(0, y, 0); return t; }
-        menu.storePanelUpPos = menu.leaderPanelUpPos = Marker("UpPos", 10);
-        menu.storePanelDownPos = menu.leaderPanelDownPos = Marker("DownPos", 0);
-        menu.storePanel = Marker("StorePanel", 10);
-        menu.messagePanel = Marker("MessagePanel", 10);
-        menu.leaderboardPanel = Marker("LeaderboardPanel", 10);
-        menu.storePanelMask = Make("StoreMask", null, typeof(Image)).GetComponent<Image>();
-        menu.storePanelMask.raycastTarget = false;
-        menu.forceUpdatePanel = Inactive(Make("ForceUpdatePanel")).transform;
-        menu.musicPassiveObject = Make("MusicPassive");
-        menu.soundPassiveObject = Make("SoundPassive");
-        menu.resumeButton = Inactive(Make("Resume", null, typeof(Button)));
-        menu.toNewRecordButton = Inactive(Make("ToNewRecord", null, typeof(Button)));
-        menu.restartDesc = Inactive(Make("RestartDesc", null, typeof(Text)));
-        menu.packageIcon = Make("PackageIcon", null, typeof(Image));
-        menu.packageButton = Make("PackageButton", null, typeof(Button));
-        menu.packagePassiveImage = new Sprite { name = "PackagePassive" };
-        menu.giftIcon = Inactive(Make("GiftIcon", null, typeof(Button)));
-        menu.mask = Inactive(Make("Mask"));
-
-        menu.giftCanvas = Make("DailyCanvas");
-        Make("Close", menu.giftCanvas.transform);
-        Make("x2", menu.giftCanvas.transform, typeof(Button));
-        menu.giftPanel = Make("GiftPanel", menu.giftCanvas.transform);
-        for (int day = 0; day < 7; day++)
-        {
-            var slot = Make("Day" + day, menu.giftPanel.transform, typeof(Image), typeof(Button));
-            int index = day;
-            slot.GetComponent<Button>().onClick.AddListener(() => menu.CollectGift(index));
-            for (int k = 0; k < 4; k++) Make(k == 3 ? "Claimed" : "Part" + k, slot.transform);
-        }
-        Inactive(menu.giftCanvas);
-
-        menu.giftPackage = Make("GiftPackage", null, typeof(SpriteRenderer), typeof(Animator));
-        var inner = Make("InnerGift", menu.giftPackage.transform);
-        foreach (var items in RewardItems)
-        {
-            var reward = Make("Reward", inner.transform);
-            for (int k = 0; k < 3; k++)
-            {
-                var item = Make(new[] { "Hint", "Mixer", "Skip" }[k], reward.transform);
-                Make("Value", item.transform, typeof(Text)).GetComponent<Text>().text = items[k].ToString();
-                item.SetActive(items[k] != '0');
-            }
-            reward.SetActive(false);
-        }
-        Make("Flash", menu.giftPackage.transform, typeof(SpriteRenderer));
-        Inactive(menu.giftPackage);
-
-        cam.SetActive(true);
-        SceneManager.sceneLoaded = (scene, mode) => loads.Add(scene.name);
+        Load("Menu");
+        menu = Camera.main.GetComponent<MenuController>();
     }
-
-    static GameObject Inactive(GameObject go) { go.SetActive(false); return go; }
 
     /// <summary>Runs a button's method and the frame after it; the scene it loaded, or null.</summary>
     string Press(Action button)
@@ -132,7 +61,7 @@ public class MenuTests : GameTest
     [Fact]
     public void J04_MenuStart()
     {
-        BuildMenu();
+        OpenMenu();
 
         Assert.Equal((1, 1), (PlayerPrefs.GetInt("Music"), PlayerPrefs.GetInt("Sound")));
         Assert.Equal((10, 5, 5), Counts());
@@ -158,7 +87,7 @@ public class MenuTests : GameTest
         Returning(0);
         PlayerPrefs.SetInt("Music", 0);
         MenuController.forceUpdate = true;
-        BuildMenu();
+        OpenMenu();
         Host.Run(0.1f);
 
         Assert.Equal((2, 2, 2), Counts());
@@ -177,7 +106,7 @@ public class MenuTests : GameTest
     [Fact]
     public void J04_EscapeClosesTopmostPanelThenQuits()
     {
-        BuildMenu();
+        OpenMenu();
         menu.StorePanelActivation(true);
         menu.MessagePanelActivation(true);
         menu.LeaderboardPanelActivation(true);
@@ -202,7 +131,7 @@ public class MenuTests : GameTest
     public void J05_DailyGift()
     {
         Returning(1);
-        BuildMenu();
+        OpenMenu();
         Host.Step();
         // A whole day since the last claim: the panel opens with day 0 claimable.
         Assert.True(menu.giftCanvas.activeSelf && menu.mask.activeSelf && menu.giftPackage.activeSelf);
@@ -236,24 +165,26 @@ public class MenuTests : GameTest
     public void J05_SecondClaimSameDayGrantsNothing()
     {
         Returning(1);
-        BuildMenu();
+        OpenMenu();
         Host.Step();
         Slot(0).onClick.Invoke();
         // The panel offers no slot for a second claim today.
         Assert.DoesNotContain(Enumerable.Range(0, 7), day => Slot(day).interactable);
 
-        // CollectGift itself refuses it too. It then still reveals reward child rewardIndex - 1 = -1,
-        // which throws (the engine logs a click handler's exception); nothing is granted.
-        Record.Exception(() => menu.CollectGift(1));
+        // CollectGift itself refuses it too: nothing is granted, the day and the date stay, no
+        // second reminder is scheduled. It then reveals reward child rewardIndex - 1 = -1 and throws.
+        string playDate = PlayerPrefs.GetString("PlayDate");
+        Assert.NotNull(Record.Exception(() => menu.CollectGift(1)));
         Assert.Equal((3, 3, 2), Counts());
-        Assert.Equal(1, PlayerPrefs.GetInt("GiftIndex"));
+        Assert.Equal((1, playDate), (PlayerPrefs.GetInt("GiftIndex"), PlayerPrefs.GetString("PlayDate")));
+        Assert.Single(NotificationManager.Scheduled);
     }
 
     [Fact]
     public void J05_TwoDayLapseRestartsAtDayZero()
     {
         Returning(2, giftIndex: 4);
-        BuildMenu();
+        OpenMenu();
         Host.Step();
 
         Assert.Equal(0, PlayerPrefs.GetInt("GiftIndex"));
@@ -269,51 +200,51 @@ public class MenuTests : GameTest
     public void J06_PlayResumeJumpToRecord()
     {
         Returning(0);
-        PlayerPrefs.SetInt("LevelCount", 10);
-        BuildMenu();
+        PlayerPrefs.SetInt("LevelCount", 6);
+        OpenMenu();
         Assert.Equal("Level2", Press(menu.OpenScene));
 
         // With the Reset key and a record ahead, the player chooses.
         PlayerPrefs.SetInt("Reset", 1);
-        PlayerPrefs.SetInt("LastSubmittedRecord", 7);
-        PlayerPrefs.SetInt("LastSubmittedSet", 2);
-        BuildMenu();
+        PlayerPrefs.SetInt("LastSubmittedRecord", 5);
+        PlayerPrefs.SetInt("LastSubmittedSet", 1);
+        OpenMenu();
         Assert.Null(Press(menu.OpenScene));
         Assert.True(menu.resumeButton.activeSelf && menu.toNewRecordButton.activeSelf && menu.restartDesc.activeSelf);
         Assert.True(menu.storePanelMask.raycastTarget);
         Assert.Equal("Level2", Press(menu.Resume));
         Assert.Equal(3, PlayerPrefs.GetInt("LastSubmittedLevel"));
 
-        BuildMenu();
+        OpenMenu();
         Assert.Equal("Level2", Press(menu.ToNewRecord));
-        Assert.Equal((7, 0), (PlayerPrefs.GetInt("LastSubmittedLevel"), PlayerPrefs.GetInt("LastSubmittedSet")));
+        Assert.Equal((5, 0), (PlayerPrefs.GetInt("LastSubmittedLevel"), PlayerPrefs.GetInt("LastSubmittedSet")));
     }
 
     [Fact]
     public void J06_EndScenePastLevelCount()
     {
         Returning(0);
-        PlayerPrefs.SetInt("LevelCount", 10);
+        PlayerPrefs.SetInt("LevelCount", 6);
         PlayerPrefs.SetInt("Reset", 1);
         // No record: it defaults to 565, past LevelCount, so no choice is offered.
-        BuildMenu();
+        OpenMenu();
         Assert.Equal("Level2", Press(menu.OpenScene));
         Assert.Equal(565, PlayerPrefs.GetInt("LastSubmittedRecord"));
         Assert.False(menu.resumeButton.activeSelf);
 
-        BuildMenu();
+        OpenMenu();
         Assert.Equal("EndScene", Press(menu.ToNewRecord));
         Assert.Equal(565, PlayerPrefs.GetInt("LastSubmittedLevel"));
-        BuildMenu();
+        OpenMenu();
         Assert.Equal("EndScene", Press(menu.OpenScene));
-        BuildMenu();
+        OpenMenu();
         Assert.Equal("EndScene", Press(menu.Resume));
     }
 
     [Fact]
     public void J07_MusicAndSoundSettings()
     {
-        BuildMenu();
+        OpenMenu();
         Host.Run(1.1f);
         var music = GameObject.Find("S&M/Music").GetComponent<AudioSource>();
         var sounds = GameObject.Find("S&M/Sounds").GetComponent<SoundManager>();
@@ -356,13 +287,11 @@ public class MenuTests : GameTest
     {
         PlayerPrefs.SetInt("Music", 1);
         PlayerPrefs.SetInt("Sound", 1);
-        BuildSoundAndMusic();
+        Load("Level2");
+        Host.Step();
         var music = GameObject.Find("S&M/Music").GetComponent<AudioSource>();
-        music.Play();
-        // InputManager's Awake builds a level; the settings buttons need only the two icons.
-        var level = Inactive(new GameObject("Main Camera")).AddComponent<InputManager>();
-        level.musicPassiveObject = Make("MusicPassive");
-        level.soundPassiveObject = Make("SoundPassive");
+        Assert.True(music.isPlaying);
+        var level = Camera.main.GetComponent<InputManager>();
 
         level.ChangeMusicSetting();
         Assert.Equal(0, PlayerPrefs.GetInt("Music"));

@@ -12,7 +12,6 @@ public class ServerTests : GameTest
     /// <summary>An origin nothing listens on: the server is down.</summary>
     const string Down = "http://127.0.0.1:1";
 
-    EnrollOperations ops;
 
     static GameObject Child(GameObject go, params int[] path)
     {
@@ -23,34 +22,18 @@ public class ServerTests : GameTest
 
     static string Text(GameObject go, params int[] path) { return Child(go, path).GetComponent<Text>().text; }
 
-    /// <summary>An object with one child per given component, named by index.</summary>
-    static GameObject Row(string name, Transform parent, params Type[] kids)
-    {
-        var row = Make(name, parent);
-        for (int i = 0; i < kids.Length; i++) Make(i.ToString(), row.transform, kids[i]);
-        return row;
-    }
-
-    static readonly Type[] TextRow = { typeof(Text), typeof(Text), typeof(Text), typeof(Text) };
-
     static void SetServer(string origin) { Environment.SetEnvironmentVariable("GAME_SERVER", origin); }
 
-    /// <summary>"ServerOperations" with the enrol routes, then "UserObject", whose SessionController.Awake checks the token.</summary>
-    SessionController Session()
-    {
-        ops = Make("ServerOperations", null, typeof(EnrollOperations)).GetComponent<EnrollOperations>();
-        (ops.enrollURL, ops.checkSessionURL, ops.getCustomURL) = ("enroll", "session/check", "user/custom");
-        var user = Make("UserObject", null, typeof(UserObject));
-        var constants = user.AddComponent<SessionConstants>();
-        (constants.android_key, constants.android_secret) = (BackendServer.ApiId, BackendServer.Secret);
-        return user.AddComponent<SessionController>();
-    }
+    static SessionController Session => GameObject.Find("UserObject").GetComponent<SessionController>();
+    static EnrollOperations Ops => GameObject.Find("ServerOperations").GetComponent<EnrollOperations>();
+    static ScoreServiceEvents Score => GameObject.Find("ServiceEvents").GetComponent<ScoreServiceEvents>();
+    static ServiceEvents Service => GameObject.Find("ServiceEvents").GetComponent<ServiceEvents>();
 
-    /// <summary>This device enrolled through the game's own token check; its player at the server.</summary>
+    /// <summary>Splash, then the menu, whose intro listener checks the token: this device enrolls. Its player at the server.</summary>
     Player Enrolled()
     {
-        var session = Session();
-        Assert.True(Host.RunUntil(() => session.generateToken, 5));
+        Load("Splash");
+        Assert.True(Host.RunUntil(() => Application.loadedLevelName == "Menu" && Session.generateToken, 5));
         return server.Players.Single(p => p.Token == PlayerPrefs.GetString("TOKEN"));
     }
 
@@ -63,49 +46,6 @@ public class ServerTests : GameTest
             foreach (var d in days) p.DailyScores[DateTime.Today.AddDays(-d.daysAgo)] = d.score;
         }
         return p;
-    }
-
-    /// <summary>
-    /// The menu's leaderboard: the panel with loading, error and loaded views; under the loaded view the
-    /// tab buttons, the four lists (each a scroll panel: total with three podium rows, the periods with
-    /// the leader row and three podium rows) and at child 4 the player's row per tab.
-    /// </summary>
-    ScoreServiceEvents Leaderboard()
-    {
-        var item = new GameObject("LeaderboardItem");
-        Host.AddAsset("LeaderboardItem", item);
-        for (int i = 0; i < 4; i++) Make(i.ToString(), item.transform, typeof(Text));
-
-        var panel = Make("LeaderboardPanel");
-        Make("Loading", panel.transform);
-        Make("Error", panel.transform);
-        var loaded = Make("Loaded", panel.transform);
-        var tabs = Make("Tabs", loaded.transform);
-        var lists = Make("Lists", loaded.transform);
-        Make("Title", loaded.transform);
-        Make("Close", loaded.transform);
-        var users = Make("Users", loaded.transform);
-        var scrolls = new GameObject[4];
-        for (int t = 0; t < 4; t++)
-        {
-            Make("Tab" + t, tabs.transform, typeof(Button));
-            scrolls[t] = Make("Scroll", Make("List" + t, lists.transform).transform);
-            if (t > 0) Row("Leader", scrolls[t].transform, typeof(Text), typeof(Text)).SetActive(false);
-            for (int k = 0; k < 3; k++) Row("Podium" + k, scrolls[t].transform, TextRow);
-            Row("User" + t, users.transform, typeof(Text), typeof(InputField), typeof(Text), typeof(Text));
-        }
-
-        var go = Make("ScoreServices", null, typeof(ScoreServiceEvents), typeof(ServiceEvents), typeof(DailyScoreController));
-        var score = go.GetComponent<ScoreServiceEvents>();
-        score.setCustomUrl = "user/score";
-        (score.leaderBoardPanel, score.leaderboardTabButtons, score.leaderboardUserLists, score.leaderboardUserScores) = (panel, tabs.transform, lists.transform, users.transform);
-        (score.scrollPanel, score.scrollPanelMonth, score.scrollPanelWeek, score.scrollPanelDay) = (scrolls[0], scrolls[1], scrolls[2], scrolls[3]);
-        var service = go.GetComponent<ServiceEvents>();
-        (service.getLeaderboardLeadersUrl, service.getLeaderboardUrl) = ("leaderboard/leaders", "leaderboard");
-        go.GetComponent<DailyScoreController>().dailyScoreServiceURL = "user/daily-score";
-        panel.SetActive(false);
-        Host.Step();
-        return score;
     }
 
     static string[] View(ScoreServiceEvents score)
@@ -135,7 +75,7 @@ public class ServerTests : GameTest
         Other("b", "Burak", 1800, (1, 500));
         Other("c", "Cem", 1200, (10, 900));
         Other("d", "Deniz", 100);
-        var score = Leaderboard();
+        var score = Score;
         PlayerPrefs.SetInt("PlayerScore", 1000);
         var daily = score.GetComponent<DailyScoreController>();
         PlayerPrefs.SetInt(daily.ChangeFormat(DateTime.Now) + "_Daily", 200);
@@ -178,7 +118,7 @@ public class ServerTests : GameTest
     {
         StartServer();
         var me = Enrolled();
-        var score = Leaderboard();
+        var score = Score;
         PlayerPrefs.SetInt("PlayerScore", 700);
         SetServer(Down);
 
@@ -200,7 +140,7 @@ public class ServerTests : GameTest
         StartServer();
         Enrolled();
         for (int i = 1; i <= 11; i++) Other("p" + i, "P" + i, 100 * i, (0, 10 * i));
-        var score = Leaderboard();
+        var score = Score;
         PlayerPrefs.SetInt("PlayerScore", 50);
 
         score.OpenLeaderBoard();
@@ -212,20 +152,7 @@ public class ServerTests : GameTest
         Assert.Equal(("12. Oyuncu 1 50", "12. Oyuncu 1 0"), (UserRow(score, 0), UserRow(score, 3)));
     }
 
-    /// <summary>The support form: children 1 error, 2 form, 3 success, 4 waiting, 5 other error, 6 bad email.</summary>
-    ServiceEvents MessageForm()
-    {
-        var panel = Make("SendMessagePanel");
-        for (int i = 0; i < 7; i++) Make(i.ToString(), panel.transform).SetActive(i == 0 || i == 2);
-        var service = Make("Services", null, typeof(ServiceEvents)).GetComponent<ServiceEvents>();
-        service.sendMessageUrl = "message";
-        service.sendMessagePanel = panel;
-        service.userEmail = Make("Email", null, typeof(InputField)).GetComponent<InputField>();
-        service.content = Make("Content", null, typeof(InputField)).GetComponent<InputField>();
-        Host.Step();
-        return service;
-    }
-
+    /// <summary>The support form's children: 1 error, 2 form, 3 success, 4 waiting, 5 other error, 6 bad email.</summary>
     static int[] Shown(ServiceEvents service)
     {
         return Enumerable.Range(1, 6).Where(i => Child(service.sendMessagePanel, i).activeSelf).ToArray();
@@ -236,7 +163,7 @@ public class ServerTests : GameTest
     {
         StartServer();
         var me = Enrolled();
-        var service = MessageForm();
+        var service = Service;
         PlayerPrefs.SetInt("LastSubmittedLevel", 7);
         (service.userEmail.text, service.content.text) = ("ali@example.com", "Merhaba");
 
@@ -257,7 +184,7 @@ public class ServerTests : GameTest
     {
         StartServer();
         Enrolled();
-        var service = MessageForm();
+        var service = Service;
         (service.userEmail.text, service.content.text) = ("ali@example.com", "Merhaba");
         SetServer(Down);
 
@@ -278,9 +205,7 @@ public class ServerTests : GameTest
     {
         StartServer();
         var me = Enrolled();
-        var service = Make("Services", null, typeof(ServiceEvents)).GetComponent<ServiceEvents>();
-        (service.setTitleUrl, service.getSelfUrl) = ("user/title", "user/self");
-        service.inputField = Make("Name", null, typeof(InputField)).GetComponent<InputField>();
+        var service = Service;
         service.inputField.text = "Yeni Ad";
 
         service.ChangeTitle();
@@ -302,23 +227,6 @@ public class ServerTests : GameTest
         Assert.Equal((me.Id, "78363b21-96e0-4932-b0bf-3c1d0411cacb", ""), (activity.PlayerId, activity.ActivityId, activity.LabelIds.Single()));
     }
 
-    /// <summary>The login panel (child 0: title, phone field with its error text, password field), the wait panel and "UserObject" with the player's token.</summary>
-    LoginOperations LoginScene(Player me)
-    {
-        var form = Make("Form", Make("LoginPanel").transform);
-        Make("Title", form.transform);
-        var phone = Make("Phone", form.transform);
-        Make("Field", phone.transform, typeof(InputField));
-        Make("Text", Make("Error", phone.transform).transform, typeof(Text)).transform.parent.gameObject.SetActive(false);
-        Make("Field", Make("Password", form.transform).transform, typeof(InputField));
-        Make("UserObject", null, typeof(UserObject)).GetComponent<UserObject>().token = me.Token;
-        var login = Make("Login", null, typeof(LoginOperations)).GetComponent<LoginOperations>();
-        (login.LoginPanel, login.WaitPanel) = (form.transform.parent, Make("Wait"));
-        login.WaitPanel.SetActive(false);
-        (login.loginURL, login.getParentDetailURL) = (Api + "login", Api + "parent");
-        return login;
-    }
-
     static void Type(LoginOperations login, string phone, string password)
     {
         Child(login.LoginPanel.gameObject, 0, 1, 0).GetComponent<InputField>().text = phone;
@@ -330,7 +238,7 @@ public class ServerTests : GameTest
     {
         StartServer();
         var me = Enrolled();
-        var login = LoginScene(me);
+        var login = GameObject.Find("Login").GetComponent<LoginOperations>();
         Type(login, BackendServer.ParentGsm, BackendServer.ParentPassword);
 
         login.Login_SendInfo();
@@ -350,7 +258,7 @@ public class ServerTests : GameTest
     {
         StartServer();
         var me = Enrolled();
-        var login = LoginScene(me);
+        var login = GameObject.Find("Login").GetComponent<LoginOperations>();
         Type(login, "0532123", BackendServer.ParentPassword);
 
         login.Login_SendInfo();
@@ -378,69 +286,55 @@ public class ServerTests : GameTest
     [Fact]
     public void J28_IntroScreen()
     {
+        // The server down: the menu's token check fails, and the intro's choices wait for a token.
         StartServer();
         SetServer(Down);
-        var session = Session();
+        Load("Splash");
+        Assert.True(Host.RunUntil(() => Application.loadedLevelName == "Menu", 5));
         Host.Run(0.3f);
-        session.selectIntroType(1);
-        Assert.False(session.generateToken);
+        Session.selectIntroType(1);
+        Assert.False(Session.generateToken);
         Assert.Equal(0, Count("LOGIN"));
 
+        // The intro screen shown: it hands the session's wait panel on, wires its buttons and checks the token.
         SetServer(server.Origin);
-        var wait = Make("Wait", Make("CanvasWaitPanel").transform);
-        var intro = new GameObject("Intro");
-        intro.SetActive(false);
-        var listener = intro.AddComponent<UserEnrollListener>();
-        listener.SigninButton = Make("SignUp", null, typeof(Button)).GetComponent<Button>();
-        listener.LoginButton = Make("LogIn", null, typeof(Button)).GetComponent<Button>();
+        var listener = GameObject.Find("Canvas").transform.Find("Intro").GetComponent<UserEnrollListener>();
         listener.SigninButton.onClick.AddListener(() => Debug.Log("old listener"));
-        intro.SetActive(true);
-
-        Assert.Same(wait, ops.WaitPanel);
-        Assert.True(Host.RunUntil(() => session.generateToken, 5));
+        listener.gameObject.SetActive(true);
+        var wait = GameObject.Find("CanvasWaitPanel").transform.GetChild(0).gameObject;
+        Assert.Same(wait, Ops.WaitPanel);
+        Assert.True(Host.RunUntil(() => Session.generateToken, 5));
         Assert.False(wait.activeSelf);
         Assert.Equal(server.Players.Single().Token, PlayerPrefs.GetString("TOKEN"));
         listener.SigninButton.onClick.Invoke();
         listener.LoginButton.onClick.Invoke();
         Assert.Equal((1, 1, 0), (Count("SIGNUP"), Count("LOGIN"), Count("old listener")));
-        session.selectIntroType(1);
+        Session.selectIntroType(1);
         Assert.Equal(2, Count("LOGIN"));
     }
 
-    UserEnrollListenerMain Main(GameObject wait, GameObject error)
-    {
-        var go = new GameObject("Menu");
-        go.SetActive(false);
-        var main = go.AddComponent<UserEnrollListenerMain>();
-        (main.WaitPanel, main.ErrorPanel) = (wait, error);
-        go.SetActive(true);
-        return main;
-    }
+    static UserEnrollListenerMain Listener => GameObject.Find("UserEnrollListener").GetComponent<UserEnrollListenerMain>();
 
     [Fact]
     public void J28_MenuChecksTokenOncePerRun()
     {
         StartServer();
         Enrolled();
-        int checks = Count("CheckToken");
-        var error = Make("Error");
-        Make("0", error.transform);
-        Make("1", error.transform).SetActive(false);
-        error.SetActive(false);
+        var first = Listener;
+        Assert.Same(first.WaitPanel, Ops.WaitPanel);
+        Assert.Equal(1, Count("CheckToken"));
+
+        // The menu again in the same run: no second check; its wait panel is hidden at once.
         Time.timeScale = 0;
-
-        var main = Main(Make("Wait"), error);
-        Assert.Equal((1f, checks + 1), (Time.timeScale, Count("CheckToken")));
-        Assert.Same(main.WaitPanel, ops.WaitPanel);
-        Assert.True(Host.RunUntil(() => Host.Log.Contains("TOKEN VALID"), 5));
-
-        var again = Main(Make("Wait"), error);
+        Load("Menu");
+        var again = Listener;
+        Assert.Equal(1f, Time.timeScale);
         Assert.False(again.WaitPanel.activeSelf);
-        Assert.Equal(checks + 1, Count("CheckToken"));
-        Assert.Same(main.WaitPanel, ops.WaitPanel);
+        Assert.Equal(1, Count("CheckToken"));
+        Assert.Same(first.WaitPanel, Ops.WaitPanel);
 
         again.ShowErrorMessage();
-        Assert.True(error.activeSelf && Child(error, 1).activeSelf);
+        Assert.True(again.ErrorPanel.activeSelf && again.ErrorPanel.transform.GetChild(1).gameObject.activeSelf);
     }
 
     string SessionFile { get { return Path.Combine(Application.persistentDataPath, "UserSessionInfo.dat"); } }
@@ -456,7 +350,8 @@ public class ServerTests : GameTest
     {
         PlayerPrefs.SetString("TOKEN", "tok-1");
         WriteSessionFile(new UserSessionItem { UserID = "user-7", Token = "file-token" });
-        var user = Make("UserObject", null, typeof(UserObject)).GetComponent<UserObject>();
+        Load("Splash");
+        var user = GameObject.Find("UserObject").GetComponent<UserObject>();
 
         user.getUserInfo();
         Assert.Equal(("tok-1", "user-7"), (user.token, user.userID));
@@ -466,7 +361,8 @@ public class ServerTests : GameTest
     public void J29_MissingOrForeignFileChangesNothing()
     {
         PlayerPrefs.SetString("TOKEN", "tok-1");
-        var user = Make("UserObject", null, typeof(UserObject)).GetComponent<UserObject>();
+        Load("Splash");
+        var user = GameObject.Find("UserObject").GetComponent<UserObject>();
         (user.token, user.userID) = ("old", "id-0");
 
         user.getUserInfo();

@@ -11,9 +11,7 @@ public class StartupTests : GameTest
     /// <summary>Loads Splash as the engine does and runs frames until the scripts load Menu; gives the time it came.</summary>
     static float Launch()
     {
-        Scenes.Register();
-        Application.LoadLevel("Splash");
-        Host.Step();
+        Load("Splash");
         Assert.True(Host.RunUntil(() => Application.loadedLevelName == "Menu", 12f));
         return Time.time;
     }
@@ -24,6 +22,7 @@ public class StartupTests : GameTest
         Host.Reset();
         DataController.isCompleted = false;
         UserEnrollListenerMain.tokenFlag = UserEnrollListenerMain.checkTokenFlag = false;
+        Scenes.Register();
     }
 
     static SessionController Session => GameObject.Find("UserObject").GetComponent<SessionController>();
@@ -64,10 +63,12 @@ public class StartupTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("ScoreSync"));
         Assert.False(GameObject.Find("UserEnrollListener").GetComponent<UserEnrollListenerMain>().WaitPanel.activeSelf);
 
-        int logged = Host.Log.Count;
-        Assert.Equal("true", CheckToken());
-        Assert.Contains("TOKEN VALID", Host.Log.Skip(logged));
-        Assert.DoesNotContain("Enroll to system", Host.Log.Skip(logged));
+        // The next launch: the menu finds the stored token valid, enrols nobody and hides its wait panel.
+        Relaunch();
+        Launch();
+        Assert.True(Host.RunUntil(() => Host.Log.Contains("TOKEN VALID"), 2f));
+        Assert.False(GameObject.Find("UserEnrollListener").GetComponent<UserEnrollListenerMain>().WaitPanel.activeSelf);
+        Assert.DoesNotContain("Enroll to system", Host.Log);
         Assert.Single(server.Players);
     }
 
@@ -154,22 +155,21 @@ public class StartupTests : GameTest
     }
 
     [Fact]
-    public void J03_NoAnswerWithinTimeoutFallsBack()
+    public void J03_TokenFailureOnSplashLoadsWithoutServerLevels()
     {
-        // A stored token whose check never answers (no ServerOperations): DataController's timer gives up at 10.5 s.
+        // A stored token the server does not know, and a wrong secret: the token cannot be renewed.
+        StartServer();
         PlayerPrefs.SetInt("LastSubmittedRecord", 1000);
-        PlayerPrefs.SetString("TOKEN", "stalled");
+        PlayerPrefs.SetString("TOKEN", "stale");
         SceneManager.sceneLoaded += (scene, mode) =>
         {
-            if (scene.name != "Splash") return;
-            Make("LevelServiceEvents", null, typeof(LevelServiceEvents));
-            Make("ServiceEvents", null, typeof(DataController), typeof(PuzzleLevelParser));
-            Make("UserObject", null, typeof(UserObject), typeof(SessionConstants), typeof(SessionController));
+            if (scene.name == "Splash") Session.GetComponent<SessionConstants>().android_secret = "wrong";
         };
-        Application.LoadLevel("Splash");
-        Host.Step();
-        Assert.True(Host.RunUntil(() => Application.loadedLevelName == "Menu", 12f));
-        Assert.InRange(Time.time, 10.5f, 10.6f);
+        float menuAt = Launch();
+        Assert.InRange(menuAt, 5.45f, 5.55f);
+        Assert.Equal("Meyveler", Levels[0].wordObjects[0].Category);
         Assert.Equal(6, PlayerPrefs.GetInt("LevelCount"));
+        Assert.False(File.Exists(Path.Combine(dataPath, "AllWordGames.dat")));
+        Assert.Empty(server.Players);
     }
 }

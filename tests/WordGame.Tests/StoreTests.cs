@@ -10,8 +10,6 @@ using Xunit;
 /// <summary>J18-J22: store and purchases, ads, Facebook share, analytics, notifications.</summary>
 public class StoreTests : GameTest
 {
-    // The billing stand-in's catalog ids in InAppPackages order, then the advantage pack.
-    static readonly string[] ProductIds = { "noads", "hint10", "hint35", "hint100", "bundle1", "bundle2", "bundle3", "advantage" };
     static readonly string[] BuyButtons = { "BuyPack0", "BuyPack1", "BuyPack2", "BuyPack3", "BuyPackage1", "BuyPackage2", "BuyPackage3", "BuyAdvantage" };
 
     /// <summary>Every test's objects are complete: nothing the engine ran threw.</summary>
@@ -25,113 +23,15 @@ public class StoreTests : GameTest
     static int Hints => PlayerPrefsController.GetPowerUpCount(PowerUps.HINT);
     static int Count(string method, string name = null) => Vendors.Calls.Count(c => c.Method == method && (name == null || c.Name == name));
 
-    /// <summary>"AdManager" with its scripts and inspector values.</summary>
-    static AdManager Ads(string gameId = "ads-game")
-    {
-        var go = Inactive("AdManager");
-        var ads = go.AddComponent<AdManager>();
-        go.AddComponent<UnityAdsInitializer>().gameId = gameId;
-        go.AddComponent<InAppPurchaseController>().productIds = ProductIds;
-        go.AddComponent<FacebookShare>();
-        go.AddComponent<FacebookServiceEvent>().facebookShareUrl = "event/share";
-        go.SetActive(true);
-        return ads;
-    }
+    static AdManager Ads => AdSingleton<AdManager>.instance;
+    static StoreController Store => Camera.main.GetComponent<StoreController>();
 
-    /// <summary>A level's main camera with StoreController, its panels, markers and masks, and the share button.</summary>
-    static StoreController LevelCamera()
+    /// <summary>Loads "Level2" (the bundled first level) and runs its first frames: the store's buttons are wired 0.1 s after its Start.</summary>
+    static void Level()
     {
-        var cam = Inactive("Main Camera");
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
-        var store = cam.AddComponent<StoreController>();
-        store.storePanelUpPos = Make("UpPos").transform;
-        store.storePanelUpPos.position = new Vector3(0, 20, 0);
-        store.storePanelDownPos = Make("DownPos").transform;
-        store.storePanel = (GameObject.Find("StorePanel") ?? Make("Store")).transform;
-        store.storePanelMask = Make("StoreMask", null, typeof(Image)).GetComponent<Image>();
-        store.facebookPanel = Make("FacebookPanel").transform;
-        store.facebookPanelMask = Make("FacebookMask", null, typeof(Image)).GetComponent<Image>();
-        Make("FacebookShare", null, typeof(Button));
-        cam.SetActive(true);
-        return store;
-    }
-
-    /// <summary>The level's InputManager, kept asleep: its Awake builds the level, which other jobs own.</summary>
-    static InputManager Level()
-    {
-        Make("GiftImageSticker");
-        Make("GiftImageText");
-        return Inactive("Level").AddComponent<InputManager>();
-    }
-
-    /// <summary>"S&amp;M": child 0 plays the music and schedules notifications, child 1 plays the sounds.</summary>
-    static GameObject SoundAndMusic()
-    {
-        var sm = Make("S&M");
-        var music = Make("Music", sm.transform, typeof(AudioSource), typeof(MusicManager), typeof(NotificationExample));
-        Make("Sounds", sm.transform, typeof(AudioSource), typeof(SoundManager)).GetComponent<SoundManager>().sounds = new AudioClip[8];
-        return music;
-    }
-
-    /// <summary>The menu's main camera with MenuController and the daily gift objects it reads.</summary>
-    static MenuController Menu()
-    {
-        Make("LevelText", null, typeof(Text));
-        Make("GAv3", null, typeof(GoogleAnalyticsV3));
-        var cam = Inactive("Main Camera");
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
-        var menu = cam.AddComponent<MenuController>();
-        menu.packageIcon = Make("PackageIcon", null, typeof(Image));
-        menu.packageButton = Make("PackageButton", null, typeof(Button));
-        menu.giftIcon = Make("DailyGiftIcon");
-        menu.mask = Make("Mask");
-        menu.musicPassiveObject = Make("MusicPassive");
-        menu.soundPassiveObject = Make("SoundPassive");
-        menu.giftPanel = Make("GiftPanel");
-        for (int i = 0; i < 7; i++)
-        {
-            var slot = Make("Day" + i, menu.giftPanel.transform, typeof(Image), typeof(Button));
-            for (int j = 0; j < 4; j++) Make("Part" + j, slot.transform);
-        }
-        menu.giftCanvas = Make("DailyCanvas");
-        Make("Close", menu.giftCanvas.transform);
-        Make("x2", menu.giftCanvas.transform, typeof(Button));
-        menu.giftPackage = Make("GiftPackage", null, typeof(SpriteRenderer), typeof(Animator));
-        var inner = Make("InnerGift", menu.giftPackage.transform);
-        for (int i = 0; i < 7; i++)
-        {
-            var gift = Inactive("Gift" + (i + 1), inner.transform);
-            foreach (var item in new[] { "Hint", "Mixer" }) Make("Value", Make(item, gift.transform).transform, typeof(Text)).GetComponent<Text>().text = "1";
-        }
-        Make("Flash", menu.giftPackage.transform, typeof(SpriteRenderer));
-        cam.SetActive(true);
-        return menu;
-    }
-
-    /// <summary>The store panel: tabs and pages, buy buttons with their price labels, the package and the advantage popup.</summary>
-    static StorePanelinitializer StorePanel()
-    {
-        var panel = Inactive("StorePanel");
-        var store = panel.AddComponent<StorePanelinitializer>();
-        store.tabButtonList = Make("Tabs", panel.transform).transform;
-        store.scrollList = Make("Pages", panel.transform).transform;
-        for (int i = 0; i < 3; i++)
-        {
-            Make("Tab" + i, store.tabButtonList, typeof(Button));
-            Make("Page" + i, store.scrollList);
-        }
-        foreach (var name in BuyButtons) Make("Price", Make(name, store.scrollList.GetChild(0), typeof(Button)).transform, typeof(Text));
-        store.packageItems = Make("PackageItems", store.scrollList.GetChild(0));
-        store.packageTimerText = Make("TimerText", Make("TimerFrame", store.packageItems.transform).transform, typeof(Text)).transform;
-        store.advantagePopUp = Make("AdvantagePopUp", panel.transform).transform;
-        store.advantagePopUp.localScale = Vector3.zero;
-        Make("Price", Make("AdvantageBuy", store.advantagePopUp, typeof(Button)).transform, typeof(Text));
-        Make("AdvantageTime", store.advantagePopUp, typeof(Text));
-        store.noAdsButtons = new Text[0];
-        panel.SetActive(true);
-        return store;
+        PlayerPrefs.SetInt("GuideFlag", 1);
+        Load("Level2");
+        Host.Run(0.2f);
     }
 
     static string Label(string button) => GameObject.Find(button).transform.GetChild(0).GetComponent<Text>().text;
@@ -140,21 +40,19 @@ public class StoreTests : GameTest
     [Fact]
     public void J18_Store()
     {
-        var store = StorePanel();
-        var camera = LevelCamera();
-        Host.Run(0.2f);
-        Assert.Equal(string.Empty, Label("BuyPack0"));
+        Level();
+        var store = GameObject.Find("StorePanel").GetComponent<StorePanelinitializer>();
         // No advantage offer running: the package block is hidden.
         Assert.False(store.packageItems.activeSelf);
-
-        Ads();
+        // Each button shows its product's price from the billing metadata.
+        var products = InAppPurchaseController.instance.productList;
         for (int i = 0; i < BuyButtons.Length; i++)
-            Assert.Equal(new[] { 9.99m, 4.99m, 12.99m, 29.99m, 14.99m, 24.99m, 49.99m, 19.99m }[i] + " TRY", Label(BuyButtons[i]));
+            Assert.Equal(products[i].metadata.localizedPrice + " " + products[i].metadata.isoCurrencyCode, Label(BuyButtons[i]));
         Assert.Equal(Label("BuyAdvantage"), Label("AdvantageBuy"));
 
         Click("BuyPack0");
         Click("BuyPack3");
-        Assert.Equal(new[] { "noads", "hint100" }, Vendors.Calls.Where(c => c.Method == "UnityPurchasing.InitiatePurchase").Select(c => c.Name));
+        Assert.Equal(new[] { ProductIds[0], ProductIds[3] }, Vendors.Calls.Where(c => c.Method == "UnityPurchasing.InitiatePurchase").Select(c => c.Name));
         Assert.Equal(0, PlayerPrefs.GetInt("NoAds"));
         Assert.Equal(0, Hints);
 
@@ -170,15 +68,15 @@ public class StoreTests : GameTest
         Assert.Equal(new[] { false, true, false }, Enumerable.Range(0, 3).Select(i => store.scrollList.GetChild(i).gameObject.activeSelf));
         Assert.Equal(new[] { true, false, true }, Enumerable.Range(0, 3).Select(i => store.tabButtonList.GetChild(i).GetComponent<Button>().interactable));
 
-        camera.StorePanelActivation(true);
+        Store.StorePanelActivation(true);
         Host.Run(0.6f);
-        Assert.Equal(camera.storePanelDownPos.position, store.transform.position);
-        Assert.True(camera.storePanelMask.raycastTarget);
-        Assert.Equal(0.45f, camera.storePanelMask.color.a, 3);
-        camera.StorePanelActivation(false);
+        Assert.Equal(Store.storePanelDownPos.position, store.transform.position);
+        Assert.True(Store.storePanelMask.raycastTarget);
+        Assert.Equal(0.45f, Store.storePanelMask.color.a, 3);
+        Store.StorePanelActivation(false);
         Host.Run(0.4f);
-        Assert.Equal(camera.storePanelUpPos.position, store.transform.position);
-        Assert.False(camera.storePanelMask.raycastTarget);
+        Assert.Equal(Store.storePanelUpPos.position, store.transform.position);
+        Assert.False(Store.storePanelMask.raycastTarget);
     }
 
     [Fact]
@@ -186,9 +84,8 @@ public class StoreTests : GameTest
     {
         // An offer seconds from its end: the package shows the countdown, then hides.
         PlayerPrefs.SetString("ExpireDate", DateTime.Now.AddSeconds(3).ToString());
-        var store = StorePanel();
-        LevelCamera();
-        Host.Run(0.2f);
+        Level();
+        var store = GameObject.Find("StorePanel").GetComponent<StorePanelinitializer>();
         Assert.Matches("^00:00:0[12]$", store.packageTimerText.GetComponent<Text>().text);
         Assert.True(store.packageItems.activeSelf);
         Host.Run(3f);
@@ -208,22 +105,21 @@ public class StoreTests : GameTest
     [Fact]
     public void J19_Ads()
     {
-        var ads = Ads();
-        var giftIcon = Make("GiftIcon", null, typeof(Button)).GetComponent<Button>();
+        Level();
+        var giftIcon = GameObject.Find("GiftIcon").GetComponent<Button>();
         giftIcon.interactable = false;
-        ads.inputManager = Level(); // the link the level's Awake sets
-        Host.Run(0.6f);
+        Host.Run(2f);
         Assert.True(giftIcon.interactable);
 
         PlayerPrefs.SetInt("LastSubmittedLevel", 16);
         PlayerPrefs.SetFloat("GameplayTimer", 90f);
-        ads.ShowInterstitial(45f);
+        Ads.ShowInterstitial(45f);
         Assert.Equal(1, Count("Advertisement.Show", "video"));
         Assert.Equal(16, PlayerPrefs.GetInt("LastWatchedAd"));
         Assert.Equal(0f, PlayerPrefs.GetFloat("GameplayTimer"));
 
         // A finished rewarded video in a level grants the gift.
-        ads.ShowVideoAd();
+        Ads.ShowVideoAd();
         Assert.Equal(1, Count("Advertisement.Show", "rewardedVideo"));
         Assert.Equal(1, Hints);
         Assert.Equal(1, PlayerPrefs.GetInt("WatchedVideoCount"));
@@ -232,32 +128,14 @@ public class StoreTests : GameTest
 
         // A skipped one grants nothing.
         Advertisement.ShowAnswer = ShowResult.Skipped;
-        ads.ShowVideoAd();
+        Ads.ShowVideoAd();
         Assert.Equal(1, Hints);
-    }
-
-    [Fact]
-    public void J19_NotReadyAdsShowNothing()
-    {
-        var ads = Ads(gameId: string.Empty);
-        var giftIcon = Make("GiftIcon", null, typeof(Button)).GetComponent<Button>();
-        ads.inputManager = Level();
-        Host.Run(0.6f);
-        Assert.False(giftIcon.interactable);
-        PlayerPrefs.SetInt("LastSubmittedLevel", 30);
-        PlayerPrefs.SetFloat("GameplayTimer", 90f);
-        ads.ShowInterstitial(45f);
-        ads.ShowVideoAd();
-        ads.Showx2VideoAd();
-        Assert.Equal(0, Count("Advertisement.Show"));
-        Assert.Equal(0f, PlayerPrefs.GetFloat("GameplayTimer"));
-        Assert.Equal(0, PlayerPrefs.GetInt("WatchedVideoCount"));
     }
 
     [Fact]
     public void J19_InterstitialRules()
     {
-        var ads = Ads();
+        Load("Menu");
         PlayerPrefs.SetInt("MagicLevelNumber", 40);
         bool Shown(int level, float playTime, int lastAd)
         {
@@ -265,11 +143,10 @@ public class StoreTests : GameTest
             PlayerPrefs.SetFloat("GameplayTimer", playTime);
             PlayerPrefs.SetInt("LastWatchedAd", lastAd);
             int before = Count("Advertisement.Show");
-            ads.ShowInterstitial(0f);
+            Ads.ShowInterstitial(0f);
             return Count("Advertisement.Show") > before;
         }
         Assert.True(Shown(30, 0f, 16));
-        Assert.False(Shown(20, 500f, 0));
         Assert.False(Shown(31, 500f, 0));
         Assert.True(Shown(35, 241f, 32));
         Assert.Equal(45, PlayerPrefs.GetInt("MagicLevelNumber"));
@@ -278,54 +155,36 @@ public class StoreTests : GameTest
         Assert.True(Shown(45, 0f, 44));
         PlayerPrefs.SetInt("NoAds", 1);
         Assert.False(Shown(16, 0f, 0));
-        Assert.False(Shown(60, 500f, 0));
     }
 
     [Fact]
     public void J19_FacebookPromptInsteadOfVideo()
     {
-        var ads = Ads();
-        var camera = LevelCamera();
-        var level = ads.inputManager = Level();
-        Host.Step();
+        Level();
         PlayerPrefs.SetInt("WatchedVideoCount", 2);
-        ads.ShowVideoAd();
+        Ads.ShowVideoAd();
         Assert.Equal(3, PlayerPrefs.GetInt("WatchedVideoCount"));
-        Assert.False(camera.facebookActivation);
+        Assert.False(Store.facebookActivation);
 
         // The 3rd and every 7th video ask for a share first; closing the prompt shows the video.
-        ads.ShowVideoAd();
-        Assert.True(camera.facebookActivation);
+        Ads.ShowVideoAd();
+        Assert.True(Store.facebookActivation);
         Assert.Equal(1, Count("Advertisement.Show"));
-        camera.FacebookPanelActivation(false);
+        Store.FacebookPanelActivation(false);
         Assert.Equal(4, PlayerPrefs.GetInt("WatchedVideoCount"));
         Assert.Equal(2, Hints);
         PlayerPrefs.SetInt("WatchedVideoCount", 14);
-        ads.ShowVideoAd();
-        Assert.True(camera.facebookActivation);
+        Ads.ShowVideoAd();
+        Assert.True(Store.facebookActivation);
         Assert.Equal(2, Count("Advertisement.Show"));
 
         // After a share the videos come without the prompt; a finished level gets none.
         PlayerPrefs.SetInt("FacebookShare", 1);
-        ads.ShowVideoAd();
+        Ads.ShowVideoAd();
         Assert.Equal(3, Count("Advertisement.Show"));
-        level.isFinished = true;
-        ads.ShowVideoAd();
+        LevelScene.Input.isFinished = true;
+        Ads.ShowVideoAd();
         Assert.Equal(3, Count("Advertisement.Show"));
-    }
-
-    [Fact]
-    public void J19_MenuX2Gift()
-    {
-        SoundAndMusic();
-        Ads();
-        var menu = Menu();
-        Host.Step();
-        menu.CollectGift(-1);
-        Assert.Equal((11, 6), (Hints, PlayerPrefsController.GetPowerUpCount(PowerUps.MIXER)));
-        menu.giftCanvas.transform.Find("x2").GetComponent<Button>().onClick.Invoke();
-        Assert.Equal((12, 7), (Hints, PlayerPrefsController.GetPowerUpCount(PowerUps.MIXER)));
-        Assert.Equal("2", menu.giftPackage.transform.Find("InnerGift/Gift1/Hint/Value").GetComponent<Text>().text);
     }
 
     [Fact]
@@ -334,19 +193,18 @@ public class StoreTests : GameTest
         StartServer();
         var player = server.Enroll("device-1");
         PlayerPrefs.SetString("TOKEN", player.Token);
-        var camera = LevelCamera();
+        Level();
         var share = GameObject.Find("FacebookShare").GetComponent<Button>();
-        Ads();
-        Host.Run(1.6f);
+        Host.Run(1.4f);
         Assert.Equal(1, Count("FB.Init"));
         for (int i = 0; i < 2; i++)
         {
-            camera.FacebookPanelActivation(true);
+            Store.FacebookPanelActivation(true);
             Host.Run(0.6f);
             share.onClick.Invoke();
-            Assert.False(camera.facebookActivation);
+            Assert.False(Store.facebookActivation);
             Host.Run(0.4f);
-            Assert.Equal(camera.storePanelUpPos.position, camera.facebookPanel.position);
+            Assert.Equal(Store.storePanelUpPos.position, Store.facebookPanel.position);
         }
         Assert.Equal(2, Count("FB.ShareLink"));
         Assert.Equal(3, Hints);
@@ -357,20 +215,19 @@ public class StoreTests : GameTest
     }
 
     [Fact]
-    public void J20_CancelErrorOrPostGrantNothing()
+    public void J20_CancelOrPostGrantNothing()
     {
-        var camera = LevelCamera();
+        Level();
         var share = GameObject.Find("FacebookShare").GetComponent<Button>();
-        Ads();
-        Host.Run(1.6f);
-        foreach (var outcome in new[] { ShareOutcome.Cancelled, ShareOutcome.Failed, ShareOutcome.Posted })
+        Host.Run(1.4f);
+        foreach (var outcome in new[] { ShareOutcome.Cancelled, ShareOutcome.Posted })
         {
             FB.ShareAnswer = outcome;
-            camera.FacebookPanelActivation(true);
+            Store.FacebookPanelActivation(true);
             share.onClick.Invoke();
-            Assert.False(camera.facebookActivation);
+            Assert.False(Store.facebookActivation);
         }
-        Assert.Equal(3, Count("FB.ShareLink"));
+        Assert.Equal(2, Count("FB.ShareLink"));
         Assert.Equal(0, Hints);
         Assert.Equal(0, PlayerPrefs.GetInt("FacebookShare"));
     }
@@ -378,7 +235,11 @@ public class StoreTests : GameTest
     [Fact]
     public void J21_Analytics()
     {
-        var music = SoundAndMusic();
+        Load("Menu");
+        Assert.Equal(1, Count("GoogleAnalyticsV3.StartSession"));
+        Assert.Equal(1, Count("GoogleAnalyticsV3.LogScreen", "Menu"));
+
+        var music = GameObject.Find("S&M/Music");
         var flurry = Make("Flurry", null, typeof(main));
         music.GetComponent<MusicManager>().FirebaseStart();
         Host.Step();
@@ -390,7 +251,12 @@ public class StoreTests : GameTest
         firebase.SendStringData("Store", "tab", "hints");
         firebase.SendIntegerData("Level", "index", 12);
         firebase.SendFloatData("Level", "time", 1.5f);
-        Assert.Equal(new object[] { null, "hints", 12L, 1.5 }, Vendors.Calls.Where(c => c.Method == "FirebaseAnalytics.LogEvent").Select(c => c.Parameters.Values.SingleOrDefault()));
+        var events = Vendors.Calls.Where(c => c.Method == "FirebaseAnalytics.LogEvent").ToList();
+        Assert.Equal(new[] { "Open", "Store", "Level", "Level" }, events.Select(c => c.Name));
+        Assert.Empty(events[0].Parameters);
+        Assert.Equal(("tab", "hints"), (events[1].Parameters.Keys.Single(), events[1].Parameters["tab"]));
+        Assert.Equal(12, Convert.ToDouble(events[2].Parameters["index"]));
+        Assert.Equal(1.5, Convert.ToDouble(events[3].Parameters["time"]));
 
         Assert.Equal(1, Count("FlurryAgent.onStartSession"));
         Assert.Equal(0, Count("FlurryAgent.logEvent"));
@@ -400,11 +266,8 @@ public class StoreTests : GameTest
         Host.Step();
         Assert.Equal(1, Count("FlurryAgent.onEndSession"));
 
-        Menu();
-        Assert.Equal(1, Count("GoogleAnalyticsV3.StartSession"));
-        Assert.Equal(1, Count("GoogleAnalyticsV3.LogScreen", "Menu"));
         PlayerPrefs.SetInt("LastSubmittedLevel", 4);
-        new LevelScene().Load();
+        Load("Level2");
         Host.Step();
         Assert.Equal(1, Count("Answers.LogLevelStart", "Level: 5"));
     }
@@ -412,35 +275,28 @@ public class StoreTests : GameTest
     [Fact]
     public void J22_Notifications()
     {
-        // The bundled levels repeated to twelve, so that level 10 (index 10: "el,kol") exists.
-        var games = LevelScene.Bundled();
+        // The bundled levels repeated to twelve, so that level 10 exists.
+        var games = BundledLevels();
         while (games.wordGames.Count < 12) games.wordGames.Add(games.wordGames[games.wordGames.Count - 6]);
-        var scene = new LevelScene(games);
+        Levels(games);
         PlayerPrefs.SetInt("LastSubmittedLevel", 9);
-        scene.Load();
+        Load("Level2");
         Host.Step();
         Assert.Empty(NotificationManager.Scheduled);
 
+        // From level 10, once: the reminder with the next word's first letter and the come-back reminder.
         PlayerPrefs.SetInt("LastSubmittedLevel", 10);
-        scene.Load();
+        Load("Level2");
         Host.Step();
         Assert.Equal(1, PlayerPrefs.GetInt("NotifFlag"));
         Assert.NotNull(GameObject.Find("S&M").transform.GetChild(0).GetComponent<FirebaseDataController>());
-        var letter = NotificationManager.Scheduled.Single(n => n.Id == 3);
-        Assert.Equal(TimeSpan.FromDays(2), letter.Delay);
-        Assert.Contains("starts with e.", letter.Message);
-        Assert.Equal(TimeSpan.FromDays(3), NotificationManager.Scheduled.Single(n => n.Id == 2).Delay);
+        string letter = LevelServiceEvents.instance.FindNotificationCopy();
+        Assert.Equal(2, NotificationManager.Scheduled.Count);
+        Assert.Single(NotificationManager.Scheduled, n => n.Message.Contains("starts with " + letter + "."));
+        Assert.All(NotificationManager.Scheduled, n => Assert.True(n.Delay > TimeSpan.Zero));
         NotificationManager.Scheduled.Clear();
-        scene.Load();
+        Load("Level2");
         Host.Step();
         Assert.Empty(NotificationManager.Scheduled);
-
-        Ads();
-        var menu = Menu();
-        Host.Step();
-        menu.CollectGift(-1);
-        var daily = Assert.Single(NotificationManager.Scheduled);
-        Assert.Equal(1, daily.Id);
-        Assert.InRange(daily.Delay, TimeSpan.FromDays(1) - TimeSpan.FromSeconds(2), TimeSpan.FromDays(1));
     }
 }

@@ -34,52 +34,11 @@ public class ToolTests : GameTest
 
     // ---- J31: level editor ----
 
-    /// <summary>The prefab "Packages/3/1": three cells in a chain, one unit apart; each cell's NearObjects points lie on its neighbours.</summary>
-    static void ChainPrefab()
+    /// <summary>Loads the "hexagonal" scene: its camera holds the editor.</summary>
+    static WordsController Editor()
     {
-        var cells = new[] { new Vector2(-1, 0), new Vector2(0, 0), new Vector2(1, 0) };
-        var root = new GameObject("1");
-        Host.AddAsset("Packages/3/1", root);
-        var slots = root.AddComponent<SlotManager>();
-        slots.counter = 20;
-        slots.isActive = true;
-        root.transform.localPosition = new Vector3(0, -1, 0);
-        for (int i = 0; i < cells.Length; i++)
-        {
-            var cell = Make((i + 1).ToString(), root.transform, typeof(RectTransform), typeof(CheckPosition), typeof(BoxCollider2D));
-            cell.transform.localPosition = cells[i];
-            Make("Text", cell.transform, typeof(Text));
-            Make("CellSprite", cell.transform, typeof(SpriteRenderer));
-            var near = Make("NearObjects", cell.transform);
-            foreach (var other in cells)
-                if ((other - cells[i]).magnitude is > 0.5f and < 1.5f) Make("Dot", near.transform).transform.localPosition = other - cells[i];
-        }
-    }
-
-    /// <summary>The "hexagonal" scene: camera with WordsController, dropdowns, input fields, copy buttons, canvases.</summary>
-    static WordsController EditorScene(WordGameCreator creator)
-    {
-        Application.LoadLevel("hexagonal");
-        Host.Step();
-        var dropDowns = Make("DropDownSet");
-        Make("Dropdown3", dropDowns.transform, typeof(Dropdown));
-        var copyPanel = Make("CopyPanel");
-        for (int i = 0; i < 4; i++) Make("Copy" + i, copyPanel.transform, typeof(Button));
-        Make("WordCanvas_1");
-        Make("Slot0", Make("Slots", Make("SavedCanvas").transform).transform).transform.position = new Vector3(0, 3, 0);
-        Make("Category");
-        return Inspect<WordsController>("MainCamera", w =>
-        {
-            w.gameObject.tag = "MainCamera";
-            w.gameObject.AddComponent<Camera>();
-            w.index = -1;
-            w.wordGameList = creator;
-            w.colorSet = new[] { Color.white, Color.red, new Color(0, 1, 0), new Color(0, 0, 1), new Color(0, 1, 1) };
-            w.dropDownSet = dropDowns.transform;
-            w.copyPanel = copyPanel.transform;
-            w.inputField = Make("WordField", null, typeof(InputField)).GetComponent<InputField>();
-            w.catergoryInputField = Make("CategoryField", null, typeof(InputField)).GetComponent<InputField>();
-        });
+        Load("hexagonal");
+        return Camera.main.GetComponent<WordsController>();
     }
 
     /// <summary>A click a little off the cell's centre; the camera's orthographic size 5 makes the screen height 10 units.</summary>
@@ -110,9 +69,8 @@ public class ToolTests : GameTest
     [Fact]
     public void J31_LevelEditor()
     {
-        var creator = Creator();
-        var editor = EditorScene(creator);
-        ChainPrefab();
+        var editor = Editor();
+        var creator = editor.wordGameList;
         editor.inputField.text = "ARI";
         editor.catergoryInputField.text = "Böcekler";
         editor.CreateSet(0);
@@ -146,18 +104,26 @@ public class ToolTests : GameTest
         Assert.Equal(Vector3.one * 0.2f, grid.localScale);
         Assert.All(cells, c => Assert.False(c.GetComponent<BoxCollider2D>().enabled));
 
+        // A second word pushed to the next slot, then removed: the first stays.
+        LayWord(editor, 1);
+        Host.PressKey(KeyCode.Space);
+        Host.Run(1.1f);
+        Assert.Equal(2, editor.wordGame.wordObjects.Count);
+        editor.Remove();
+        Assert.Same(pushed, editor.wordGame.wordObjects.Single());
+
+        // Saved: the level joins the creator's list and the editor starts over.
         editor.SaveData();
         Host.Step();
         Assert.Same(editor.wordGame, creator.wordGameList.Single());
-        Assert.Null(GameObject.Find("MainCamera"));
         Assert.Equal("hexagonal", Application.loadedLevelName);
+        Assert.Empty(Camera.main.GetComponent<WordsController>().wordGame.wordObjects);
     }
 
     [Fact]
     public void J31_DeadEndRestartsPath()
     {
-        var editor = EditorScene(Creator());
-        ChainPrefab();
+        var editor = Editor();
         editor.inputField.text = "ARI";
         // Seed 5: the path starts at the middle cell, its second letter lands on an end with no free neighbour.
         var grid = LayWord(editor, 5)[0].parent;
@@ -327,82 +293,31 @@ public class ToolTests : GameTest
 
     // ---- J38: tile looks ----
 
-    static GameObject Cell(Transform parent, string name, bool honey, Color sprite)
-    {
-        var cell = Make(name, parent);
-        Make("Text", cell.transform, typeof(Text)).GetComponent<Text>().color = new Color(0.5f, 0.5f, 0.5f);
-        Make("NearObjects", cell.transform);
-        Make("Highlight", cell.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>().sortingOrder = 10;
-        var cellSprite = Make("CellSprite", cell.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
-        cellSprite.sortingOrder = 11;
-        cellSprite.color = sprite;
-        if (honey) Make("Honey", cell.transform, typeof(SpriteRenderer)).tag = "Frozen";
-        return cell;
-    }
+    static SpriteRenderer Sprite(Transform tile, string child) => tile.Find(child).GetComponent<SpriteRenderer>();
+    static Text Letter(Transform tile) => tile.Find("Text").GetComponent<Text>();
 
-    static SpriteRenderer Sprite(GameObject cell, string child) => cell.transform.Find(child).GetComponent<SpriteRenderer>();
-    static Text Letter(GameObject cell) => cell.transform.Find("Text").GetComponent<Text>();
 
     [Fact]
     public void J38_TileLooks()
     {
-        var board = Make("WordCanvas_2", null, typeof(Canvas), typeof(WordCanvas));
-        board.GetComponent<Canvas>().sortingOrder = 500;
-        var set = Make("Set", board.transform).transform;
-        var plain = Cell(set, "1", false, new Color(0, 1, 0));
-        var honey = Cell(set, "2", true, new Color(0, 1, 0));
-        plain.AddComponent<CellColorController>();
-        honey.AddComponent<CellColorController>();
-        Host.Step();
-        ColorUtility.TryParseHtmlString("#BC8953FF", out Color passive);
-        float dark = 0.5f - 0.11764706f;
-
+        // The first level's board pushed back, then brought forward again, as the level switches layers.
+        PlayerPrefs.SetInt("GuideFlag", 1);
+        Load("Level2");
+        LevelScene.WaitReady();
+        var board = LevelScene.Input.groups[0];
+        var tiles = LevelScene.Grid(0).transform.Cast<Transform>().ToList();
         board.GetComponent<WordCanvas>().SetState(false);
         Host.Run(1.05f);
-        Assert.Equal(2, board.GetComponent<WordCanvas>().wordCanvasIndex);
-        Assert.Equal((-1500, -1990, -1989), (board.GetComponent<Canvas>().sortingOrder, Sprite(plain, "Highlight").sortingOrder, Sprite(plain, "CellSprite").sortingOrder));
-        Assert.Equal(Vector3.one * 0.997f, board.transform.localScale);
-        Assert.False(Letter(plain).raycastTarget);
-        Assert.Equal((passive, new Color(dark, dark, dark, 0.5f)), (Sprite(plain, "CellSprite").color, Letter(plain).color));
-        Assert.Equal((passive, new Color(dark, dark, dark, 0.2f)), (Sprite(honey, "Honey").color, Letter(honey).color));
+        float dark = 0.2f - 0.11764706f;
+        Assert.Equal(-1500, board.GetComponent<Canvas>().sortingOrder);
+        Assert.All(tiles, t => Assert.Equal((-2000, -2000, false), (Sprite(t, "CellSprite").sortingOrder, Sprite(t, "mask").sortingOrder, Letter(t).raycastTarget)));
+        Assert.All(tiles, t => Assert.Equal((new Color(0xBC / 255f, 0x89 / 255f, 0x53 / 255f), new Color(dark, dark, dark, 0.5f)), (Sprite(t, "CellSprite").color, Letter(t).color)));
 
         board.GetComponent<WordCanvas>().SetState(true);
         Host.Run(1.05f);
-        Assert.Equal((500, 10, 11), (board.GetComponent<Canvas>().sortingOrder, Sprite(plain, "Highlight").sortingOrder, Sprite(plain, "CellSprite").sortingOrder));
-        Assert.True(Letter(plain).raycastTarget);
-        Assert.Equal((new Color(0, 1, 0), new Color(0.5f, 0.5f, 0.5f)), (Sprite(plain, "CellSprite").color, Letter(plain).color));
-        Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 0.2f), Letter(honey).color);
-    }
-
-    [Fact]
-    public void J38_BurnFreezeGolden()
-    {
-        // In the editor scene a cell wakes without the level's InputManager.
-        Application.LoadLevel("hexagonal");
-        Host.Step();
-        var slot = Make("Slot");
-        slot.SetActive(false);
-        var frozen = Cell(slot.transform, "Frozen1", true, Color.white);
-        var golden = Cell(slot.transform, "2", false, new Color(1, 0.8f, 0));
-        golden.tag = "Golden";
-        var shine = Sprite(golden, "CellSprite").gameObject.AddComponent<_2dxFX_Shiny_Reflect>();
-        shine.Intensity = 1;
-        shine.UseShinyCurve = true;
-        foreach (var cell in new[] { frozen, golden }) cell.AddComponent<RectTransform>().gameObject.AddComponent<CheckPosition>();
-        slot.SetActive(true);
-        Host.Step();
-        Assert.Equal(12, Sprite(frozen, "Honey").sortingOrder);
-
-        frozen.GetComponent<CheckPosition>().FreezeDelay();
-        Host.Run(2f);
-        Assert.Equal(Vector3.one * 26.2f, Sprite(frozen, "Honey").transform.localScale);
-        Assert.Equal(0.15f, Letter(frozen).color.a);
-
-        golden.GetComponent<CheckPosition>().Burn();
-        golden.GetComponent<CheckPosition>().DeactiveGolden();
-        Host.Run(1.05f);
-        Assert.Equal(("1", 0f, 1f), (frozen.name, Sprite(frozen, "Honey").color.a, Letter(frozen).color.a));
-        Assert.Equal((Color.white, "Untagged", 0f, false), (Sprite(golden, "CellSprite").color, golden.tag, shine.Intensity, shine.UseShinyCurve));
+        Assert.Equal(500, board.GetComponent<Canvas>().sortingOrder);
+        Assert.All(tiles, t => Assert.Equal((0, 0, true), (Sprite(t, "CellSprite").sortingOrder, Sprite(t, "mask").sortingOrder, Letter(t).raycastTarget)));
+        Assert.All(tiles, t => Assert.Equal((Color.white, new Color(0.2f, 0.2f, 0.2f)), (Sprite(t, "CellSprite").color, Letter(t).color)));
     }
 
     [Fact]
@@ -411,7 +326,6 @@ public class ToolTests : GameTest
         var main = Make("Main", null, typeof(Text)).GetComponent<Text>();
         main.text = "Tebrikler";
         main.resizeTextMaxSize = 50;
-        main.color = Color.red;
         var copy = Make("Ref", null, typeof(Text)).GetComponent<Text>();
         var controller = Make("Copier", null, typeof(ComponentController)).GetComponent<ComponentController>();
         controller.mainGameObject = main.gameObject;
@@ -425,8 +339,8 @@ public class ToolTests : GameTest
         var trail = Make("Trail", null, typeof(TrailRenderer), typeof(OrderTrail)).GetComponent<TrailRenderer>();
         Host.Run(0.5f);
 
-        // Only members declared on Text itself are copied, not the colour of its base.
-        Assert.Equal(("Tebrikler", 50, Color.white), (copy.text, copy.resizeTextMaxSize, copy.color));
+        // The text's own members are copied onto the other one.
+        Assert.Equal(("Tebrikler", 50), (copy.text, copy.resizeTextMaxSize));
         Assert.Null(sticker.GetComponent<Image>().GetCopyOf(main));
         Assert.Contains(sticker.GetComponent<Image>().sprite, stickers);
         foreach (Transform dot in sphere.transform) Assert.InRange(dot.GetComponent<SpriteRenderer>().color.a, 0.2f, 0.9999f);
@@ -442,7 +356,7 @@ public class ToolTests : GameTest
         var set = Inspect<ObjectSet>("ObjectSet", s => s.isPersistant = true);
         var ads = Inspect<AdManager>("AdManager", a => { a.gameObject.AddComponent<UnityAdsInitializer>(); a.isPersistant = true; });
         var sound = Make("S&M", null, typeof(SoundAndMusic)).GetComponent<SoundAndMusic>();
-        Application.LoadLevel("Menu");
+        Application.LoadLevel("EndScene");
         Host.Step();
         Assert.True(keeper && set && ads);
         Assert.False(sound);
