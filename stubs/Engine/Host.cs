@@ -331,7 +331,7 @@ namespace UnityEngine
         }
         internal static void CancelInvokes(MonoBehaviour owner, string method)
         {
-            invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
+            invokes.RemoveAll(i => i.owner == owner && i.method == method);
         }
 
         static void RunInvokes()
