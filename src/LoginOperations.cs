@@ -225,6 +225,11 @@ public class LoginOperations : MonoBehaviour
             ResponseParser parser = new ResponseParser();
             success = parser.parseOperationSuccess(json);
         }
+
+        if (WaitPanel)
+        {
+            WaitPanel.SetActive(false);
+        }
     }
 
     #endregion

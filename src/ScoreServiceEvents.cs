@@ -464,9 +464,7 @@ public class ScoreServiceEvents : MonoBehaviour
             }
             else if (i + 1 == list.list.Count)
             {
-                // In the total list, the player's trailing entry is always left out of the scroll
-                // list, whatever the list length.
-                if (item.GetField("me").b == false)
+                if (item.GetField("me").b == false || list.list.Count < 11)
                 {
                     GameObject prefab = Instantiate(Resources.Load<GameObject>("LeaderboardItem")) as GameObject;
                     prefab.transform.SetParent(scrollPanel.transform);

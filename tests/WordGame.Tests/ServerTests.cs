@@ -74,7 +74,6 @@ public class ServerTests : GameTest
         Other("a", "Ayşe", 2500, (0, 300));
         Other("b", "Burak", 1800, (1, 500));
         Other("c", "Cem", 1200, (10, 900));
-        Other("d", "Deniz", 100);
         var score = Score;
         PlayerPrefs.SetInt("PlayerScore", 1000);
         var daily = score.GetComponent<DailyScoreController>();
@@ -87,15 +86,15 @@ public class ServerTests : GameTest
         Assert.Equal(new[] { "Loaded" }, View(score));
         Assert.Equal((1000, 200), (me.BestScore, me.DailyScores[DateTime.Today]));
         Assert.Equal(0, PlayerPrefs.GetInt("SyncAllScores"));
-        // Total: podium, then numbered rows from 4 (the player among them), the player's own row.
+        // Total: podium, then numbered rows from 4 (the player last of four among them), the player's own row.
         Assert.Equal(new[] { "Ayşe 2.500", "Burak 1.800", "Cem 1.200" }, Enumerable.Range(0, 3).Select(i => Text(score.scrollPanel, i, 1) + " " + Text(score.scrollPanel, i, 2)));
-        Assert.Equal(new[] { "4. Oyuncu 1 1.000", "5. Deniz 100" }, Rows(score.scrollPanel));
+        Assert.Equal(new[] { "4. Oyuncu 1 1.000" }, Rows(score.scrollPanel));
         Assert.Equal("4. Oyuncu 1 1.000", UserRow(score, 0));
         // Periods: the leader row on top, the podium, the player's row of each tab.
         Assert.Equal(new[] { "Cem", "Burak", "Ayşe" }, new[] { score.scrollPanelMonth, score.scrollPanelWeek, score.scrollPanelDay }.Select(s => Text(s, 0, 0)));
         Assert.True(Child(score.scrollPanelDay, 0).activeSelf);
         Assert.Equal(new[] { "Ayşe", "Oyuncu 1", "Burak" }, Enumerable.Range(1, 3).Select(i => Text(score.scrollPanelDay, i, 1)));
-        Assert.Equal(new[] { "4. Oyuncu 1 200", "5. Deniz 0" }, Rows(score.scrollPanelMonth));
+        Assert.Equal(new[] { "4. Oyuncu 1 200" }, Rows(score.scrollPanelMonth));
         Assert.Equal(new[] { "4. Oyuncu 1 200", "3. Oyuncu 1 200", "2. Oyuncu 1 200" }, Enumerable.Range(1, 3).Select(t => UserRow(score, t)));
 
         // Tabs: the chosen tab's list and row show, its button is the pressed one.
@@ -110,7 +109,7 @@ public class ServerTests : GameTest
         score.OpenLeaderBoard();
         Host.Run(0.5f);
         Assert.True(score.leaderBoardPanel.activeSelf);
-        Assert.Equal(2, Rows(score.scrollPanel).Length);
+        Assert.Single(Rows(score.scrollPanel));
     }
 
     [Fact]
@@ -250,6 +249,7 @@ public class ServerTests : GameTest
         Assert.Equal(("channel-1", "PARENT"), (login.channelId, login.channelTag));
         Assert.Equal("parent-1", me.ParentId);
         Assert.Contains("veli@example.com", Host.Log.Single(l => l.StartsWith("Login_GetParentDetailsOp--->")));
+        Assert.False(login.WaitPanel.activeSelf);
         Assert.False(Child(login.LoginPanel.gameObject, 0, 1, 1).activeSelf);
     }
 
