@@ -414,6 +414,11 @@ public static class Scenes
             Make(name, ui, typeof(Image));
         var hintMask = Make("HintMask", ui, typeof(Image), typeof(EventTrigger));
         hintMask.GetComponent<Image>().raycastTarget = false;
+        // Saved at alpha 0: the scripts only fade these in (DOFade to 1) and out again.
+        var clear = new Color(1f, 1f, 1f, 0f);
+        foreach (var name in new[] { "CategoryTutorialText", "GiftDesc", "HintTutorialText", "BackTutorialText", "IceTutorialText", "GoldenTutorialText",
+            "Sticker1", "Sticker1_1", "Sticker2", "Sticker2_1", "Sticker3", "Sticker3_1", "Sticker_Ice", "Sticker_Ice2", "Sticker_Golden", "Sticker_Golden2", "HintMask" })
+            GameObject.Find(name).GetComponent<Graphic>().color = clear;
         var hintButton = Make("HintButton", ui);
         Make("Badge", Make("HintIcon", hintButton.transform, typeof(Button)).transform);
         Make("GiftIcon", Make("GiftButton", ui).transform, typeof(Button));
@@ -426,10 +431,12 @@ public static class Scenes
         {
             // Child 0 the hand (with its glow), 1-3 the texts and images that fade, 4 the button.
             var sticker = Make(name, ui);
-            Make("Glow", Make("Hand", sticker.transform, typeof(SpriteRenderer), typeof(Animator)).transform, typeof(SpriteRenderer));
-            Make("Text", sticker.transform, typeof(Text));
-            Make("Frame", sticker.transform, typeof(Image));
-            Make("Star", sticker.transform, typeof(Image));
+            var hand = Make("Hand", sticker.transform, typeof(SpriteRenderer), typeof(Animator));
+            hand.GetComponent<SpriteRenderer>().color = clear;
+            Make("Glow", hand.transform, typeof(SpriteRenderer));
+            Make("Text", sticker.transform, typeof(Text)).GetComponent<Text>().color = clear;
+            Make("Frame", sticker.transform, typeof(Image)).GetComponent<Image>().color = clear;
+            Make("Star", sticker.transform, typeof(Image)).GetComponent<Image>().color = clear;
             Make("Button", sticker.transform, typeof(Image));
         }
         foreach (var name in new[] { "Flame", "Refresh", "FinalText", "GiftImageSticker", "GiftImageText", "BottomCanvas" }) Make(name, ui);
@@ -490,6 +497,7 @@ public static class Scenes
         storeController.facebookPanel.position = storeController.storePanelUpPos.position;
         store.transform.position = storeController.storePanelUpPos.position;
         camera.GetComponent<GuideController>().hand = Make("Hand", ui, typeof(SpriteRenderer));
+        camera.GetComponent<GuideController>().hand.GetComponent<SpriteRenderer>().color = clear;
         camera.SetActive(true);
     }
 

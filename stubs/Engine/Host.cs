@@ -180,7 +180,7 @@ namespace UnityEngine
                     if (now) Wake(c);
                     else if (c is Behaviour b && b.enabled && c.awoken) Call(c, "OnDisable");
                 }
-                if (!now) { StopCoroutines(go); invokes.RemoveAll(i => i.owner.gameObject == go); }
+                if (!now) StopCoroutines(go);
             }
         }
 

@@ -300,24 +300,43 @@ public class ToolTests : GameTest
     [Fact]
     public void J38_TileLooks()
     {
-        // The first level's board pushed back, then brought forward again, as the level switches layers.
+        // Level 3 past the tutorials: its board with a frozen tile pushed back, then brought forward again, as the level switches layers.
         PlayerPrefs.SetInt("GuideFlag", 1);
+        PlayerPrefs.SetInt("LastSubmittedLevel", 3);
+        PlayerPrefsController.SetTutorialIndex(5);
         Load("Level2");
         LevelScene.WaitReady();
         var board = LevelScene.Input.groups[0];
         var tiles = LevelScene.Grid(0).transform.Cast<Transform>().ToList();
+        var frozen = tiles.Single(t => t.name.EndsWith("Frozen"));
+        // The colours of the tiles that are neither frozen nor a coloured copy.
+        var plain = tiles.Where(t => t != frozen && Letter(t).color == new Color(0.2f, 0.2f, 0.2f)).ToList();
+        // The tiles' own orders: CellSprite at the canvas's order less the cell's value, mask above the canvas, the honey above its CellSprite.
+        void Orders(int canvas, bool input)
+        {
+            Assert.Equal(canvas, board.GetComponent<Canvas>().sortingOrder);
+            Assert.All(tiles, t => Assert.Equal((canvas - t.GetComponent<CheckPosition>().value, canvas + 1, input), (Sprite(t, "CellSprite").sortingOrder, Sprite(t, "mask").sortingOrder, Letter(t).raycastTarget)));
+            Assert.Equal(Sprite(frozen, "CellSprite").sortingOrder + 1, Sprite(frozen, "Honey").sortingOrder);
+        }
+        Orders(500, true);
+
+        // Touching the frozen tile fades the ice text in, past the ice tutorial too.
+        var ice = GameObject.Find("IceTutorialText").GetComponent<Text>();
+        Assert.Equal(0f, ice.color.a);
+        LevelScene.Touch(frozen.gameObject);
+        Host.Run(0.3f);
+        Assert.Equal(1f, ice.color.a);
+
         board.GetComponent<WordCanvas>().SetState(false);
         Host.Run(1.05f);
         float dark = 0.2f - 0.11764706f;
-        Assert.Equal(-1500, board.GetComponent<Canvas>().sortingOrder);
-        Assert.All(tiles, t => Assert.Equal((-2000, -2000, false), (Sprite(t, "CellSprite").sortingOrder, Sprite(t, "mask").sortingOrder, Letter(t).raycastTarget)));
-        Assert.All(tiles, t => Assert.Equal((new Color(0xBC / 255f, 0x89 / 255f, 0x53 / 255f), new Color(dark, dark, dark, 0.5f)), (Sprite(t, "CellSprite").color, Letter(t).color)));
+        Orders(-1500, false);
+        Assert.All(plain, t => Assert.Equal((new Color(0xBC / 255f, 0x89 / 255f, 0x53 / 255f), new Color(dark, dark, dark, 0.5f)), (Sprite(t, "CellSprite").color, Letter(t).color)));
 
         board.GetComponent<WordCanvas>().SetState(true);
         Host.Run(1.05f);
-        Assert.Equal(500, board.GetComponent<Canvas>().sortingOrder);
-        Assert.All(tiles, t => Assert.Equal((0, 0, true), (Sprite(t, "CellSprite").sortingOrder, Sprite(t, "mask").sortingOrder, Letter(t).raycastTarget)));
-        Assert.All(tiles, t => Assert.Equal((Color.white, new Color(0.2f, 0.2f, 0.2f)), (Sprite(t, "CellSprite").color, Letter(t).color)));
+        Orders(500, true);
+        Assert.All(plain, t => Assert.Equal((Color.white, new Color(0.2f, 0.2f, 0.2f)), (Sprite(t, "CellSprite").color, Letter(t).color)));
     }
 
     [Fact]
