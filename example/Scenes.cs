@@ -257,7 +257,8 @@ public static class Scenes
             Make("Tab" + t, tabs.transform, typeof(Button));
             scrolls[t] = Make("Scroll", Make("List" + t, lists.transform).transform);
             if (t > 0) Row("Leader", scrolls[t].transform, typeof(Text), typeof(Text)).SetActive(false);
-            for (int k = 0; k < 3; k++) Row("Podium" + k, scrolls[t].transform, typeof(Text), typeof(Text), typeof(Text), typeof(Text));
+            // The period lists' podium rows are shown as their parsers fill them.
+            for (int k = 0; k < 3; k++) Row("Podium" + k, scrolls[t].transform, typeof(Text), typeof(Text), typeof(Text), typeof(Text)).SetActive(t == 0);
             Row("User" + t, users.transform, typeof(Text), typeof(InputField), typeof(Text), typeof(Text));
         }
         panel.SetActive(false);
@@ -267,6 +268,11 @@ public static class Scenes
         score.setCustomUrl = "user/score";
         (score.leaderBoardPanel, score.leaderboardTabButtons, score.leaderboardUserLists, score.leaderboardUserScores) = (panel, tabs.transform, lists.transform, users.transform);
         (score.scrollPanel, score.scrollPanelMonth, score.scrollPanelWeek, score.scrollPanelDay) = (scrolls[0], scrolls[1], scrolls[2], scrolls[3]);
+        for (int t = 0; t < 4; t++)
+        {
+            int tab = t;
+            tabs.transform.GetChild(t).GetComponent<Button>().onClick.AddListener(() => score.SetTabIndex(tab));
+        }
         var service = go.GetComponent<ServiceEvents>();
         (service.getLeaderboardLeadersUrl, service.getLeaderboardUrl, service.getLeaderboardUrlTypes) = ("leaderboard/leaders", "leaderboard", "leaderboard/types");
         (service.setTitleUrl, service.getSelfUrl, service.sendMessageUrl) = ("user/title", "user/self", "message");

@@ -97,9 +97,9 @@ public class ServerTests : GameTest
         Assert.Equal(new[] { "4. Oyuncu 1 200" }, Rows(score.scrollPanelMonth));
         Assert.Equal(new[] { "4. Oyuncu 1 200", "3. Oyuncu 1 200", "2. Oyuncu 1 200" }, Enumerable.Range(1, 3).Select(t => UserRow(score, t)));
 
-        // Tabs: the chosen tab's list and row show, its button is the pressed one.
+        // Tabs: pressing a tab shows its list and row, its button is the pressed one.
         Assert.True(score.leaderboardUserLists.GetChild(0).gameObject.activeSelf);
-        score.SetTabIndex(2);
+        score.leaderboardTabButtons.GetChild(2).GetComponent<Button>().onClick.Invoke();
         Assert.Equal(new[] { false, false, true, false }, Enumerable.Range(0, 4).Select(i => score.leaderboardUserLists.GetChild(i).gameObject.activeSelf));
         Assert.Equal(new[] { false, false, true, false }, Enumerable.Range(0, 4).Select(i => score.leaderboardUserScores.GetChild(i).gameObject.activeSelf));
         Assert.Equal(new[] { true, true, false, true }, Enumerable.Range(0, 4).Select(i => score.leaderboardTabButtons.GetChild(i).GetComponent<Button>().interactable));
@@ -131,6 +131,8 @@ public class ServerTests : GameTest
         Assert.Equal(new[] { "Loaded" }, View(score));
         Assert.Equal(0, me.BestScore);
         Assert.Equal("1. Oyuncu 1 0", UserRow(score, 0));
+        // One player: the period lists show only the first podium row.
+        Assert.Equal(new[] { true, false, false }, Enumerable.Range(1, 3).Select(i => Child(score.scrollPanelDay, i).activeSelf));
     }
 
     [Fact]
