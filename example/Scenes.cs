@@ -22,19 +22,22 @@ public static class Scenes
     public static void Register()
     {
         AddPrefabs();
+        // The editor's WordGameCreator is an asset: one for the whole run, handed to each load of "hexagonal".
+        var creator = ScriptableObject.CreateInstance<WordGameCreator>();
+        creator.wordGameList = new List<WordGame>();
         SceneManager.sceneLoaded += (scene, mode) =>
         {
             if (scene.name == "Splash") BuildSplash();
             else if (scene.name == "Menu") BuildMenu();
             else if (scene.name == "Level2") BuildLevel();
-            else if (scene.name == "hexagonal") BuildEditor();
+            else if (scene.name == "hexagonal") BuildEditor(creator);
         };
     }
 
     /// <summary>
     /// Level data, session and server objects. The engine wakes a scene's objects once all exist, so
-    /// they are built inactive, given their inspector values, then activated. UserObject and
-    /// ServerOperations live under the persistent UserObjectParent, LevelServiceEvents is persistent
+    /// they are built inactive, given their inspector values, then activated. UserObject,
+    /// ServerOperations and the Flurry session live under the persistent UserObjectParent, LevelServiceEvents is persistent
     /// itself: the menu and levels find them after the load.
     /// </summary>
     static void BuildSplash()
@@ -55,6 +58,8 @@ public static class Scenes
         constants.android_key = BackendServer.ApiId;
         constants.android_secret = BackendServer.Secret;
         user.AddComponent<SessionController>();
+        // The app's analytics session (Flurry): it starts here and ends only with the app.
+        Make("Flurry", parent.transform, typeof(main));
 
         levels.SetActive(true);
         service.SetActive(true);
@@ -445,7 +450,9 @@ public static class Scenes
             Make("Star", sticker.transform, typeof(Image)).GetComponent<Image>().color = clear;
             Make("Button", sticker.transform, typeof(Image));
         }
-        foreach (var name in new[] { "Flame", "Refresh", "FinalText", "GiftImageSticker", "GiftImageText", "BottomCanvas" }) Make(name, ui);
+        foreach (var name in new[] { "Flame", "Refresh", "GiftImageSticker", "GiftImageText", "BottomCanvas" }) Make(name, ui);
+        // The finished-level sticker: its Image shows one of the stickers (blank placeholders for the art).
+        Make("FinalText", ui, typeof(Image), typeof(FinalText)).GetComponent<FinalText>().stickers = Enumerable.Range(0, 3).Select(i => new Sprite { name = "Sticker" + i }).ToArray();
         Make("Effect", ui, typeof(ParticleSystem));
         Make("FacebookShare", ui, typeof(Button));
         var points = Make("Points", ui).transform;
@@ -510,9 +517,9 @@ public static class Scenes
     /// <summary>
     /// "hexagonal", the level editor: the camera with WordsController and its colour set, the grid
     /// dropdowns, word and category fields, copy buttons, the canvas a grid is laid on and the
-    /// canvas pushed grids are saved to (a slot each), and the WordGameCreator asset it fills.
+    /// canvas pushed grids are saved to (a slot each), and the run's WordGameCreator asset it fills.
     /// </summary>
-    static void BuildEditor()
+    static void BuildEditor(WordGameCreator creator)
     {
         var dropDowns = Make("DropDownSet");
         Make("Dropdown3", dropDowns.transform, typeof(Dropdown));
@@ -526,8 +533,7 @@ public static class Scenes
         cam.tag = "MainCamera";
         var editor = cam.GetComponent<WordsController>();
         editor.index = -1;
-        editor.wordGameList = ScriptableObject.CreateInstance<WordGameCreator>();
-        editor.wordGameList.wordGameList = new List<WordGame>();
+        editor.wordGameList = creator;
         editor.colorSet = new[] { Color.white, Color.red, new Color(0, 1, 0), new Color(0, 0, 1), new Color(0, 1, 1) };
         editor.dropDownSet = dropDowns.transform;
         editor.copyPanel = copyPanel.transform;

@@ -235,12 +235,18 @@ public class StoreTests : GameTest
     [Fact]
     public void J21_Analytics()
     {
+        // The app starts its Flurry session on Splash and logs "App Start" one second later; the session outlives the scenes.
+        Load("Splash");
+        Host.Step();
+        Assert.Equal((1, 0), (Count("FlurryAgent.onStartSession"), Count("FlurryAgent.logEvent")));
+        Host.Run(1f);
+        Assert.Equal(1, Count("FlurryAgent.logEvent", "App Start"));
+
         Load("Menu");
         Assert.Equal(1, Count("GoogleAnalyticsV3.StartSession"));
         Assert.Equal(1, Count("GoogleAnalyticsV3.LogScreen", "Menu"));
 
         var music = GameObject.Find("S&M/Music");
-        var flurry = Make("Flurry", null, typeof(main));
         music.GetComponent<MusicManager>().FirebaseStart();
         Host.Step();
         Assert.Equal(1, Count("FirebaseAnalytics.SetAnalyticsCollectionEnabled", "True"));
@@ -258,18 +264,11 @@ public class StoreTests : GameTest
         Assert.Equal(12, Convert.ToDouble(events[2].Parameters["index"]));
         Assert.Equal(1.5, Convert.ToDouble(events[3].Parameters["time"]));
 
-        Assert.Equal(1, Count("FlurryAgent.onStartSession"));
-        Assert.Equal(0, Count("FlurryAgent.logEvent"));
-        Host.Run(1f);
-        Assert.Equal(1, Count("FlurryAgent.logEvent", "App Start"));
-        UnityEngine.Object.Destroy(flurry);
-        Host.Step();
-        Assert.Equal(1, Count("FlurryAgent.onEndSession"));
-
         PlayerPrefs.SetInt("LastSubmittedLevel", 4);
         Load("Level2");
         Host.Step();
         Assert.Equal(1, Count("Answers.LogLevelStart", "Level: 5"));
+        Assert.Equal((1, 0), (Count("FlurryAgent.onStartSession"), Count("FlurryAgent.onEndSession")));
     }
 
     [Fact]

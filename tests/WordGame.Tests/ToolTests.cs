@@ -70,7 +70,6 @@ public class ToolTests : GameTest
     public void J31_LevelEditor()
     {
         var editor = Editor();
-        var creator = editor.wordGameList;
         editor.inputField.text = "ARI";
         editor.catergoryInputField.text = "Böcekler";
         editor.CreateSet(0);
@@ -112,12 +111,13 @@ public class ToolTests : GameTest
         editor.Remove();
         Assert.Same(pushed, editor.wordGame.wordObjects.Single());
 
-        // Saved: the level joins the creator's list and the editor starts over.
+        // Saved: the level joins the creator's list, which the reloaded editor holds, and the editor starts over.
         editor.SaveData();
         Host.Step();
-        Assert.Same(editor.wordGame, creator.wordGameList.Single());
+        var reloaded = Camera.main.GetComponent<WordsController>();
+        Assert.Same(editor.wordGame, reloaded.wordGameList.wordGameList.Single());
         Assert.Equal("hexagonal", Application.loadedLevelName);
-        Assert.Empty(Camera.main.GetComponent<WordsController>().wordGame.wordObjects);
+        Assert.Empty(reloaded.wordGame.wordObjects);
     }
 
     [Fact]
@@ -319,6 +319,9 @@ public class ToolTests : GameTest
             Assert.Equal(Sprite(frozen, "CellSprite").sortingOrder + 1, Sprite(frozen, "Honey").sortingOrder);
         }
         Orders(500, true);
+        // The finished-level sticker shows one of its stickers.
+        var sticker = GameObject.Find("FinalText");
+        Assert.Contains(sticker.GetComponent<Image>().sprite, sticker.GetComponent<FinalText>().stickers);
 
         // Touching the frozen tile fades the ice text in, past the ice tutorial too.
         var ice = GameObject.Find("IceTutorialText").GetComponent<Text>();
@@ -340,7 +343,7 @@ public class ToolTests : GameTest
     }
 
     [Fact]
-    public void J38_CopyStickerSphereTrail()
+    public void J38_CopySphereTrail()
     {
         var main = Make("Main", null, typeof(Text)).GetComponent<Text>();
         main.text = "Tebrikler";
@@ -349,9 +352,6 @@ public class ToolTests : GameTest
         var controller = Make("Copier", null, typeof(ComponentController)).GetComponent<ComponentController>();
         controller.mainGameObject = main.gameObject;
         controller.refGameObject = copy.gameObject;
-        var stickers = new[] { new Sprite(), new Sprite() };
-        var sticker = Make("Final", null, typeof(Image), typeof(FinalText));
-        sticker.GetComponent<FinalText>().stickers = stickers;
         var sphere = Make("Sphere");
         for (int i = 0; i < 3; i++) Make("Dot", sphere.transform, typeof(SpriteRenderer));
         sphere.AddComponent<SphereAnim>();
@@ -360,8 +360,7 @@ public class ToolTests : GameTest
 
         // The text's own members are copied onto the other one.
         Assert.Equal(("Tebrikler", 50), (copy.text, copy.resizeTextMaxSize));
-        Assert.Null(sticker.GetComponent<Image>().GetCopyOf(main));
-        Assert.Contains(sticker.GetComponent<Image>().sprite, stickers);
+        Assert.Null(Make("Image", null, typeof(Image)).GetComponent<Image>().GetCopyOf(main));
         foreach (Transform dot in sphere.transform) Assert.InRange(dot.GetComponent<SpriteRenderer>().color.a, 0.2f, 0.9999f);
         Assert.Equal(("Background", 20000), (trail.sortingLayerName, trail.sortingOrder));
     }
