@@ -98,7 +98,7 @@ public static class AESEncryption{
     public static string Decrypt(string encryptedBase64Text, string password){
         byte[] encryptedBytes = Convert.FromBase64String(encryptedBase64Text);
         byte[] plainTextBytes = Decrypt(encryptedBytes, password);
-        return Encoding.UTF8.GetString(plainTextBytes);
+        return plainTextBytes == null ? null : Encoding.UTF8.GetString(plainTextBytes);
     }
 
     public static byte[] Decrypt(byte[] encrypted, string password){

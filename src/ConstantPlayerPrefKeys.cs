@@ -27,24 +27,24 @@ public static class ConstantPlayerPrefKeys
     //Tutorial HandTutorial
     public const string KEY_TUTORIAL_HAND = "HandTutorial";
 
-    //Tutorial HandTutorial
-    public const string KEY_TUTORIAL_HINT = "HandTutorial";
+    //Tutorial HintTutorial
+    public const string KEY_TUTORIAL_HINT = "HintTutorial";
 
-    //Tutorial HandTutorial
-    public const string KEY_TUTORIAL_SKIP = "HandTutorial";
+    //Tutorial SkipTutorial
+    public const string KEY_TUTORIAL_SKIP = "SkipTutorial";
 
-    //Tutorial HandTutorial
-    public const string KEY_TUTORIAL_MIXER = "HandTutorial";
+    //Tutorial MixerTutorial
+    public const string KEY_TUTORIAL_MIXER = "MixerTutorial";
 
-    //Tutorial HandTutorial
-    public const string KEY_TUTORIAL_ICY = "HandTutorial";
+    //Tutorial IcyTutorial
+    public const string KEY_TUTORIAL_ICY = "IcyTutorial";
 
-    //Tutorial HandTutorial
-    public const string KEY_TUTORIAL_GOLDEN = "HandTutorial";
+    //Tutorial GoldenTutorial
+    public const string KEY_TUTORIAL_GOLDEN = "GoldenTutorial";
 
-    //Tutorial HandTutorial
-    public const string KEY_TUTORIAL_ALL_COMPLETED = "HandTutorial";
+    //Tutorial AllTutorialsCompleted
+    public const string KEY_TUTORIAL_ALL_COMPLETED = "AllTutorialsCompleted";
 
-    //Tutorial HandTutorial
-    public const string KEY_TUTORIAL_INDEX = "HandTutorial";
+    //Tutorial TutorialIndex
+    public const string KEY_TUTORIAL_INDEX = "TutorialIndex";
 }

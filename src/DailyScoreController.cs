@@ -28,7 +28,7 @@ public class DailyScoreController : MonoBehaviour {
 			dailyScoreList = new List<string>();
 			if(!PlayerPrefs.HasKey("LastDailyScore"))
 			{
-				PlayerPrefs.SetString("LastDailyScore", DateTime.Now.ToString());
+				PlayerPrefs.SetString("LastDailyScore", DateTime.Now.ToString("o"));
 			}
 		}
 	}
@@ -50,25 +50,27 @@ public class DailyScoreController : MonoBehaviour {
 	public void AddDailyScore(int value)
 	{
 		string LastScore = PlayerPrefs.GetString("LastDailyScore");
-		// Parsed with the current culture, the same culture that wrote it with DateTime.ToString.
-		DateTime dt = Convert.ToDateTime( LastScore );
+		// Saved in the round-trip format, so a change of the device's culture still reads it.
+		DateTime dt = PlayerPrefsController.ParseDate( LastScore );
 		DateTime now = DateTime.Now;
 
 		TimeSpan timeReference = now.Subtract(dt);
 
 		Debug.Log("Zaman Farkı : "+timeReference.Hours);
 		// TotalHours is the whole span, so this fires when the clock moved backwards by more than
-		// one hour, however many days; the score is then discarded, not added.
+		// one hour, however many days; the score is then discarded, not added, and the last time
+		// restarts from now.
 		if(timeReference.TotalHours < -1)
 		{
 			Debug.Log("Reset All Scores");
 			ResetAllScores();
+			PlayerPrefs.SetString("LastDailyScore", DateTime.Now.ToString("o"));
 			return;
 		}
 		
 		// A missing key reads as 0, so the first score of a day starts from zero.
 		PlayerPrefs.SetInt(ChangeFormat(DateTime.Now) + "_Daily",PlayerPrefs.GetInt(ChangeFormat(DateTime.Now) + "_Daily")+value);
-		PlayerPrefs.SetString("LastDailyScore", DateTime.Now.ToString());
+		PlayerPrefs.SetString("LastDailyScore", DateTime.Now.ToString("o"));
 	}
 
 	public int GetDailyScore()

@@ -114,11 +114,12 @@ public class DataController : MonoBehaviour
     public void TryAgain()
     {
         isCompleted = false;
-        StartCoroutine(CR_GetAllUsers());
+        StartCoroutine(CR_GetAllUsers(true));
     }
 
     private void CheckIsCompleted()
     {
+        CancelInvoke("LoadFirstLevel");
         if (isCompleted)
         {
             GameObject.Find("LevelServiceEvents").GetComponent<LevelServiceEvents>().allWordGames = allWordGames;
@@ -148,7 +149,7 @@ public class DataController : MonoBehaviour
         Debug.Log("Try Save All Word Games ... Iteration : " + iteration);
         try
         {
-            FileStream filestream = new FileStream(Application.persistentDataPath + "/AllWordGames.dat", FileMode.Create);
+            using FileStream filestream = new FileStream(Application.persistentDataPath + "/AllWordGames.dat", FileMode.Create);
             BinaryFormatter bf1 = new BinaryFormatter();
 
             bf1.Serialize(filestream, allWordGames);
@@ -238,7 +239,7 @@ public class DataController : MonoBehaviour
 
             for (int i = 0; i < numbers.Length; i++)
             {
-                float power = 1000 / Mathf.Pow(10, i);
+                float power = 1000000 / Mathf.Pow(100, i);
                 result = result + (int)power * int.Parse(numbers[i]);
             }
 
@@ -352,8 +353,9 @@ public class DataController : MonoBehaviour
         }
         catch (Exception e)
         {
+            // Nothing is left to load from, so the menu follows without levels.
             PlayerPrefs.SetInt("CurrentVersion", -1);
-            CheckIsCompleted();
+            Invoke("LoadFirstLevel", Mathf.Max(0, 5.5f - Time.time));
         }
     }
 
@@ -491,9 +493,9 @@ public class WordObject
 
     public WordObject()
     {
-        List<string> wordList = new List<string>();
+        wordList = new List<string>();
         List<string> currentScreenCopies = new List<string>();
-        List<string> copies = new List<string>();
+        copies = new List<string>();
     }
 
     public WordObject(List<string> wordList, string chars, string category, string gridType, List<string> copies)

@@ -37,8 +37,12 @@ public class Debugger : MonoBehaviour {
 
 	public void SetLastSubmitted()
 	{
-		// Throws FormatException on non-numeric input.
-		PlayerPrefs.SetInt("LastSubmittedLevel" , int.Parse(levelInputField.text));
+		// Text that is not a number sets nothing.
+		int level;
+		if (int.TryParse(levelInputField.text, out level))
+		{
+			PlayerPrefs.SetInt("LastSubmittedLevel" , level);
+		}
 	}
 	// Update is called once per frame
 	void Update ()

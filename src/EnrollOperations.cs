@@ -422,9 +422,12 @@ public class EnrollOperations : MonoBehaviour
             {
                 WaitPanel.SetActive(false);
             }
-            // This branch is reached only when UserObject was not found, so userObject is null
-            // here.
-            userObject.GetComponent<SessionController>().LogOut();
+            // This branch is reached only when UserObject was not found; the SessionController
+            // that LogOut belongs to lives on UserObject, so it is called only when one exists.
+            if (userObject != null)
+            {
+                userObject.GetComponent<SessionController>().LogOut();
+            }
         }
 
         if (success)

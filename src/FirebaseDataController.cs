@@ -23,8 +23,8 @@ public class FirebaseDataController : MonoBehaviour
 		if (dependencyStatus != Firebase.DependencyStatus.Available)
 		{
 
-			// The continuation may run off the main thread, so InitializeFirebase can run there as
-			// well.
+			// The continuation is scheduled on the main thread, where InitializeFirebase's
+			// InvokeRepeating must run.
 			Firebase.FirebaseApp.FixDependenciesAsync().ContinueWith((task =>
 			{
 				dependencyStatus = Firebase.FirebaseApp.CheckDependencies();
@@ -35,7 +35,7 @@ public class FirebaseDataController : MonoBehaviour
 					UnityEngine.Debug.LogError(
 					"Could not resolve all Firebase dependencies: " + dependencyStatus);
 				}
-			}));
+			}), System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext());
 		}
 		else
 		{

@@ -158,6 +158,8 @@ public class GAParser : MonoBehaviour
 			}
 			else
 			{
+				// A layer the level does not hold leaves nothing to return.
+				tempLevelLayer = null;
 				foreach(LevelLayer item in AllLevels[level])
 				{
 					if(item.layer == layer+1)

@@ -325,7 +325,7 @@ public class GroupController : MonoBehaviour {
 
     public void Solve(bool isTutorial = false)
     {
-        if (skipCount > 0 || PlayerPrefsController.GetTutorialIndex() == 2)
+        if (skipCount > 0 || isTutorial || PlayerPrefsController.GetTutorialIndex() == 2)
         {
             if (PlayerPrefsController.GetTutorialIndex() == 2 && isSkipTutorialInProgress)
             {
@@ -884,7 +884,7 @@ public class GroupController : MonoBehaviour {
         }
         else
         {
-            pos2 = new Vector3(pos2.x + Random.Range(1.2f, 2f), pos2.y, pos2.z);
+            pos2 = new Vector3(pos2.x - Random.Range(1.2f, 2f), pos2.y, pos2.z);
         }
 
         var path = new[] { pos1, pos2, targetPosition };

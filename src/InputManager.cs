@@ -432,7 +432,7 @@ public class InputManager : MonoBehaviour
 	public void RewardDayCheck()
 	{
 		string @string = global::UnityEngine.PlayerPrefs.GetString("RewardDate");
-		DateTime dateTime = Convert.ToDateTime(@string);
+		DateTime dateTime = PlayerPrefsController.ParseDate(@string);
 		DateTime now = DateTime.Now;
 		TimeSpan timeSpan = now.Subtract(dateTime);
 	}
@@ -1340,12 +1340,15 @@ public class InputManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Re-enables input and the tile. It runs once for each tile, so activation turns back on as
-	/// soon as the first tile lands.
+	/// Re-enables the tile. It runs once for each tile; input turns back on when the last tile
+	/// lands.
 	/// </summary>
 	public void RollBackSingleObject(GameObject singleDot, bool isLast = false)
 	{
-		activation = true;
+		if (isLast)
+		{
+			activation = true;
+		}
 		singleDot.gameObject.GetComponent<CheckPosition>().enabled = true;
 		singleDot.transform.GetChild(0).GetComponent<Text>().raycastTarget = true;
 		singleDot.gameObject.GetComponent<CheckPosition>().Activate(false, 0.01f);

@@ -270,9 +270,10 @@ public class LoginOperations : MonoBehaviour
             {
                 userItem = new UserItem();
             }
-            // int.Parse throws on an empty or non-numeric password, which stops the login before
-            // any request is sent.
-            userItem.Password = int.Parse(pass);
+            // An empty or non-numeric password is kept as 0 here; the typed text is what is sent.
+            int password;
+            int.TryParse(pass, out password);
+            userItem.Password = password;
 
             GameObject userObject = GameObject.Find("UserObject");
             if (userObject != null)

@@ -206,8 +206,8 @@ public class MenuController : MonoBehaviour
             // Both dates are backdated one day so the first dayCheck sees exactly 1 day and the
             // day-0 gift is available. notifFlag keeps the panel from opening on this first
             // launch.
-            PlayerPrefs.SetString("PlayDate", System.DateTime.Now.AddDays(-1).ToString());
-            PlayerPrefs.SetString("RewardDate", System.DateTime.Now.AddDays(-1).ToString());
+            PlayerPrefs.SetString("PlayDate", System.DateTime.Now.AddDays(-1).ToString("o"));
+            PlayerPrefs.SetString("RewardDate", System.DateTime.Now.AddDays(-1).ToString("o"));
            // The seed is the product of the clock fields, so any zero field gives 0. For example,
            // 14:00:33 gives 14*0*33 = 0, and the largest value is 23*59*59 = 80063.
            int seedNumber =System.DateTime.Now.Hour*System.DateTime.Now.Minute*System.DateTime.Now.Second;           
@@ -256,10 +256,9 @@ public class MenuController : MonoBehaviour
     {
         string lastDate = PlayerPrefs.GetString("PlayDate");
        
-        // Convert.ToDateTime parses with the current culture, the same one DateTime.ToString used
-        // when PlayDate was saved. TimeSpan.Days truncates, so 23h59m since the last claim still
-        // counts as 0 days.
-        DateTime oldDate = System.Convert.ToDateTime(lastDate);
+        // PlayDate is saved in the round-trip format, so a change of the device's culture still
+        // reads it. TimeSpan.Days truncates, so 23h59m since the last claim still counts as 0 days.
+        DateTime oldDate = PlayerPrefsController.ParseDate(lastDate);
         DateTime newDate = DateTime.Now;
         TimeSpan different = newDate.Subtract(oldDate);
 
@@ -327,6 +326,7 @@ public class MenuController : MonoBehaviour
     GameObject x2Button;
     public void Setx2ButtonEvent()
     {
+        x2Button.GetComponent<Button>().onClick.RemoveAllListeners();
         x2Button.GetComponent<Button>().onClick.AddListener(() =>
         {
             AdSingleton<AdManager>.instance.Showx2VideoAd();
@@ -425,7 +425,7 @@ public class MenuController : MonoBehaviour
         int rewardIndex = 0;
 
         string lastDate = PlayerPrefs.GetString("PlayDate");
-        DateTime oldDate = System.Convert.ToDateTime(lastDate);
+        DateTime oldDate = PlayerPrefsController.ParseDate(lastDate);
 
         DateTime newDate = DateTime.Now;
         TimeSpan different = newDate.Subtract(oldDate);
@@ -480,7 +480,7 @@ public class MenuController : MonoBehaviour
                 // GiftIndex is advanced and PlayDate is saved together. A second tap on the same
                 // day then sees Days < 1 and grants nothing.
                 PlayerPrefs.SetInt("GiftIndex", PlayerPrefs.GetInt("GiftIndex") + 1);
-                saveDate = System.Convert.ToString(newDate);
+                saveDate = newDate.ToString("o");
                 PlayerPrefs.SetString("PlayDate", saveDate);
         }
         else if (different.Days < 1)
@@ -514,8 +514,12 @@ public class MenuController : MonoBehaviour
         {
             Destroy(giftPackage.GetComponent<Animator>());
         });
-        giftPackage.transform.GetChild(0).transform.GetChild(rewardIndex - 1).gameObject.SetActive(true);
-        collectedGift = giftPackage.transform.GetChild(0).transform.GetChild(rewardIndex - 1).transform;
+        // A claim refused today has no reward child to reveal.
+        if (rewardIndex > 0)
+        {
+            giftPackage.transform.GetChild(0).transform.GetChild(rewardIndex - 1).gameObject.SetActive(true);
+            collectedGift = giftPackage.transform.GetChild(0).transform.GetChild(rewardIndex - 1).transform;
+        }
         Transform innerGift = giftPackage.transform.GetChild(0).transform;
         // The inner gift rises 3 units, then drops 2, ending 1 unit above its start while it
         // scales up.
@@ -769,7 +773,7 @@ public class MenuController : MonoBehaviour
     public void FireEffect()
     {
         // Killing the running tweens restarts the fade cleanly if it is triggered again mid-fade.
-        fireEffect.transform.DOKill();
+        fireEffect.DOKill();
         fireEffect.DOFade(.8f, 1f).OnComplete(() =>
         {
             FadeOut();
@@ -799,7 +803,7 @@ public class MenuController : MonoBehaviour
     {
         bool b=false;
         string lastDate = PlayerPrefs.GetString("PlayDate");
-        DateTime oldDate = System.Convert.ToDateTime(lastDate);
+        DateTime oldDate = PlayerPrefsController.ParseDate(lastDate);
 
         DateTime newDate = DateTime.Now;
         TimeSpan different = newDate.Subtract(oldDate);

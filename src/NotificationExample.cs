@@ -27,8 +27,8 @@ public class NotificationExample : MonoBehaviour
     /// </summary>
     public void DailyNotif()
     {
-        DateTime nextGift = Convert.ToDateTime(PlayerPrefs.GetString("PlayDate")).AddDays(1);
-        // PlayDate is saved to the second, so the delay is rounded up to whole seconds.
+        DateTime nextGift = PlayerPrefsController.ParseDate(PlayerPrefs.GetString("PlayDate")).AddDays(1);
+        // The delay is rounded up to whole seconds.
         TimeSpan delay = TimeSpan.FromSeconds(Math.Max(0, Math.Ceiling((nextGift - DateTime.Now).TotalSeconds)));
         Send(DAILY_NOTIFICATION_ID, delay, "Your daily gift is ready", "Open the game and collect today's gift!", NotificationIcon.Star);
     }

@@ -1,8 +1,10 @@
+using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
 /// Power-up counts and tutorial progress kept in PlayerPrefs under the keys of
-/// ConstantPlayerPrefKeys.
+/// ConstantPlayerPrefKeys, and the reading of the dates saved there.
 /// </summary>
 public static class PlayerPrefsController
 {
@@ -38,9 +40,18 @@ public static class PlayerPrefsController
         SetPowerUpCount(powerUp, GetPowerUpCount(powerUp) + amount);
     }
 
+    // Dates are saved with ToString("o"), which reads back in any culture; one saved before in
+    // the device's own culture is read as before.
+    public static DateTime ParseDate(string date)
+    {
+        DateTime result;
+        return DateTime.TryParseExact(date, "o", CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out result) ? result : Convert.ToDateTime(date);
+    }
+
+    // Until the index has a key of its own, it is the value saved before under the hand key.
     public static int GetTutorialIndex()
     {
-        return PlayerPrefs.GetInt(ConstantPlayerPrefKeys.KEY_TUTORIAL_INDEX);
+        return PlayerPrefs.GetInt(ConstantPlayerPrefKeys.KEY_TUTORIAL_INDEX, PlayerPrefs.GetInt(ConstantPlayerPrefKeys.KEY_TUTORIAL_HAND));
     }
 
     public static void SetTutorialIndex(int index)
@@ -50,24 +61,7 @@ public static class PlayerPrefsController
 
     public static bool IsAllTutorialsCompleted()
     {
-        return PlayerPrefs.GetInt(ConstantPlayerPrefKeys.KEY_TUTORIAL_ALL_COMPLETED) >= ALL_TUTORIALS_COMPLETED_INDEX;
-    }
-
-    // The step at which a tutorial type is shown. Mixer and skip share step 2.
-    private static int GetTutorialStep(TutorialType type)
-    {
-        switch (type)
-        {
-            case TutorialType.Hint:
-                return 1;
-            case TutorialType.Mix:
-            case TutorialType.Skip:
-                return 2;
-            case TutorialType.Icy:
-                return 3;
-            default:
-                return 4;
-        }
+        return GetTutorialIndex() >= ALL_TUTORIALS_COMPLETED_INDEX;
     }
 
     private static string GetTutorialKey(TutorialType type)
@@ -87,25 +81,14 @@ public static class PlayerPrefsController
         }
     }
 
-    // Every tutorial key shares one value with the tutorial index, so a type counts as complete
-    // once the stored step has passed the type's own step.
+    // Each tutorial type keeps its own flag: 1 complete, else not.
     public static bool GetTutorialTypeStatus(TutorialType type)
     {
-        return PlayerPrefs.GetInt(GetTutorialKey(type)) > GetTutorialStep(type);
+        return PlayerPrefs.GetInt(GetTutorialKey(type)) == 1;
     }
 
-    // 1 moves the step past this type (never back); 0 moves it back to this type's step.
     public static void SetTutorialTypeStatus(TutorialType type, int status)
     {
-        var key = GetTutorialKey(type);
-        var step = GetTutorialStep(type);
-        if (status == 1 && PlayerPrefs.GetInt(key) <= step)
-        {
-            PlayerPrefs.SetInt(key, step + 1);
-        }
-        else if (status == 0 && PlayerPrefs.GetInt(key) > step)
-        {
-            PlayerPrefs.SetInt(key, step);
-        }
+        PlayerPrefs.SetInt(GetTutorialKey(type), status);
     }
 }

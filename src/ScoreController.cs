@@ -77,9 +77,8 @@ public class ScoreController : MonoBehaviour {
     /// Resizes only when the digit count changes.
     /// </summary>
     public void CheckScoreText() {
-        // The float playerScore is turned into text here, so a fractional value adds characters to
-        // the count.
-        scoreLenght = string.Empty + playerScore;
+        // The width is set for the score being animated to, so its digits fit when it arrives.
+        scoreLenght = string.Empty + targetScore;
         if (lastScoreLenght != scoreLenght.Length)
         {
             lastScoreLenght = scoreLenght.Length;

@@ -286,7 +286,7 @@ public class ScoreServiceEvents : MonoBehaviour
         scrollPanelMonth.SetActive(false);
         for (int j = 0; j < 3; j++)
         {
-            scrollPanelMonth.transform.GetChild(j).gameObject.SetActive(false);
+            scrollPanelMonth.transform.GetChild(j + 1).gameObject.SetActive(false);
         }
         foreach (JSONObject item in leaderboardMonth.list)
         {
@@ -345,7 +345,7 @@ public class ScoreServiceEvents : MonoBehaviour
         int i = 0; scrollPanelWeek.SetActive(false);
         for (int j = 0; j < 3; j++)
         {
-            scrollPanelWeek.transform.GetChild(j).gameObject.SetActive(false);
+            scrollPanelWeek.transform.GetChild(j + 1).gameObject.SetActive(false);
         }
         foreach (JSONObject item in leaderboardWeek.list)
         {
@@ -395,7 +395,7 @@ public class ScoreServiceEvents : MonoBehaviour
         int i = 0; scrollPanelDay.SetActive(false);
         for (int j = 0; j < 3; j++)
         {
-            scrollPanelDay.transform.GetChild(j).gameObject.SetActive(false);
+            scrollPanelDay.transform.GetChild(j + 1).gameObject.SetActive(false);
         }
         foreach (JSONObject item in leaderboardDay.list)
         {

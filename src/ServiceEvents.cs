@@ -104,6 +104,8 @@ public class ServiceEvents : MonoBehaviour
 			sendMessagePanel.transform.GetChild (2).gameObject.SetActive (false);
 			sendMessagePanel.transform.GetChild (3).gameObject.SetActive (false);
 			sendMessagePanel.transform.GetChild (4).gameObject.SetActive (true);
+			sendMessagePanel.transform.GetChild (5).gameObject.SetActive (false);
+			sendMessagePanel.transform.GetChild (6).gameObject.SetActive (false);
 			// The token from PlayerPrefs goes into every request. If the key is missing, GetString
 			// returns an empty string and the request still goes out.
 			CreateFormField form = new CreateFormField (PlayerPrefs.GetString ("TOKEN"));
@@ -447,14 +449,12 @@ public class ServiceEvents : MonoBehaviour
 			string jsonStr = form.GetLeaderboardTypes ().ToString ();
 			CoroutineWithData sessionControl = new CoroutineWithData (this, GetLeaderboardTypes (jsonStr));
 			yield return sessionControl.coroutine;
-			// The "true"/"false" results here are inverted compared with the other wrappers:
-			// success yields nothing and failure yields "true". Callers reading the result get
-			// that inverted value.
 			if ((string)sessionControl.result == "true") {
 				Debug.Log ("Leaderboard types başarılı.");
+				yield return "true";
 			} else {
 				GetComponent <ScoreServiceEvents> ().LeaderboardError ();
-				yield return "true";
+				yield return "false";
 			}
 		} else {
 			Debug.Log ("Leaderboard types object is NULL");

@@ -29,11 +29,11 @@ public class SessionController : MonoBehaviour
         // smaller than a Unix time.
         DateTime epochStart = new System.DateTime(1970, 1, 1, 8, 0, 0, System.DateTimeKind.Utc);
         double timestamp = (System.DateTime.UtcNow - epochStart).TotalSeconds;
-        // Convert.ToInt32 throws OverflowException once the value passes int.MaxValue. Time.time *
-        // 1000000 reaches that after about 2147 seconds of play, which is roughly 36 minutes.
+        // Time.time * 1000000 passes int.MaxValue after about 2147 seconds of play (roughly 36
+        // minutes), so it is converted to a long.
         string uniqueID = Application.systemLanguage +
                     "-" + string.Format("{0:X}", Convert.ToInt32(timestamp)) +
-                    "-" + string.Format("{0:X}", Convert.ToInt32(Time.time * 1000000)) +
+                    "-" + string.Format("{0:X}", Convert.ToInt64(Time.time * 1000000)) +
                     "-" + string.Format("{0:X}", random.Next(1000000000));
         Debug.Log("Generated Unique ID: "+uniqueID);
         return uniqueID;

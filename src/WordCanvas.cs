@@ -42,7 +42,7 @@ public class WordCanvas : MonoBehaviour {
                 for (int j = 0; j < wordSet.GetChild(i).childCount; j++) {
                     if (wordSet.GetChild(i).GetChild(j).CompareTag("Frozen")) {
                         SpriteRenderer frozen = wordSet.GetChild(i).GetChild(j).GetComponent<SpriteRenderer>();
-                        frozen.sortingOrder -= (wordSet.GetChild(i).GetChild(2).GetComponent<SpriteRenderer>().sortingOrder + 1);
+                        frozen.sortingOrder = (wordSet.GetChild(i).GetChild(2).GetComponent<SpriteRenderer>().sortingOrder + 1);
                     }
                 }
                 wordSet.GetChild(i).GetComponent<CellColorController>().Activate(false);
@@ -61,7 +61,7 @@ public class WordCanvas : MonoBehaviour {
                 for (int j = 0; j < wordSet.GetChild(i).childCount; j++) {
                     if (wordSet.GetChild(i).GetChild(j).CompareTag("Frozen")) {
                         SpriteRenderer frozen = wordSet.GetChild(i).GetChild(j).GetComponent<SpriteRenderer>();
-                        frozen.sortingOrder -= (wordSet.GetChild(i).GetChild(2).GetComponent<SpriteRenderer>().sortingOrder + 1);
+                        frozen.sortingOrder = (wordSet.GetChild(i).GetChild(2).GetComponent<SpriteRenderer>().sortingOrder + 1);
                     }
                 }
                 wordSet.GetChild(i).GetComponent<CellColorController>().Activate(true);

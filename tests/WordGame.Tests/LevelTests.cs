@@ -225,10 +225,10 @@ public class LevelTests : GameTest
         Assert.Equal(2, PlayerPrefsController.GetTutorialIndex());
         Assert.True(Input.activation);
 
-        // Level 2 at index 2: the mixer and then the skip tutorial, both free (the menu's first launch gave 5 of each).
+        // Level 2 at index 2: the mixer and then the skip tutorial, both free, the skip even with none left.
         PlayerPrefs.SetInt("LastSubmittedLevel", 2);
         PlayerPrefs.SetInt("MixerCount", 5);
-        PlayerPrefs.SetInt("SkipCount", 5);
+        PlayerPrefs.SetInt("SkipCount", 0);
         Load("Level2");
         LevelScene.WaitReady();
         Input.ChangeSortingType();
@@ -238,8 +238,8 @@ public class LevelTests : GameTest
         Input.SolveCurrentGroup();
         Assert.Equal(3, PlayerPrefsController.GetTutorialIndex());
         Assert.True(Host.RunUntil(() => PlayerPrefs.GetInt("LastSubmittedSet") == 1, 5f));
-        Assert.Equal(5, PlayerPrefs.GetInt("MixerCount"));
-        Assert.Equal(5, PlayerPrefs.GetInt("SkipCount"));
+        Assert.Equal((5, 0), (PlayerPrefs.GetInt("MixerCount"), PlayerPrefs.GetInt("SkipCount")));
+        Assert.False(Camera.main.GetComponent<StoreController>().storePanelState);
         NoExceptions();
     }
 
@@ -268,18 +268,19 @@ public class LevelTests : GameTest
         PlayerPrefs.SetInt("LastSubmittedLevel", 4);
         Load("Level2");
         LevelScene.WaitReady();
-        Assert.Equal(5, PlayerPrefsController.GetTutorialIndex());
+        Assert.Equal((5, 1), (PlayerPrefsController.GetTutorialIndex(), PlayerPrefs.GetInt("HandTutorial")));
         var golden = LevelScene.Grid(0).transform.Cast<Transform>().Single(t => t.CompareTag("Golden"));
         var shine = golden.Find("CellSprite").GetComponent<_2dxFX_Shiny_Reflect>();
         Assert.Equal(("6-2", 1f, true), (golden.name, shine.Intensity, shine.UseShinyCurve));
         LevelScene.Trace(0, 4, 5, 6);
         Assert.True(Host.RunUntil(() => Camera.main.GetComponent<ScoreController>().targetScore == 360, 5f));
 
+        // Each tutorial type keeps its own flag, apart from the index and the others.
         var manager = Make("Tutorials", null, typeof(TutorialManager)).GetComponent<TutorialManager>();
-        Assert.True(manager.IsTutorialComplete(TutorialType.Golden));
-        manager.SetTutorialToCompelted(TutorialType.Icy, false);
-        Assert.False(manager.IsTutorialComplete(TutorialType.Icy));
-        Assert.Equal(3, PlayerPrefsController.GetTutorialIndex());
+        manager.SetTutorialToCompelted(TutorialType.Golden, true);
+        Assert.Equal((true, false, 5), (manager.IsTutorialComplete(TutorialType.Golden), manager.IsTutorialComplete(TutorialType.Icy), PlayerPrefsController.GetTutorialIndex()));
+        manager.SetTutorialToCompelted(TutorialType.Golden, false);
+        Assert.False(manager.IsTutorialComplete(TutorialType.Golden));
         NoExceptions();
     }
 

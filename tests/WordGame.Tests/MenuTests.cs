@@ -56,12 +56,21 @@ public class MenuTests : GameTest
         foreach (var key in new[] { "HintCount", "MixerCount", "SkipCount" }) PlayerPrefs.SetInt(key, 2);
     }
 
+    /// <summary>Runs a step with the device set to another language and region.</summary>
+    static void InCulture(string name, Action step)
+    {
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo(name);
+        try { step(); }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+    }
+
     Button Slot(int day) { return menu.giftPanel.transform.GetChild(day).GetComponent<Button>(); }
 
     [Fact]
     public void J04_MenuStart()
     {
-        OpenMenu();
+        InCulture("ko-KR", OpenMenu);
 
         Assert.Equal((1, 1), (PlayerPrefs.GetInt("Music"), PlayerPrefs.GetInt("Sound")));
         Assert.Equal((10, 5, 5), Counts());
@@ -79,6 +88,11 @@ public class MenuTests : GameTest
         Assert.False(menu.musicPassiveObject.activeSelf);
         Assert.False(menu.soundPassiveObject.activeSelf);
         Assert.True(GameObject.Find("S&M/Music").GetComponent<AudioSource>().isPlaying);
+
+        // The device's region changes: the next start still reads the saved dates.
+        InCulture("tr-TR", OpenMenu);
+        Assert.DoesNotContain(Host.Log, l => l.StartsWith("Exception"));
+        Assert.True(menu.giftIcon.activeSelf);
     }
 
     [Fact]
@@ -171,10 +185,10 @@ public class MenuTests : GameTest
         // The panel offers no slot for a second claim today.
         Assert.DoesNotContain(Enumerable.Range(0, 7), day => Slot(day).interactable);
 
-        // CollectGift itself refuses it too: nothing is granted, the day and the date stay, no
-        // second reminder is scheduled. It then reveals reward child rewardIndex - 1 = -1 and throws.
+        // CollectGift itself refuses it too, and its animation still runs: nothing is granted, the
+        // day and the date stay, no second reminder is scheduled.
         string playDate = PlayerPrefs.GetString("PlayDate");
-        Assert.NotNull(Record.Exception(() => menu.CollectGift(1)));
+        Assert.Null(Record.Exception(() => menu.CollectGift(1)));
         Assert.Equal((3, 3, 2), Counts());
         Assert.Equal((1, playDate), (PlayerPrefs.GetInt("GiftIndex"), PlayerPrefs.GetString("PlayDate")));
         Assert.Single(NotificationManager.Scheduled);

@@ -12,6 +12,8 @@ public class RequestTests : GameTest
             form.SetUserDailyScore(new List<string> { "t*15" }).ToString());
         Assert.Equal("{\"token\":\"tok\",\"data\":{\"score\":120},\"options\":\"\"}", form.SetUserScore(120).ToString());
 
+        // No stored device id after more than 36 minutes of play: one is still made.
+        Host.Step(2200f);
         var enroll = form.Enroll_FormField("api", "secret");
         string uuid = PlayerPrefs.GetString("PlayerUUID");
         Assert.Equal(uuid, enroll.GetField("data").GetField("device_number").str);

@@ -110,6 +110,14 @@ public class ServerTests : GameTest
         Host.Run(0.5f);
         Assert.True(score.leaderBoardPanel.activeSelf);
         Assert.Single(Rows(score.scrollPanel));
+
+        // The per-type boards once the others have left: "true" to a caller; each list keeps its leader row and only the player's podium row.
+        lock (server.Sync) server.Players.RemoveAll(p => p != me);
+        var types = new CoroutineWithData(score, Service.CR_GetLeaderboardTypes());
+        Host.Run(0.5f);
+        Assert.Equal("true", types.result);
+        foreach (var list in new[] { score.scrollPanelMonth, score.scrollPanelWeek, score.scrollPanelDay })
+            Assert.Equal(new[] { true, true, false, false }, Enumerable.Range(0, 4).Select(i => Child(list, i).activeSelf));
     }
 
     [Fact]
@@ -123,6 +131,9 @@ public class ServerTests : GameTest
 
         score.OpenLeaderBoard();
         Assert.True(Host.RunUntil(() => View(score).SequenceEqual(new[] { "Error" }), 5));
+        var types = new CoroutineWithData(score, Service.CR_GetLeaderboardTypes());
+        Host.Run(0.5f);
+        Assert.Equal("false", types.result);
 
         SetServer(server.Origin);
         score.LeaderboardTryAgain();
@@ -199,6 +210,12 @@ public class ServerTests : GameTest
         Host.Run(0.5f);
         Assert.Equal(new[] { 6 }, Shown(service));
         Assert.Empty(server.Messages);
+
+        // The email corrected: the bad-email error gives way to waiting, then success.
+        service.userEmail.text = "ali@example.com";
+        service.SendUserMessageEvent();
+        Assert.Equal(new[] { 4 }, Shown(service));
+        Assert.True(Host.RunUntil(() => Shown(service).SequenceEqual(new[] { 3 }), 5));
     }
 
     [Fact]
@@ -275,6 +292,9 @@ public class ServerTests : GameTest
         Assert.True(login.WaitPanel.activeSelf);
         Assert.True(Host.RunUntil(() => !login.WaitPanel.activeSelf, 5));
         Assert.Null(me.ParentId);
+        Type(login, BackendServer.ParentGsm, "abc");
+        login.Login_SendInfo();
+        Assert.True(Host.RunUntil(() => !login.WaitPanel.activeSelf, 5));
 
         var form = new CreateFormField(me.Token);
         var wrong = new CoroutineWithData(login, login.Login_SimpleOp(form.Login_FormField(BackendServer.ParentGsm, "9999").ToString()));

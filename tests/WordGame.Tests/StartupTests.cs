@@ -93,6 +93,15 @@ public class StartupTests : GameTest
         Assert.Equal("", PlayerPrefs.GetString("TOKEN"));
         Assert.Contains("Check Your Connection...", Host.Log);
         Assert.Single(server.Players);
+
+        // After 36 minutes of play a fallback id is still made; a user check with no UserObject reports "false".
+        Host.Step(2200f);
+        Assert.StartsWith(Application.systemLanguage + "-", SessionController.GetUniqueID());
+        var ops = GameObject.Find("ServerOperations").GetComponent<EnrollOperations>();
+        UnityEngine.Object.Destroy(Session.gameObject);
+        var user = new CoroutineWithData(ops, ops.UserControl(new CreateFormField(player.Token).SendToken_FormField().ToString(), ""));
+        Host.Run(0.5f);
+        Assert.Equal("false", user.result);
     }
 
     [Fact]
@@ -143,6 +152,13 @@ public class StartupTests : GameTest
         Launch();
         Assert.Equal("Hayvanlar", Levels[0].wordObjects[0].Category);
         Assert.Equal(server.WordGames.Count, PlayerPrefs.GetInt("LevelCount"));
+
+        // No saved file and a bundled set that does not read: the menu still comes.
+        Relaunch();
+        File.Delete(Path.Combine(dataPath, "AllWordGames.dat"));
+        Host.AddAsset("AllWordGames", new Sprite());
+        Launch();
+        Assert.Equal(-1, PlayerPrefs.GetInt("CurrentVersion"));
     }
 
     [Fact]

@@ -336,7 +336,9 @@ public class ToolTests : GameTest
         Orders(-1500, false);
         Assert.All(plain, t => Assert.Equal((new Color(0xBC / 255f, 0x89 / 255f, 0x53 / 255f), new Color(dark, dark, dark, 0.5f)), (Sprite(t, "CellSprite").color, Letter(t).color)));
 
+        // The honey follows its CellSprite at once, without waiting for the tile's own check.
         board.GetComponent<WordCanvas>().SetState(true);
+        Assert.Equal(Sprite(frozen, "CellSprite").sortingOrder + 1, Sprite(frozen, "Honey").sortingOrder);
         Host.Run(1.05f);
         Orders(500, true);
         Assert.All(plain, t => Assert.Equal((Color.white, new Color(0.2f, 0.2f, 0.2f)), (Sprite(t, "CellSprite").color, Letter(t).color)));
