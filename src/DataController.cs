@@ -119,24 +119,29 @@ public class DataController : MonoBehaviour
 
     private void CheckIsCompleted()
     {
-        CancelInvoke("LoadFirstLevel");
         if (isCompleted)
         {
             GameObject.Find("LevelServiceEvents").GetComponent<LevelServiceEvents>().allWordGames = allWordGames;
             timeOutFlag = true;
-            Invoke("LoadFirstLevel", Mathf.Max(0, 5.5f - Time.time));
+            ScheduleFirstLevel(5.5f);
         }
         else
         {
             GetSavedLevels();
-            Invoke("LoadFirstLevel", Mathf.Max(0, 5.5f - Time.time));
+            ScheduleFirstLevel(5.5f);
         }
     }
 
     public void XMLParseResponse()
     {
+        ScheduleFirstLevel(1.5f);
+    }
+
+    // One menu load at a time: a later schedule replaces an earlier one.
+    private void ScheduleFirstLevel(float at)
+    {
         CancelInvoke("LoadFirstLevel");
-        Invoke("LoadFirstLevel", Mathf.Max(0, 1.5f - Time.time));
+        Invoke("LoadFirstLevel", Mathf.Max(0, at - Time.time));
     }
 
     private void LoadFirstLevel()
@@ -355,7 +360,7 @@ public class DataController : MonoBehaviour
         {
             // Nothing is left to load from, so the menu follows without levels.
             PlayerPrefs.SetInt("CurrentVersion", -1);
-            Invoke("LoadFirstLevel", Mathf.Max(0, 5.5f - Time.time));
+            ScheduleFirstLevel(5.5f);
         }
     }
 
