@@ -8,6 +8,7 @@ using Fabric;
 using Fabric.Answers;
 using UnityEngine;
 using UnityEngine.UI;
+using Random = UnityEngine.Random;
 
 public class InputManager : MonoBehaviour
 {
@@ -118,7 +119,7 @@ public class InputManager : MonoBehaviour
 	/// </summary>
 	private void FirstCheck()
 	{
-		if (global::UnityEngine.PlayerPrefs.GetInt("Music") == 1)
+		if (PlayerPrefs.GetInt("Music") == 1)
 		{
 			musicIsActive = true;
 		}
@@ -126,7 +127,7 @@ public class InputManager : MonoBehaviour
 		{
 			musicIsActive = false;
 		}
-		if (global::UnityEngine.PlayerPrefs.GetInt("Sound") == 1)
+		if (PlayerPrefs.GetInt("Sound") == 1)
 		{
 			soundIsActive = true;
 		}
@@ -189,21 +190,21 @@ public class InputManager : MonoBehaviour
 
 	public void ChangeMusicSetting()
 	{
-		if ((bool)GameObject.Find("S&M"))
+		if (GameObject.Find("S&M"))
 		{
 		}
-		if (global::UnityEngine.PlayerPrefs.GetInt("Music") == 1)
+		if (PlayerPrefs.GetInt("Music") == 1)
 		{
-			global::UnityEngine.PlayerPrefs.SetInt("Music", 0);
+			PlayerPrefs.SetInt("Music", 0);
 			musicIsActive = false;
 		}
 		else
 		{
-			global::UnityEngine.PlayerPrefs.SetInt("Music", 1);
+			PlayerPrefs.SetInt("Music", 1);
 			musicIsActive = true;
 		}
 		CheckMusic();
-		if ((bool)GameObject.Find("S&M"))
+		if (GameObject.Find("S&M"))
 		{
 			GameObject.Find("S&M").transform.GetChild(0).GetComponent<MusicManager>().CheckMusicState();
 		}
@@ -211,12 +212,12 @@ public class InputManager : MonoBehaviour
 
 	public void ChangeSoundSetting()
 	{
-		if ((bool)GameObject.Find("S&M"))
+		if (GameObject.Find("S&M"))
 		{
 		}
-		if (global::UnityEngine.PlayerPrefs.GetInt("Sound") == 1)
+		if (PlayerPrefs.GetInt("Sound") == 1)
 		{
-			global::UnityEngine.PlayerPrefs.SetInt("Sound", 0);
+			PlayerPrefs.SetInt("Sound", 0);
 			soundIsActive = false;
 			// The static flags apply the sound setting to every sound player at once.
 			OtherSounds.isActive = false;
@@ -224,7 +225,7 @@ public class InputManager : MonoBehaviour
 		}
 		else
 		{
-			global::UnityEngine.PlayerPrefs.SetInt("Sound", 1);
+			PlayerPrefs.SetInt("Sound", 1);
 			soundIsActive = true;
 			OtherSounds.isActive = true;
 			SoundManager.isActive = true;
@@ -237,10 +238,10 @@ public class InputManager : MonoBehaviour
 	/// </summary>
 	private void HintShake()
 	{
-		if (global::UnityEngine.PlayerPrefs.GetInt("HintCount") > 0)
+		if (PlayerPrefs.GetInt("HintCount") > 0)
 		{
-			Invoke("HintShake", global::UnityEngine.Random.Range(4.5f, 10f));
-			if ((bool)GameObject.Find("HintIcon"))
+			Invoke("HintShake", Random.Range(4.5f, 10f));
+			if (GameObject.Find("HintIcon"))
 			{
 				iTween.ShakeRotation(GameObject.Find("HintIcon"), iTween.Hash("amount", Vector3.forward * 10f, "time", 1f));
 				GameObject.Find("HintButton").transform.DOMoveX(-0.3f, 0.1f).SetRelative().SetEase(Ease.Linear)
@@ -251,8 +252,8 @@ public class InputManager : MonoBehaviour
 
 	private void GiftShake()
 	{
-		Invoke("GiftShake", global::UnityEngine.Random.Range(3.5f, 9.5f));
-		if ((bool)GameObject.Find("GiftIcon"))
+		Invoke("GiftShake", Random.Range(3.5f, 9.5f));
+		if (GameObject.Find("GiftIcon"))
 		{
 			iTween.ShakeRotation(GameObject.Find("GiftIcon"), iTween.Hash("amount", Vector3.forward * 20f, "time", 1f));
 			// The gift description pulses on every other shake.
@@ -266,9 +267,9 @@ public class InputManager : MonoBehaviour
 
 	private void AwakeEvents()
 	{
-		if ((bool)GameObject.Find("FlameImage"))
+		if (GameObject.Find("FlameImage"))
 		{
-			GameObject.Find("FlameImage").GetComponent<SpriteRenderer>().DOFade(0.2f, global::UnityEngine.Random.Range(2f, 4f)).SetLoops(-1, LoopType.Yoyo)
+			GameObject.Find("FlameImage").GetComponent<SpriteRenderer>().DOFade(0.2f, Random.Range(2f, 4f)).SetLoops(-1, LoopType.Yoyo)
 				.SetEase(Ease.Linear);
 		}
 		isEdited = false;
@@ -276,9 +277,9 @@ public class InputManager : MonoBehaviour
 		settingsMask = GameObject.Find("SettingsMask");
 		seedIndex = 1;
 		wordIndex = lastSubmittedSet;
-		Invoke("GiftShake", global::UnityEngine.Random.Range(3.5f, 7f));
-		Invoke("HintShake", global::UnityEngine.Random.Range(5.5f, 7f));
-		if (global::UnityEngine.PlayerPrefs.GetInt("GuideFlag") == 1)
+		Invoke("GiftShake", Random.Range(3.5f, 7f));
+		Invoke("HintShake", Random.Range(5.5f, 7f));
+		if (PlayerPrefs.GetInt("GuideFlag") == 1)
 		{
 			guideFlag = false;
 		}
@@ -300,7 +301,7 @@ public class InputManager : MonoBehaviour
 		GameObject.Find("AdManager").GetComponent<AdManager>().inputManager = GetComponent<InputManager>();
 		isFinished = false;
 		packageIndex = 1;
-		levelIndex = global::UnityEngine.PlayerPrefs.GetInt("LastSubmittedLevel");
+		levelIndex = PlayerPrefs.GetInt("LastSubmittedLevel");
 		googleAnalytics = GameObject.Find("GAv3").GetComponent<GoogleAnalyticsV3>();
 		levelNumberGenerator.SetAwakeEvents(levelIndex + 1);
 		activation = false;
@@ -313,16 +314,16 @@ public class InputManager : MonoBehaviour
 			groupCount = currentWordGame.wordObjects.Count;
 			for (int i = lastSubmittedSet; i < currentWordGame.wordObjects.Count; i++)
 			{
-				GameObject gameObject = global::UnityEngine.Object.Instantiate(wordCanvas);
+				GameObject layerCanvas = Instantiate(wordCanvas);
 				wordCanvas.transform.position = Vector2.zero;
-				gameObject.name = gameObject.name.Replace("(Clone)", string.Empty);
-				gameObject.name += (i + 1).ToString();
-				IphoneXCheck(gameObject.transform);
-				groups[i] = gameObject.GetComponent<WordCanvas>();
-				CreateInnerSet(currentWordGame.wordObjects[i], gameObject.transform);
+				layerCanvas.name = layerCanvas.name.Replace("(Clone)", string.Empty);
+				layerCanvas.name += (i + 1).ToString();
+				IphoneXCheck(layerCanvas.transform);
+				groups[i] = layerCanvas.GetComponent<WordCanvas>();
+				CreateInnerSet(currentWordGame.wordObjects[i], layerCanvas.transform);
 			}
 			// The first level waits four seconds so the category tutorial in Awake can finish.
-			if (global::UnityEngine.PlayerPrefs.GetInt("LastSubmittedLevel") == 0)
+			if (PlayerPrefs.GetInt("LastSubmittedLevel") == 0)
 			{
 				StartCoroutine(CreateDelay(4f));
 			}
@@ -339,10 +340,10 @@ public class InputManager : MonoBehaviour
 	/// </summary>
 	private bool IsIphoneX()
 	{
-		float num = Screen.width;
-		float num2 = Screen.height;
-		float num3 = num / num2;
-		if (num3 < 0.47f)
+		float width = Screen.width;
+		float height = Screen.height;
+		float aspectRatio = width / height;
+		if (aspectRatio < 0.47f)
 		{
 		}
 		return false;
@@ -354,13 +355,13 @@ public class InputManager : MonoBehaviour
 	/// </summary>
 	private void IphoneXCheck(Transform targetCanvas)
 	{
-		float num = Screen.width;
-		float num2 = Screen.height;
-		float num3 = num / num2;
+		float width = Screen.width;
+		float height = Screen.height;
+		float aspectRatio = width / height;
 		distanceParam = 2f;
-		if (num3 < 0.57f)
+		if (aspectRatio < 0.57f)
 		{
-			if (num3 < 0.5f)
+			if (aspectRatio < 0.5f)
 			{
 				distanceParam = 1.6f;
 				targetCanvas.localScale *= 0.8f;
@@ -380,47 +381,47 @@ public class InputManager : MonoBehaviour
 
 	private void CalculatePlayerLevelIndex(WordObject _wordObject)
 	{
-		int @int = global::UnityEngine.PlayerPrefs.GetInt("PlayerLevelScore");
+		int playerLevelScore = PlayerPrefs.GetInt("PlayerLevelScore");
 		List<string> copies = _wordObject.Copies;
-		float num = (float)@int * (float)copies.Count / 100f;
-		float f = (float)copies.Count - num;
-		global::UnityEngine.Mathf.Round(f);
+		float scoreSteps = (float)playerLevelScore * copies.Count / 100f;
+		float reverseScale = copies.Count - scoreSteps;
+		Mathf.Round(reverseScale);
 	}
 
 	private void Awake()
 	{
-		if (global::UnityEngine.PlayerPrefs.GetInt("LastSubmittedLevel") == 0)
+		if (PlayerPrefs.GetInt("LastSubmittedLevel") == 0)
 		{
-			global::UnityEngine.PlayerPrefs.GetInt("LastSubmittedSet", 0);
+			PlayerPrefs.GetInt("LastSubmittedSet", 0);
 		}
 		// The saved layer is read before AwakeEvents, which uses it to pick the first board to
 		// build.
-		lastSubmittedSet = global::UnityEngine.PlayerPrefs.GetInt("LastSubmittedSet");
-		if (global::UnityEngine.PlayerPrefs.GetInt("LastSubmittedLevel") == 0)
+		lastSubmittedSet = PlayerPrefs.GetInt("LastSubmittedSet");
+		if (PlayerPrefs.GetInt("LastSubmittedLevel") == 0)
 		{
-			GameObject gameObject = GameObject.Find("Category");
-			GameObject gameObject2 = GameObject.Find("CategoryFinalPos");
+			GameObject category = GameObject.Find("Category");
+			GameObject categoryFinalPos = GameObject.Find("CategoryFinalPos");
 			if (IsIphoneX())
 			{
-				gameObject2 = GameObject.Find("CategoryFinalPos");
-				CopyComponent.GetCopyOf<RectTransform>(gameObject2.GetComponent<RectTransform>(), GameObject.Find("CategoryX").GetComponent<RectTransform>());
+				categoryFinalPos = GameObject.Find("CategoryFinalPos");
+				CopyComponent.GetCopyOf<RectTransform>(categoryFinalPos.GetComponent<RectTransform>(), GameObject.Find("CategoryX").GetComponent<RectTransform>());
 			}
-			GameObject gameObject3 = GameObject.Find("CategoryTutorialPos");
-			GameObject gameObject4 = GameObject.Find("CategoryTutorialText");
-			GameObject gameObject5 = GameObject.Find("Sticker1");
-			GameObject gameObject6 = GameObject.Find("Sticker1_1");
+			GameObject categoryTutorialPos = GameObject.Find("CategoryTutorialPos");
+			GameObject categoryTutorialText = GameObject.Find("CategoryTutorialText");
+			GameObject categoryTutorialStar1 = GameObject.Find("Sticker1");
+			GameObject categoryTutorialStar2 = GameObject.Find("Sticker1_1");
 			// The category label starts enlarged at the tutorial spot and shrinks back while
 			// moving to its final place after 3.2 s.
-			gameObject.transform.DOScale(0.2f, 0.01f).SetRelative();
-			gameObject.transform.position = gameObject3.transform.position;
-			gameObject4.GetComponent<Text>().DOFade(1f, 0.5f);
-			gameObject5.GetComponent<Image>().DOFade(1f, 0.5f);
-			gameObject6.GetComponent<Image>().DOFade(1f, 0.5f);
-			gameObject4.GetComponent<Text>().DOFade(0f, 0.5f).SetDelay(2.5f);
-			gameObject5.GetComponent<Image>().DOFade(0f, 0.5f).SetDelay(2.5f);
-			gameObject6.GetComponent<Image>().DOFade(0f, 0.5f).SetDelay(2.5f);
-			gameObject.transform.DOMove(gameObject2.transform.position, 1f).SetEase(Ease.Linear).SetDelay(3.2f);
-			gameObject.transform.DOScale(-0.2f, 1f).SetRelative().SetDelay(3.2f);
+			category.transform.DOScale(0.2f, 0.01f).SetRelative();
+			category.transform.position = categoryTutorialPos.transform.position;
+			categoryTutorialText.GetComponent<Text>().DOFade(1f, 0.5f);
+			categoryTutorialStar1.GetComponent<Image>().DOFade(1f, 0.5f);
+			categoryTutorialStar2.GetComponent<Image>().DOFade(1f, 0.5f);
+			categoryTutorialText.GetComponent<Text>().DOFade(0f, 0.5f).SetDelay(2.5f);
+			categoryTutorialStar1.GetComponent<Image>().DOFade(0f, 0.5f).SetDelay(2.5f);
+			categoryTutorialStar2.GetComponent<Image>().DOFade(0f, 0.5f).SetDelay(2.5f);
+			category.transform.DOMove(categoryFinalPos.transform.position, 1f).SetEase(Ease.Linear).SetDelay(3.2f);
+			category.transform.DOScale(-0.2f, 1f).SetRelative().SetDelay(3.2f);
 			AwakeEvents();
 		}
 		else
@@ -431,20 +432,20 @@ public class InputManager : MonoBehaviour
 
 	public void RewardDayCheck()
 	{
-		string @string = global::UnityEngine.PlayerPrefs.GetString("RewardDate");
-		DateTime dateTime = PlayerPrefsController.ParseDate(@string);
+		string rewardDate = PlayerPrefs.GetString("RewardDate");
+		DateTime dateTime = PlayerPrefsController.ParseDate(rewardDate);
 		DateTime now = DateTime.Now;
 		TimeSpan timeSpan = now.Subtract(dateTime);
 	}
 
 	private void CreateBottomCanvas(int wordCount)
 	{
-		GameObject gameObject = GameObject.Find("BottomCanvas");
-		GameObject gameObject2 = global::UnityEngine.Object.Instantiate(Resources.Load<GameObject>("BottomPackages/Packages_" + wordCount));
-		gameObject2.transform.SetParent(gameObject.transform);
-		gameObject2.transform.localPosition = Vector3.zero;
-		gameObject2.transform.localScale = Vector3.one;
-		gameObject2.name = "Packages" + (packageIndex + lastSubmittedSet);
+		GameObject bottomCanvas = GameObject.Find("BottomCanvas");
+		GameObject bottomPackages = Instantiate(Resources.Load<GameObject>("BottomPackages/Packages_" + wordCount));
+		bottomPackages.transform.SetParent(bottomCanvas.transform);
+		bottomPackages.transform.localPosition = Vector3.zero;
+		bottomPackages.transform.localScale = Vector3.one;
+		bottomPackages.name = "Packages" + (packageIndex + lastSubmittedSet);
 		packageIndex++;
 	}
 
@@ -454,24 +455,24 @@ public class InputManager : MonoBehaviour
 
 	private void CreateInnerSet(WordObject wordObject, Transform activeCanvas)
 	{
-		int num = 0;
-		string text = string.Empty;
+		int totalCharCount = 0;
+		string chars = string.Empty;
 		for (int i = 0; i < wordObject.WordList.Count; i++)
 		{
 			Debug.Log("Word  : " + wordObject.WordList[i]);
-			num += wordObject.WordList[i].Length;
-			text += wordObject.WordList[i];
+			totalCharCount += wordObject.WordList[i].Length;
+			chars += wordObject.WordList[i];
 		}
-		Debug.Log("Char Count : " + num);
+		Debug.Log("Char Count : " + totalCharCount);
 		// Turkish culture casing keeps dotted and dotless i as distinct letters. Every later
 		// comparison against tile text uses the same culture, so a change here has to be made
 		// there too.
-		wordObject.Chars = text.ToUpper(new CultureInfo("tr-TR", false));
-		if (global::UnityEngine.PlayerPrefs.GetInt("LastSubmittedLevel") == 0)
+		wordObject.Chars = chars.ToUpper(new CultureInfo("tr-TR", false));
+		if (PlayerPrefs.GetInt("LastSubmittedLevel") == 0)
 		{
 			// The first level always uses a fixed seed and grid "5_1", so the opening tutorial
 			// board is the same on every install.
-			global::UnityEngine.Random.InitState(45);
+			Random.InitState(45);
 			wordObject.GridType = "5_1";
 		}
 		else if (CalculatePlayerLevel(wordObject) == "Random")
@@ -479,57 +480,57 @@ public class InputManager : MonoBehaviour
 			// Random branch: collects every grid whose CharCount equals this layer's letter total
 			// and picks one of them.
 			MySingleGridObject mySingleGridObject = Resources.Load<MySingleGridObject>("GridList");
-			List<SingleGrid> list = new List<SingleGrid>();
+			List<SingleGrid> matchingGrids = new List<SingleGrid>();
 			for (int j = 0; j < mySingleGridObject.singleGridList.Count; j++)
 			{
-				if (num == int.Parse(mySingleGridObject.singleGridList[j].CharCount))
+				if (totalCharCount == int.Parse(mySingleGridObject.singleGridList[j].CharCount))
 				{
-					list.Add(mySingleGridObject.singleGridList[j]);
+					matchingGrids.Add(mySingleGridObject.singleGridList[j]);
 				}
 			}
-			if (global::UnityEngine.PlayerPrefs.GetInt("LastSubmittedLevel") == 0)
+			if (PlayerPrefs.GetInt("LastSubmittedLevel") == 0)
 			{
-				global::UnityEngine.Random.InitState(45);
+				Random.InitState(45);
 			}
 			else
 			{
 				// The seed is derived from the saved Seed, the level and the layer counter, so
 				// reloading a level rebuilds the same grids. For example, Seed 7, level index 2
 				// and seedIndex 1 give 7*3*2 = 42.
-				global::UnityEngine.Random.InitState(global::UnityEngine.PlayerPrefs.GetInt("Seed") * (global::UnityEngine.PlayerPrefs.GetInt("LastSubmittedLevel") + 1) * (seedIndex + 1));
+				Random.InitState(PlayerPrefs.GetInt("Seed") * (PlayerPrefs.GetInt("LastSubmittedLevel") + 1) * (seedIndex + 1));
 			}
 			// Advanced per layer so each layer of the level draws from a different seed.
 			seedIndex++;
-			SingleGrid singleGrid = list[global::UnityEngine.Random.Range(0, list.Count)];
+			SingleGrid singleGrid = matchingGrids[Random.Range(0, matchingGrids.Count)];
 			// GridType is always "charCount_type". The two halves below name the prefab folder and
 			// file under Resources/Packages.
-			wordObject.GridType = num + "_" + singleGrid.GridType.Split('-')[1];
+			wordObject.GridType = totalCharCount + "_" + singleGrid.GridType.Split('-')[1];
 		}
 		else
 		{
 			wordObject.GridType = CalculatePlayerLevel(wordObject).Split('-')[0];
 		}
-		string text2 = wordObject.GridType.Split('_')[0];
-		string text3 = wordObject.GridType.Split('_')[1];
+		string gridCharCount = wordObject.GridType.Split('_')[0];
+		string gridTypeNumber = wordObject.GridType.Split('_')[1];
 		CreateBottomCanvas(wordObject.WordList.Count);
-		GameObject gameObject = Resources.Load<GameObject>("Packages/" + text2 + "/" + text3);
-		Transform transform = global::UnityEngine.Object.Instantiate(gameObject).transform;
-		transform.transform.SetParent(activeCanvas);
-		transform.transform.localScale = gameObject.transform.localScale;
-		transform.transform.localPosition = gameObject.transform.localPosition;
+		GameObject gridPrefab = Resources.Load<GameObject>("Packages/" + gridCharCount + "/" + gridTypeNumber);
+		Transform grid = Instantiate(gridPrefab).transform;
+		grid.SetParent(activeCanvas);
+		grid.localScale = gridPrefab.transform.localScale;
+		grid.localPosition = gridPrefab.transform.localPosition;
 		// Raised 15 units above the prefab's own position.
-		transform.transform.localPosition += new Vector3(0f, 15f, 0f);
-		transform.gameObject.AddComponent<GroupController>().currentWordObject = wordObject;
-		transform.gameObject.GetComponent<GroupController>().type = int.Parse(text3);
+		grid.localPosition += new Vector3(0f, 15f, 0f);
+		grid.gameObject.AddComponent<GroupController>().currentWordObject = wordObject;
+		grid.gameObject.GetComponent<GroupController>().type = int.Parse(gridTypeNumber);
 		if (CalculatePlayerLevel(wordObject) != "Random")
 		{
-			transform.gameObject.GetComponent<GroupController>().targetTime = int.Parse(CalculatePlayerLevel(wordObject).Split('-')[2]);
-			transform.gameObject.GetComponent<GroupController>().targetSortingTypeIndex = int.Parse(CalculatePlayerLevel(wordObject).Split('-')[1]);
+			grid.gameObject.GetComponent<GroupController>().targetTime = int.Parse(CalculatePlayerLevel(wordObject).Split('-')[2]);
+			grid.gameObject.GetComponent<GroupController>().targetSortingTypeIndex = int.Parse(CalculatePlayerLevel(wordObject).Split('-')[1]);
 		}
 		else
 		{
 			// -1 marks a layer built without a premade sorting order.
-			transform.gameObject.GetComponent<GroupController>().targetSortingTypeIndex = -1;
+			grid.gameObject.GetComponent<GroupController>().targetSortingTypeIndex = -1;
 		}
 	}
 
@@ -541,9 +542,9 @@ public class InputManager : MonoBehaviour
 	/// </summary>
 	private string CalculatePlayerLevel(WordObject _wordObject)
 	{
-		int @int = global::UnityEngine.PlayerPrefs.GetInt("PlayerLevelScore");
-		playerScore = @int;
-		List<string> list = new List<string>();
+		int playerLevelScore = PlayerPrefs.GetInt("PlayerLevelScore");
+		playerScore = playerLevelScore;
+		List<string> matchingCopies = new List<string>();
 		if (_wordObject.Copies == null || _wordObject.Copies.Count == 0)
 		{
 			return "Random";
@@ -552,25 +553,25 @@ public class InputManager : MonoBehaviour
 		{
 			if (int.Parse(_wordObject.Copies[i].Split('_')[0]) == _wordObject.Chars.Length)
 			{
-				list.Add(_wordObject.Copies[i]);
+				matchingCopies.Add(_wordObject.Copies[i]);
 			}
 		}
-		Debug.Log("Referance List Count: " + list.Count);
-		if (list.Count == 0)
+		Debug.Log("Referance List Count: " + matchingCopies.Count);
+		if (matchingCopies.Count == 0)
 		{
 			return "Random";
 		}
 		// The score picks a position from the end of the matching list: index = round((n-1) -
 		// score*(n-1)/100). For example, 5 matches and score 50 give 4 - 2 = 2, so index 2. Score
 		// 0 picks the last entry and score 100 picks the first.
-		float num = (float)@int * ((float)list.Count - 1f) / 100f;
-		float f = (float)list.Count - 1f - num;
-		int index = (int)global::UnityEngine.Mathf.Round(f);
+		float scoreSteps = (float)playerLevelScore * (matchingCopies.Count - 1f) / 100f;
+		float reverseScale = matchingCopies.Count - 1f - scoreSteps;
+		int index = (int)Mathf.Round(reverseScale);
 		// Stored only as display text, in the form "2/4".
-		hardnessText = (float)list.Count - 1f - num + "/" + ((float)list.Count - 1f);
-		Debug.Log(string.Concat("Level : ", global::UnityEngine.PlayerPrefs.GetInt("LastSubmittedLevel"), "  Selected ReverseScale : ", f));
-		Debug.Log("Level With Player Score : " + list[index]);
-		return list[index];
+		hardnessText = matchingCopies.Count - 1f - scoreSteps + "/" + (matchingCopies.Count - 1f);
+		Debug.Log(string.Concat("Level : ", PlayerPrefs.GetInt("LastSubmittedLevel"), "  Selected ReverseScale : ", reverseScale));
+		Debug.Log("Level With Player Score : " + matchingCopies[index]);
+		return matchingCopies[index];
 	}
 
 	public void Message()
@@ -583,15 +584,15 @@ public class InputManager : MonoBehaviour
 		// The advantage pack is offered once after level 50 if no package timer or expiry is
 		// stored. Otherwise the rate prompt comes on levels past 45 that are multiples of 30, such
 		// as 60 and 90.
-		if (global::UnityEngine.PlayerPrefs.GetInt("LastSubmittedLevel") > 50 && global::UnityEngine.PlayerPrefs.GetFloat("PackageTimer") <= 0f && global::UnityEngine.PlayerPrefs.GetInt("AdvantagePack") == 0 && !global::UnityEngine.PlayerPrefs.HasKey("ExpireDate"))
+		if (PlayerPrefs.GetInt("LastSubmittedLevel") > 50 && PlayerPrefs.GetFloat("PackageTimer") <= 0f && PlayerPrefs.GetInt("AdvantagePack") == 0 && !PlayerPrefs.HasKey("ExpireDate"))
 		{
 			storePanel.GetComponent<StorePanelinitializer>().AdvantagePackagePanelActivation(true);
-			global::UnityEngine.PlayerPrefs.SetInt("AdvantagePack", 1);
+			PlayerPrefs.SetInt("AdvantagePack", 1);
 		}
-		else if (global::UnityEngine.PlayerPrefs.GetInt("RateUs") == 0)
+		else if (PlayerPrefs.GetInt("RateUs") == 0)
 		{
-			int @int = global::UnityEngine.PlayerPrefs.GetInt("LastSubmittedLevel");
-			if (@int > 45 && @int % 30 == 0 && (bool)GameObject.Find("RateUs"))
+			int lastSubmittedLevel = PlayerPrefs.GetInt("LastSubmittedLevel");
+			if (lastSubmittedLevel > 45 && lastSubmittedLevel % 30 == 0 && GameObject.Find("RateUs"))
 			{
 				GameObject.Find("RateUs").GetComponent<RateUsController>().RateUsEvent();
 			}
@@ -635,7 +636,7 @@ public class InputManager : MonoBehaviour
 					flameEffect.SetActive(true);
 					WordObject activeWordObject = groups[i].transform.GetChild(0).GetComponent<GroupController>().currentWordObject;
 					int sortingIndex = groups[wordIndex].transform.GetChild(0).GetComponent<GroupController>().sortingIndex;
-					string activeSceneName = "Seviye-" + (levelIndex + 1) + "/Layer : " + (global::UnityEngine.PlayerPrefs.GetInt("LastSubmittedSet") + 1) + "/GridType : " + activeWordObject.GridType + "/SortingType : " + sortingIndex;
+					string activeSceneName = "Seviye-" + (levelIndex + 1) + "/Layer : " + (PlayerPrefs.GetInt("LastSubmittedSet") + 1) + "/GridType : " + activeWordObject.GridType + "/SortingType : " + sortingIndex;
 					googleAnalytics.LogScreen(activeSceneName);
 					Debug.Log("Scene Name : " + activeSceneName);
 				}
@@ -660,17 +661,17 @@ public class InputManager : MonoBehaviour
 		}
 		// The hint tutorial is shown on level 1 until it is dismissed. Input stays off until
 		// HintSkip.
-		if (global::UnityEngine.PlayerPrefs.GetInt("LastSubmittedLevel") == 1 && PlayerPrefsController.GetTutorialIndex() != 2)
+		if (PlayerPrefs.GetInt("LastSubmittedLevel") == 1 && PlayerPrefsController.GetTutorialIndex() != 2)
 		{
 			activation = false;
 			hintMask.GetComponent<Image>().raycastTarget = true;
 			hintMask.GetComponent<Image>().DOFade(0.45f, 0.5f);
-			GameObject gameObject = GameObject.Find("HintTutorialText");
-			GameObject gameObject2 = GameObject.Find("Sticker3");
-			GameObject gameObject3 = GameObject.Find("Sticker3_1");
-			gameObject.GetComponent<Text>().DOFade(1f, 0.5f);
-			gameObject2.GetComponent<Image>().DOFade(1f, 0.5f);
-			gameObject3.GetComponent<Image>().DOFade(1f, 0.5f);
+			GameObject hintTutorialText = GameObject.Find("HintTutorialText");
+			GameObject hintTutorialStar1 = GameObject.Find("Sticker3");
+			GameObject hintTutorialStar2 = GameObject.Find("Sticker3_1");
+			hintTutorialText.GetComponent<Text>().DOFade(1f, 0.5f);
+			hintTutorialStar1.GetComponent<Image>().DOFade(1f, 0.5f);
+			hintTutorialStar2.GetComponent<Image>().DOFade(1f, 0.5f);
 			GameObject.Find("HintText").GetComponent<Text>().enabled = false;
 			GameObject.Find("HintTextFrame").GetComponent<Image>().enabled = false;
 		}
@@ -685,15 +686,15 @@ public class InputManager : MonoBehaviour
 			hintMask.GetComponent<Image>().raycastTarget = false;
 			hintMask.GetComponent<Image>().DOFade(0f, 0.2f);
 			Camera.main.GetComponent<InputManager>().activation = true;
-			GameObject gameObject = GameObject.Find("HintTutorialText");
-			GameObject gameObject2 = GameObject.Find("Sticker3");
-			GameObject gameObject3 = GameObject.Find("Sticker3_1");
-			gameObject.GetComponent<Text>().DOFade(0f, 0.2f);
-			gameObject2.GetComponent<Image>().DOFade(0f, 0.2f);
-			gameObject3.GetComponent<Image>().DOFade(0f, 0.2f);
+			GameObject hintTutorialText = GameObject.Find("HintTutorialText");
+			GameObject hintTutorialStar1 = GameObject.Find("Sticker3");
+			GameObject hintTutorialStar2 = GameObject.Find("Sticker3_1");
+			hintTutorialText.GetComponent<Text>().DOFade(0f, 0.2f);
+			hintTutorialStar1.GetComponent<Image>().DOFade(0f, 0.2f);
+			hintTutorialStar2.GetComponent<Image>().DOFade(0f, 0.2f);
 			GameObject.Find("HintText").GetComponent<Text>().enabled = true;
 			GameObject.Find("HintTextFrame").GetComponent<Image>().enabled = true;
-			global::UnityEngine.PlayerPrefs.SetInt("HintTutorial", 1);
+			PlayerPrefs.SetInt("HintTutorial", 1);
 		}
 	}
 
@@ -705,13 +706,13 @@ public class InputManager : MonoBehaviour
 
 	private void Start()
 	{
-		if ((bool)GameObject.Find("S&M"))
+		if (GameObject.Find("S&M"))
 		{
 			GameObject.Find("S&M").transform.GetChild(0).GetComponent<MusicManager>().CheckFadeFlag();
 		}
-		if (global::UnityEngine.PlayerPrefs.GetInt("LastSubmittedLevel") >= 10 && global::UnityEngine.PlayerPrefs.GetInt("NotifFlag") == 0 && (bool)GameObject.Find("S&M"))
+		if (PlayerPrefs.GetInt("LastSubmittedLevel") >= 10 && PlayerPrefs.GetInt("NotifFlag") == 0 && GameObject.Find("S&M"))
 		{
-			global::UnityEngine.PlayerPrefs.SetInt("NotifFlag", 1);
+			PlayerPrefs.SetInt("NotifFlag", 1);
 			Debug.Log("NOTIFICATION");
 			GameObject.Find("S&M").transform.GetChild(0).GetComponent<MusicManager>()
 				.FirebaseStart();
@@ -728,7 +729,7 @@ public class InputManager : MonoBehaviour
 		{
 			lastSubmittedSet = groups.Length - 1;
 		}
-		bool flag = false;
+		bool setupFailed = false;
 		// If the saved layer cannot be set up, progress falls back to layer 0. If that also fails,
 		// the level is skipped by advancing LastSubmittedLevel and reloading, or by going to
 		// EndScene after the last level.
@@ -738,24 +739,24 @@ public class InputManager : MonoBehaviour
 		}
 		catch (Exception ex)
 		{
-			flag = true;
-			Fabric.Crashlytics.Crashlytics.RecordCustomException("Bölümden kat silinmiş olabilir? : " + global::UnityEngine.PlayerPrefs.GetInt("LastSubmittedLevel"), "thrown exception", ex.Message);
+			setupFailed = true;
+			Fabric.Crashlytics.Crashlytics.RecordCustomException("Bölümden kat silinmiş olabilir? : " + PlayerPrefs.GetInt("LastSubmittedLevel"), "thrown exception", ex.Message);
 		}
-		if (!flag)
+		if (!setupFailed)
 		{
 			return;
 		}
-		global::UnityEngine.PlayerPrefs.SetInt("LastSubmittedSet", 0);
+		PlayerPrefs.SetInt("LastSubmittedSet", 0);
 		lastSubmittedSet = 0;
 		try
 		{
 			groups[0].transform.GetChild(0).GetComponent<GroupController>().SetGroup();
 		}
-		catch (Exception ex2)
+		catch (Exception ex)
 		{
-			Fabric.Crashlytics.Crashlytics.RecordCustomException("Bölüm de hiç kat yok! : " + global::UnityEngine.PlayerPrefs.GetInt("LastSubmittedLevel"), "thrown exception", ex2.Message);
-			global::UnityEngine.PlayerPrefs.SetInt("LastSubmittedLevel", global::UnityEngine.PlayerPrefs.GetInt("LastSubmittedLevel") + 1);
-			if (global::UnityEngine.PlayerPrefs.GetInt("LastSubmittedLevel") >= global::UnityEngine.PlayerPrefs.GetInt("LevelCount"))
+			Fabric.Crashlytics.Crashlytics.RecordCustomException("Bölüm de hiç kat yok! : " + PlayerPrefs.GetInt("LastSubmittedLevel"), "thrown exception", ex.Message);
+			PlayerPrefs.SetInt("LastSubmittedLevel", PlayerPrefs.GetInt("LastSubmittedLevel") + 1);
+			if (PlayerPrefs.GetInt("LastSubmittedLevel") >= PlayerPrefs.GetInt("LevelCount"))
 			{
 				Application.LoadLevel("EndScene");
 			}
@@ -805,8 +806,8 @@ public class InputManager : MonoBehaviour
 			groups[wordIndex].transform.GetChild(0).GetComponent<GroupController>().AddHintClickEvet();
 			StartCoroutine(SetGroupState(groups[wordIndex], 0.2f, true));
 			WordObject wordObject = groups[wordIndex].transform.GetChild(0).GetComponent<GroupController>().currentWordObject;
-			int num = groups[wordIndex].transform.GetChild(0).GetComponent<GroupController>().sortingIndex;
-			string screenName = "Seviye-" + (levelIndex + 1) + "/Layer : " + (global::UnityEngine.PlayerPrefs.GetInt("LastSubmittedSet") + 1) + "/GridType : " + wordObject.GridType + "/SortingType : " + num;
+			int sortingIndex = groups[wordIndex].transform.GetChild(0).GetComponent<GroupController>().sortingIndex;
+			string screenName = "Seviye-" + (levelIndex + 1) + "/Layer : " + (PlayerPrefs.GetInt("LastSubmittedSet") + 1) + "/GridType : " + wordObject.GridType + "/SortingType : " + sortingIndex;
 			googleAnalytics.LogScreen(screenName);
 			Debug.Log("Scene Name : " + screenName);
 		}
@@ -823,19 +824,19 @@ public class InputManager : MonoBehaviour
 	/// </summary>
 	public void RollBack(GameObject currentDot)
 	{
-		int num = 0;
-		for (int num2 = dots.Count - 1; num2 >= 0; num2--)
+		int removeCount = 0;
+		for (int i = dots.Count - 1; i >= 0; i--)
 		{
-			if (dots[num2] != currentDot)
+			if (dots[i] != currentDot)
 			{
-				num++;
+				removeCount++;
 				continue;
 			}
-			Debug.Log("Break: " + num2);
+			Debug.Log("Break: " + i);
 			break;
 		}
-		Debug.Log(num);
-		for (int num3 = 0; num3 < num; num3++)
+		Debug.Log(removeCount);
+		for (int j = 0; j < removeCount; j++)
 		{
 			dots[dots.Count - 1].GetComponent<CheckPosition>().Activate(false, 0.01f);
 			dots.RemoveAt(dots.Count - 1);
@@ -844,7 +845,7 @@ public class InputManager : MonoBehaviour
 
 	public void ChangeSortingType()
 	{
-		if ((bool)groupController && activation && !groupController.isSliding && !isSliding)
+		if (groupController && activation && !groupController.isSliding && !isSliding)
 		{
 			Debug.Log("Success! " + isEdited);
 			groupController.ChangeSortingType(false);
@@ -857,7 +858,7 @@ public class InputManager : MonoBehaviour
 
 	public void SolveCurrentGroup()
 	{
-		if ((bool)groupController && activation && !groupController.isSliding && !isSliding)
+		if (groupController && activation && !groupController.isSliding && !isSliding)
 		{
 			groupController.Solve(false);
 		}
@@ -879,16 +880,16 @@ public class InputManager : MonoBehaviour
 		}
 		if (dots.Count > 0 && !GetComponent<ScoreController>().isActive)
 		{
-			string text = string.Empty;
+			string spelledText = string.Empty;
 			for (int i = 0; i < dots.Count; i++)
 			{
-				text += dots[i].transform.GetChild(0).GetComponent<Text>().text;
+				spelledText += dots[i].transform.GetChild(0).GetComponent<Text>().text;
 			}
 			currentTextBG.gameObject.SetActive(true);
 			// Background width grows 55 per letter over a base of 100. For example, 5 letters give
 			// 375.
-			currentTextBG.GetComponent<RectTransform>().sizeDelta = new Vector2(100f + (float)text.Length * 55f, 225f);
-			currentText.text = text;
+			currentTextBG.GetComponent<RectTransform>().sizeDelta = new Vector2(100f + spelledText.Length * 55f, 225f);
+			currentText.text = spelledText;
 		}
 		else
 		{
@@ -906,15 +907,14 @@ public class InputManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 57.29578 converts radians to degrees. Subtracting 90 turns the arrow's local up axis toward
-	/// pos2.
+	/// Subtracting 90 turns the arrow's local up axis toward pos2.
 	/// </summary>
 	public void SetArrowPos(Transform thisArrow, Vector3 pos1, Vector3 pos2)
 	{
 		thisArrow.position = (pos1 + pos2) / 2f;
-		Vector3 vector = pos2 - pos1;
-		vector.Normalize();
-		float z = global::UnityEngine.Mathf.Atan2(vector.y, vector.x) * 57.29578f;
+		Vector3 direction = pos2 - pos1;
+		direction.Normalize();
+		float z = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
 		thisArrow.rotation = Quaternion.Euler(0f, 0f, z - 90f);
 	}
 
@@ -930,18 +930,18 @@ public class InputManager : MonoBehaviour
 			{
 				while (activeArrows.transform.childCount > dots.Count - 1)
 				{
-					GameObject gameObject = activeArrows.transform.GetChild(activeArrows.transform.childCount - 1).gameObject;
-					gameObject.transform.SetParent(passiveArrows.transform);
-					gameObject.transform.localPosition = Vector3.zero;
+					GameObject arrow = activeArrows.transform.GetChild(activeArrows.transform.childCount - 1).gameObject;
+					arrow.transform.SetParent(passiveArrows.transform);
+					arrow.transform.localPosition = Vector3.zero;
 				}
 			}
 			else
 			{
 				while (activeArrows.transform.childCount < dots.Count - 1)
 				{
-					GameObject gameObject2 = passiveArrows.transform.GetChild(0).gameObject;
-					gameObject2.transform.SetParent(activeArrows.transform);
-					gameObject2.transform.localPosition = Vector3.zero;
+					GameObject arrow = passiveArrows.transform.GetChild(0).gameObject;
+					arrow.transform.SetParent(activeArrows.transform);
+					arrow.transform.localPosition = Vector3.zero;
 				}
 			}
 			for (int i = 0; i < dots.Count - 1; i++)
@@ -954,9 +954,9 @@ public class InputManager : MonoBehaviour
 			int childCount = activeArrows.transform.childCount;
 			for (int j = 0; j < childCount; j++)
 			{
-				GameObject gameObject3 = activeArrows.transform.GetChild(0).gameObject;
-				gameObject3.transform.SetParent(passiveArrows.transform);
-				gameObject3.transform.localPosition = Vector3.zero;
+				GameObject arrow = activeArrows.transform.GetChild(0).gameObject;
+				arrow.transform.SetParent(passiveArrows.transform);
+				arrow.transform.localPosition = Vector3.zero;
 			}
 		}
 	}
@@ -973,7 +973,7 @@ public class InputManager : MonoBehaviour
 			if (dots.Count == 0)
 			{
 				dots.Add(currentDot);
-				if ((bool)GameObject.Find("S&M"))
+				if (GameObject.Find("S&M"))
 				{
 					GameObject.Find("S&M").transform.GetChild(2).GetComponent<OtherSounds>()
 						.PlaySound(2);
@@ -1004,7 +1004,7 @@ public class InputManager : MonoBehaviour
 							Debug.Log("Distance: " + Vector3.Distance(dots[dots.Count - 1].transform.position, currentDot.transform.position));
 							dots.Add(currentDot);
 							currentDot.GetComponent<CheckPosition>().Activate(true, 0.01f);
-							if ((bool)GameObject.Find("S&M"))
+							if (GameObject.Find("S&M"))
 							{
 								GameObject.Find("S&M").transform.GetChild(2).GetComponent<OtherSounds>()
 									.PlaySound(2);
@@ -1023,7 +1023,7 @@ public class InputManager : MonoBehaviour
 					{
 						dots.Add(currentDot);
 						currentDot.GetComponent<CheckPosition>().Activate(true, 0.01f);
-						if ((bool)GameObject.Find("S&M"))
+						if (GameObject.Find("S&M"))
 						{
 							GameObject.Find("S&M").transform.GetChild(2).GetComponent<OtherSounds>()
 								.PlaySound(2);
@@ -1049,9 +1049,9 @@ public class InputManager : MonoBehaviour
 	/// </summary>
 	private IEnumerator RestartWithDelay(int dotsLenght)
 	{
-		Answers.LogLevelEnd("Level: " + global::UnityEngine.PlayerPrefs.GetInt("LastSubmittedLevel"), Time.timeSinceLevelLoad, true, new Dictionary<string, object> { { "Süre: ", Time.timeSinceLevelLoad } });
-		yield return new WaitForSeconds(0.5f + (float)dotsLenght * 0.15f);
-		global::UnityEngine.PlayerPrefs.SetFloat("GameplayTimer", global::UnityEngine.PlayerPrefs.GetFloat("GameplayTimer") + Time.timeSinceLevelLoad);
+		Answers.LogLevelEnd("Level: " + PlayerPrefs.GetInt("LastSubmittedLevel"), Time.timeSinceLevelLoad, true, new Dictionary<string, object> { { "Süre: ", Time.timeSinceLevelLoad } });
+		yield return new WaitForSeconds(0.5f + dotsLenght * 0.15f);
+		PlayerPrefs.SetFloat("GameplayTimer", PlayerPrefs.GetFloat("GameplayTimer") + Time.timeSinceLevelLoad);
 		if (CollectGiftCheck())
 		{
 			yield return new WaitForSeconds(1.5f);
@@ -1061,7 +1061,7 @@ public class InputManager : MonoBehaviour
 			adManager.ShowInterstitial(Time.timeSinceLevelLoad);
 		}
 		yield return new WaitForSeconds(1f);
-		if (global::UnityEngine.PlayerPrefs.GetInt("LastSubmittedLevel") >= global::UnityEngine.PlayerPrefs.GetInt("LevelCount"))
+		if (PlayerPrefs.GetInt("LastSubmittedLevel") >= PlayerPrefs.GetInt("LevelCount"))
 		{
 			Application.LoadLevel("EndScene");
 		}
@@ -1073,7 +1073,7 @@ public class InputManager : MonoBehaviour
 
 	private void SlideSound()
 	{
-		if ((bool)GameObject.Find("S&M"))
+		if (GameObject.Find("S&M"))
 		{
 			GameObject.Find("S&M").transform.GetChild(2).GetComponent<OtherSounds>()
 				.PlaySound(3);
@@ -1096,15 +1096,15 @@ public class InputManager : MonoBehaviour
 	/// </summary>
 	private bool WriteWordWithGameobjects(List<GameObject> charGameObjects)
 	{
-		int num = 0;
+		int adjacentPairs = 0;
 		for (int i = 0; i < charGameObjects.Count - 1; i++)
 		{
 			if (charGameObjects[i].GetComponent<CheckPosition>().IsNearObject(charGameObjects[i + 1].transform))
 			{
-				num++;
+				adjacentPairs++;
 			}
 		}
-		if (num == charGameObjects.Count - 1)
+		if (adjacentPairs == charGameObjects.Count - 1)
 		{
 			Debug.Log("2. Kelime Yazılabilir.");
 			return true;
@@ -1119,26 +1119,26 @@ public class InputManager : MonoBehaviour
 	/// </summary>
 	private bool WriteWord(string targetWord, List<GameObject> otherCharObjects)
 	{
-		List<GameObject> list = new List<GameObject>();
-		int num = 0;
-		List<GameObject> list2 = new List<GameObject>();
-		global::UnityEngine.Random.InitState((int)DateTime.Now.Ticks);
+		List<GameObject> freeTiles = new List<GameObject>();
+		int charIndex = 0;
+		List<GameObject> chosenTiles = new List<GameObject>();
+		Random.InitState((int)DateTime.Now.Ticks);
 		for (int i = 0; i < 50; i++)
 		{
-			ListBulk(list, otherCharObjects);
-			list2 = new List<GameObject>();
-			while (num < targetWord.Length)
+			ListBulk(freeTiles, otherCharObjects);
+			chosenTiles = new List<GameObject>();
+			while (charIndex < targetWord.Length)
 			{
-				GameObject gameObject = list[global::UnityEngine.Random.Range(0, list.Count)].gameObject;
-				if (gameObject.transform.GetChild(0).GetComponent<Text>().text == targetWord.Substring(num, 1))
+				GameObject tile = freeTiles[Random.Range(0, freeTiles.Count)].gameObject;
+				if (tile.transform.GetChild(0).GetComponent<Text>().text == targetWord.Substring(charIndex, 1))
 				{
-					list2.Add(gameObject);
-					list.Remove(gameObject);
-					num++;
+					chosenTiles.Add(tile);
+					freeTiles.Remove(tile);
+					charIndex++;
 				}
 			}
-			num = 0;
-			if (WriteWordWithGameobjects(list2))
+			charIndex = 0;
+			if (WriteWordWithGameobjects(chosenTiles))
 			{
 				Debug.Log("Yazılabilir");
 				return true;
@@ -1153,33 +1153,32 @@ public class InputManager : MonoBehaviour
 	/// </summary>
 	private bool IsPossible(List<string> directionWordList)
 	{
-		string text = string.Empty;
+		string spelledText = string.Empty;
 		for (int i = 0; i < dots.Count; i++)
 		{
-			text += dots[i].transform.GetChild(0).GetComponent<Text>().text;
+			spelledText += dots[i].transform.GetChild(0).GetComponent<Text>().text;
 		}
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> freeTiles = new List<GameObject>();
 		Transform parent = dots[0].transform.parent;
-		GameObject item = null;
 		for (int j = 0; j < parent.childCount; j++)
 		{
 			if (!dots.Contains(parent.GetChild(j).gameObject))
 			{
-				list.Add(parent.GetChild(j).gameObject);
+				freeTiles.Add(parent.GetChild(j).gameObject);
 			}
 		}
-		string text2 = string.Empty;
+		string otherWord = string.Empty;
 		for (int k = 0; k < groupController.currentWords.Count; k++)
 		{
-			Debug.Log(text + " ??? " + groupController.currentWords[k].ToUpper(new CultureInfo("tr-TR", false)));
-			if (text != groupController.currentWords[k].ToUpper(new CultureInfo("tr-TR", false)))
+			Debug.Log(spelledText + " ??? " + groupController.currentWords[k].ToUpper(new CultureInfo("tr-TR", false)));
+			if (spelledText != groupController.currentWords[k].ToUpper(new CultureInfo("tr-TR", false)))
 			{
-				text2 = groupController.currentWords[k].ToUpper(new CultureInfo("tr-TR", false));
+				otherWord = groupController.currentWords[k].ToUpper(new CultureInfo("tr-TR", false));
 				break;
 			}
 		}
-		Debug.Log("Diğer Doğru Kelime : " + text2 + " Liste : " + list.Count);
-		return WriteWord(text2, list);
+		Debug.Log("Diğer Doğru Kelime : " + otherWord + " Liste : " + freeTiles.Count);
+		return WriteWord(otherWord, freeTiles);
 	}
 
 	/// <summary>
@@ -1189,97 +1188,97 @@ public class InputManager : MonoBehaviour
 	/// </summary>
 	private bool CheckDirection()
 	{
-		List<int> list = new List<int>();
-		List<string> list2 = new List<string>();
-		string text = string.Empty;
+		List<int> positions = new List<int>();
+		List<string> wordIndexes = new List<string>();
+		string spelledText = string.Empty;
 		for (int i = 0; i < dots.Count; i++)
 		{
-			text += dots[i].transform.GetChild(0).GetComponent<Text>().text;
+			spelledText += dots[i].transform.GetChild(0).GetComponent<Text>().text;
 		}
 		for (int j = 0; j < dots.Count; j++)
 		{
-			list.Add(int.Parse(dots[j].transform.name.Split('-')[0]));
-			if (!list2.Contains(dots[j].transform.name.Split('-')[1]))
+			positions.Add(int.Parse(dots[j].transform.name.Split('-')[0]));
+			if (!wordIndexes.Contains(dots[j].transform.name.Split('-')[1]))
 			{
-				list2.Add(dots[j].transform.name.Split('-')[1]);
+				wordIndexes.Add(dots[j].transform.name.Split('-')[1]);
 			}
 		}
 		// After sorting, positions must step by exactly 1. For example, 3,4,5 passes while 3,5,6
-		// sets the flag.
-		list.Sort();
-		bool flag = false;
-		for (int k = 0; k < list.Count - 1; k++)
+		// rejects the word.
+		positions.Sort();
+		bool isRejected = false;
+		for (int k = 0; k < positions.Count - 1; k++)
 		{
-			if (list[k] - list[k + 1] != -1)
+			if (positions[k] - positions[k + 1] != -1)
 			{
-				flag = true;
+				isRejected = true;
 				break;
 			}
 		}
 		// The tiles come from more than one word. This is only allowed in a two-word layer, either
 		// when the other word can still be traced through the untouched tiles or once one word is
 		// already solved.
-		if (list2.Count > 1)
+		if (wordIndexes.Count > 1)
 		{
 			if (groupController.currentWords.Count == 2 && groupController.correctWordCount == 0)
 			{
-				if (IsPossible(list2))
+				if (IsPossible(wordIndexes))
 				{
-					flag = false;
+					isRejected = false;
 				}
 				else
 				{
-					flag = true;
+					isRejected = true;
 				}
 			}
 			else if (groupController.currentWords.Count == 2 && groupController.correctWordCount == 1)
 			{
-				flag = false;
+				isRejected = false;
 			}
 			else
 			{
-				flag = true;
+				isRejected = true;
 			}
 		}
 		else
 		{
 			// The tiles come from a single word: the spelled text must equal that word in the same
 			// Turkish casing, so a word traced backwards is rejected.
-			Debug.Log("Direction Check : " + groupController.currentWords[int.Parse(list2[0])].ToUpper(new CultureInfo("tr-TR", false)) + " ___ " + text);
-			if (groupController.currentWords[int.Parse(list2[0])].ToUpper(new CultureInfo("tr-TR", false)) == text)
+			Debug.Log("Direction Check : " + groupController.currentWords[int.Parse(wordIndexes[0])].ToUpper(new CultureInfo("tr-TR", false)) + " ___ " + spelledText);
+			if (groupController.currentWords[int.Parse(wordIndexes[0])].ToUpper(new CultureInfo("tr-TR", false)) == spelledText)
 			{
-				flag = false;
+				isRejected = false;
 			}
 			else
 			{
-				flag = true;
+				isRejected = true;
 			}
 		}
-		if (flag)
+		if (isRejected)
 		{
 			backFlagCount++;
 		}
 		// The back-direction hint is shown the first time ever, then on every second wrong attempt
 		// in the session, because backFlagCount is reset in Start.
-		if (flag && (global::UnityEngine.PlayerPrefs.GetInt("BackFlag") == 0 || backFlagCount % 2 == 0))
+		if (isRejected && (PlayerPrefs.GetInt("BackFlag") == 0 || backFlagCount % 2 == 0))
 		{
-			GameObject gameObject = GameObject.Find("BackTutorialText");
-			GameObject gameObject2 = GameObject.Find("Sticker2");
-			GameObject gameObject3 = GameObject.Find("Sticker2_1");
+			GameObject backTutorialText = GameObject.Find("BackTutorialText");
+			GameObject backTutorialStar1 = GameObject.Find("Sticker2");
+			GameObject backTutorialStar2 = GameObject.Find("Sticker2_1");
 			// Completes any running fades first so repeated triggers restart the hint from a clean
 			// state.
-			DOTween.Kill(gameObject, true);
-			DOTween.Kill(gameObject2, true);
-			DOTween.Kill(gameObject3, true);
-			gameObject.GetComponent<Text>().DOFade(1f, 0.5f);
-			gameObject2.GetComponent<Image>().DOFade(1f, 0.5f);
-			gameObject3.GetComponent<Image>().DOFade(1f, 0.5f);
-			gameObject.GetComponent<Text>().DOFade(0f, 0.5f).SetDelay(5.5f);
-			gameObject2.GetComponent<Image>().DOFade(0f, 0.5f).SetDelay(5.5f);
-			gameObject3.GetComponent<Image>().DOFade(0f, 0.5f).SetDelay(5.5f);
-			global::UnityEngine.PlayerPrefs.SetInt("BackFlag", 1);
+			DOTween.Kill(backTutorialText, true);
+			DOTween.Kill(backTutorialStar1, true);
+			DOTween.Kill(backTutorialStar2, true);
+			backTutorialText.GetComponent<Text>().DOFade(1f, 0.5f);
+			backTutorialStar1.GetComponent<Image>().DOFade(1f, 0.5f);
+			backTutorialStar2.GetComponent<Image>().DOFade(1f, 0.5f);
+			backTutorialText.GetComponent<Text>().DOFade(0f, 0.5f).SetDelay(5.5f);
+			backTutorialStar1.GetComponent<Image>().DOFade(0f, 0.5f).SetDelay(5.5f);
+			backTutorialStar2.GetComponent<Image>().DOFade(0f, 0.5f).SetDelay(5.5f);
+			PlayerPrefs.SetInt("BackFlag", 1);
 		}
-		if (flag)
+		if (isRejected)
 		{
 			return false;
 		}
@@ -1288,17 +1287,17 @@ public class InputManager : MonoBehaviour
 
 	public void FrozenTutorialTrigger()
 	{
-		GameObject gameObject = GameObject.Find("IceTutorialText");
-		GameObject gameObject2 = GameObject.Find("Sticker_Ice");
-		GameObject gameObject3 = GameObject.Find("Sticker_Ice2");
-		if (gameObject.GetComponent<Text>().color.a == 0f)
+		GameObject frozenTutorialText = GameObject.Find("IceTutorialText");
+		GameObject frozenTutorialStar1 = GameObject.Find("Sticker_Ice");
+		GameObject frozenTutorialStar2 = GameObject.Find("Sticker_Ice2");
+		if (frozenTutorialText.GetComponent<Text>().color.a == 0f)
 		{
-			gameObject.GetComponent<Text>().DOFade(1f, 0.2f);
-			gameObject2.GetComponent<Image>().DOFade(1f, 0.2f);
-			gameObject3.GetComponent<Image>().DOFade(1f, 0.2f);
-			gameObject.GetComponent<Text>().DOFade(0f, 0.2f).SetDelay(3.5f);
-			gameObject2.GetComponent<Image>().DOFade(0f, 0.2f).SetDelay(3.5f);
-			gameObject3.GetComponent<Image>().DOFade(0f, 0.2f).SetDelay(3.5f);
+			frozenTutorialText.GetComponent<Text>().DOFade(1f, 0.2f);
+			frozenTutorialStar1.GetComponent<Image>().DOFade(1f, 0.2f);
+			frozenTutorialStar2.GetComponent<Image>().DOFade(1f, 0.2f);
+			frozenTutorialText.GetComponent<Text>().DOFade(0f, 0.2f).SetDelay(3.5f);
+			frozenTutorialStar1.GetComponent<Image>().DOFade(0f, 0.2f).SetDelay(3.5f);
+			frozenTutorialStar2.GetComponent<Image>().DOFade(0f, 0.2f).SetDelay(3.5f);
 		}
 	}
 
@@ -1317,25 +1316,25 @@ public class InputManager : MonoBehaviour
 			Vector3 position = dots[i].transform.position;
 			Vector3 localScale = dots[i].transform.localScale;
 			dots[i].transform.DOMove(groupController.bottomCanvas.GetChild(currentWordIndex).GetChild(i).transform.position, 0.4f)
-				.SetDelay((float)i * 0.1f);
-			iTween.ScaleTo(dots[i].gameObject, iTween.Hash("delay", (float)i * 0.05f, "scale", Vector3.one * 0.27f, "time", 0.15f, "easetype", iTween.EaseType.easeOutCirc));
+				.SetDelay(i * 0.1f);
+			iTween.ScaleTo(dots[i].gameObject, iTween.Hash("delay", i * 0.05f, "scale", Vector3.one * 0.27f, "time", 0.15f, "easetype", iTween.EaseType.easeOutCirc));
 			GameObject refObject = dots[i];
-			float num = 0.65f + (float)(dots.Count - 1) * 0.1f;
+			float returnDelay = 0.65f + (dots.Count - 1) * 0.1f;
 			if (i == dots.Count - 1)
 			{
-				dots[i].transform.DOMove(position, 0.4f).SetDelay(num + (float)i * 0.1f).OnComplete(delegate
+				dots[i].transform.DOMove(position, 0.4f).SetDelay(returnDelay + i * 0.1f).OnComplete(delegate
 				{
 					RollBackSingleObject(refObject, true);
 				});
 			}
 			else
 			{
-				dots[i].transform.DOMove(position, 0.4f).SetDelay(num + (float)i * 0.1f).OnComplete(delegate
+				dots[i].transform.DOMove(position, 0.4f).SetDelay(returnDelay + i * 0.1f).OnComplete(delegate
 				{
 					RollBackSingleObject(refObject);
 				});
 			}
-			iTween.ScaleTo(dots[i].gameObject, iTween.Hash("delay", num + (float)i * 0.05f, "scale", localScale, "time", 0.55f, "easetype", iTween.EaseType.easeInSine));
+			iTween.ScaleTo(dots[i].gameObject, iTween.Hash("delay", returnDelay + i * 0.05f, "scale", localScale, "time", 0.55f, "easetype", iTween.EaseType.easeInSine));
 		}
 	}
 
@@ -1376,7 +1375,6 @@ public class InputManager : MonoBehaviour
 		}
 		if (groupController.DoubleCheckWords(wordCheck) > -1)
 		{
-			int index = groupController.DoubleCheckWords(wordCheck);
 			Free();
 		}
 	}
@@ -1386,13 +1384,12 @@ public class InputManager : MonoBehaviour
 	/// </summary>
 	public void ForceFree()
 	{
-		bool isCompleted = false;
 		int childCount = activeArrows.transform.childCount;
 		for (int i = 0; i < childCount; i++)
 		{
-			GameObject gameObject = activeArrows.transform.GetChild(0).gameObject;
-			gameObject.transform.SetParent(passiveArrows.transform);
-			gameObject.transform.localPosition = Vector3.zero;
+			GameObject arrow = activeArrows.transform.GetChild(0).gameObject;
+			arrow.transform.SetParent(passiveArrows.transform);
+			arrow.transform.localPosition = Vector3.zero;
 		}
 		for (int j = 0; j < dots.Count; j++)
 		{
@@ -1413,9 +1410,9 @@ public class InputManager : MonoBehaviour
 		int childCount = activeArrows.transform.childCount;
 		for (int i = 0; i < childCount; i++)
 		{
-			GameObject gameObject = activeArrows.transform.GetChild(0).gameObject;
-			gameObject.transform.SetParent(passiveArrows.transform);
-			gameObject.transform.localPosition = Vector3.zero;
+			GameObject arrow = activeArrows.transform.GetChild(0).gameObject;
+			arrow.transform.SetParent(passiveArrows.transform);
+			arrow.transform.localPosition = Vector3.zero;
 		}
 		if (dots.Count > 0)
 		{
@@ -1428,7 +1425,7 @@ public class InputManager : MonoBehaviour
 			// checked only after that.
 			if (groupController.DoubleCheckWords(wordCheck) > -1)
 			{
-				int num = groupController.DoubleCheckWords(wordCheck);
+				int matchedWordIndex = groupController.DoubleCheckWords(wordCheck);
 				if (CheckDirection())
 				{
 					int targetIndex = groupController.CheckWords(wordCheck);
@@ -1440,8 +1437,8 @@ public class InputManager : MonoBehaviour
 							// A single golden tile is enough for a 100 bonus on every tile of the
 							// word. Without one, golden styling is removed from all the tiles.
 							goldenBonus = 100;
-							GameObject gameObject2 = global::UnityEngine.Object.Instantiate(Resources.Load<GameObject>("StarBomb"));
-							gameObject2.transform.position = dots[m].transform.position;
+							GameObject starBomb = Instantiate(Resources.Load<GameObject>("StarBomb"));
+							starBomb.transform.position = dots[m].transform.position;
 							break;
 						}
 					}
@@ -1462,14 +1459,14 @@ public class InputManager : MonoBehaviour
 						if (groupController.correctWordCount == groupController.currentWords.Count)
 						{
 							touchFlag = false;
-							float num2 = 0f;
+							float extraDelay = 0f;
 							if (groupController.isSliding)
 							{
-								num2 = 2f;
+								extraDelay = 2f;
 							}
-							Invoke("SlideSound", 1.7f + num2);
+							Invoke("SlideSound", 1.7f + extraDelay);
 							groupController.bottomCanvas.transform.DOMoveX(-10f, 1f).SetRelative().SetEase(Ease.InOutBack)
-								.SetDelay(1.5f + num2);
+								.SetDelay(1.5f + extraDelay);
 							isCompleted = true;
 							isSliding = true;
 						}
@@ -1490,23 +1487,23 @@ public class InputManager : MonoBehaviour
 							dots[k].transform.DOLocalMove(Vector3.zero, 0.4f).OnComplete(delegate
 							{
 								BlockShake(tempCell, true, isCompleted, goldenBonus);
-							}).SetDelay((float)k * 0.1f);
+							}).SetDelay(k * 0.1f);
 						}
 						else
 						{
 							dots[k].transform.DOLocalMove(Vector3.zero, 0.4f).OnComplete(delegate
 							{
 								BlockShake(tempCell, false, false, goldenBonus);
-							}).SetDelay((float)k * 0.1f);
+							}).SetDelay(k * 0.1f);
 						}
 						groupController.bottomCanvas.GetChild(targetIndex).GetChild(k).transform.GetChild(0).transform.localScale = new Vector3(1f, 0f, 0f);
 						groupController.bottomCanvas.GetChild(targetIndex).GetChild(k).transform.GetChild(0).gameObject.SetActive(false);
-						iTween.ScaleTo(dots[k].gameObject, iTween.Hash("delay", (float)k * 0.05f, "scale", Vector3.one * 0.23f, "time", 0.15f, "easetype", iTween.EaseType.easeOutCirc));
+						iTween.ScaleTo(dots[k].gameObject, iTween.Hash("delay", k * 0.05f, "scale", Vector3.one * 0.23f, "time", 0.15f, "easetype", iTween.EaseType.easeOutCirc));
 					}
 				}
 				else
 				{
-					WordRollBack(num);
+					WordRollBack(matchedWordIndex);
 				}
 			}
 			else
@@ -1534,16 +1531,16 @@ public class InputManager : MonoBehaviour
 			lastSubmittedSet++;
 			if (groupCount <= 0 || lastSubmittedSet == currentWordGame.wordObjects.Count)
 			{
-				if (global::UnityEngine.PlayerPrefs.GetInt("LastSubmittedLevel") == 0)
+				if (PlayerPrefs.GetInt("LastSubmittedLevel") == 0)
 				{
 					PlayerPrefsController.SetTutorialIndex(1);
 				}
 				isFinished = true;
 				lastSubmittedSet = 0;
-				global::UnityEngine.PlayerPrefs.SetInt("LastSubmittedLevel", global::UnityEngine.PlayerPrefs.GetInt("LastSubmittedLevel") + 1);
-				if (global::UnityEngine.PlayerPrefs.GetInt("LastSubmittedRecord") < global::UnityEngine.PlayerPrefs.GetInt("LastSubmittedLevel"))
+				PlayerPrefs.SetInt("LastSubmittedLevel", PlayerPrefs.GetInt("LastSubmittedLevel") + 1);
+				if (PlayerPrefs.GetInt("LastSubmittedRecord") < PlayerPrefs.GetInt("LastSubmittedLevel"))
 				{
-					global::UnityEngine.PlayerPrefs.SetInt("LastSubmittedRecord", global::UnityEngine.PlayerPrefs.GetInt("LastSubmittedLevel"));
+					PlayerPrefs.SetInt("LastSubmittedRecord", PlayerPrefs.GetInt("LastSubmittedLevel"));
 				}
 				GameObject.Find("HintButton").transform.DOScale(Vector3.zero, 0.5f).SetEase(Ease.Linear);
 				GameObject.Find("HintIcon").transform.GetChild(0).gameObject.SetActive(false);
@@ -1552,7 +1549,7 @@ public class InputManager : MonoBehaviour
 				GameObject.Find("SkipButton").transform.DOScale(Vector3.zero, 0.5f).SetEase(Ease.Linear);
 				StartCoroutine(RestartWithDelay(dots.Count));
 			}
-			global::UnityEngine.PlayerPrefs.SetInt("LastSubmittedSet", lastSubmittedSet);
+			PlayerPrefs.SetInt("LastSubmittedSet", lastSubmittedSet);
 		}
 		dots.Clear();
 	}
@@ -1562,8 +1559,8 @@ public class InputManager : MonoBehaviour
 	/// </summary>
 	public bool CollectGiftCheck()
 	{
-		int @int = global::UnityEngine.PlayerPrefs.GetInt("LastSubmittedLevel");
-		if (@int > 0 && @int % 50 == 0)
+		int lastSubmittedLevel = PlayerPrefs.GetInt("LastSubmittedLevel");
+		if (lastSubmittedLevel > 0 && lastSubmittedLevel % 50 == 0)
 		{
 			CollectGift();
 			return true;
@@ -1573,30 +1570,30 @@ public class InputManager : MonoBehaviour
 
 	public void CollectGift()
 	{
-		global::UnityEngine.PlayerPrefs.SetInt("HintCount", global::UnityEngine.PlayerPrefs.GetInt("HintCount") + 1);
-		GameObject gameObject = GameObject.Find("GiftImageSticker");
-		GameObject gameObject2 = GameObject.Find("GiftImageText");
-		gameObject.transform.DOScale(Vector3.one, 0.6f).SetEase(Ease.OutBack).SetDelay(0.15f);
-		gameObject2.transform.DOScale(Vector3.one * 0.5f, 0.8f).SetEase(Ease.OutBack).SetDelay(0.25f);
-		gameObject.transform.DOScale(Vector3.zero, 0.3f).SetDelay(2f);
-		gameObject2.transform.DOScale(Vector3.zero, 0.4f).SetDelay(2.15f);
+		PlayerPrefs.SetInt("HintCount", PlayerPrefs.GetInt("HintCount") + 1);
+		GameObject giftImageSticker = GameObject.Find("GiftImageSticker");
+		GameObject giftImageText = GameObject.Find("GiftImageText");
+		giftImageSticker.transform.DOScale(Vector3.one, 0.6f).SetEase(Ease.OutBack).SetDelay(0.15f);
+		giftImageText.transform.DOScale(Vector3.one * 0.5f, 0.8f).SetEase(Ease.OutBack).SetDelay(0.25f);
+		giftImageSticker.transform.DOScale(Vector3.zero, 0.3f).SetDelay(2f);
+		giftImageText.transform.DOScale(Vector3.zero, 0.4f).SetDelay(2.15f);
 	}
 
 	public void ScoreStarEffect(Transform target, bool isLast = false, bool submitSet = false, int goldenBonus = 0)
 	{
-		GameObject createdStarEffect = global::UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ScoreEffect"));
+		GameObject createdStarEffect = Instantiate(Resources.Load<GameObject>("ScoreEffect"));
 		createdStarEffect.transform.position = target.transform.position;
-		Vector3 position = createdStarEffect.transform.position;
-		Vector3 position2 = target.transform.position;
-		Vector3 vector = new Vector3(position.x + global::UnityEngine.Random.Range(0.1f, 0.3f), position2.y - 1f, 0f);
-		Vector3 position3 = GameObject.Find("PlayerScore").transform.position;
+		Vector3 starPosition = createdStarEffect.transform.position;
+		Vector3 targetPosition = target.transform.position;
+		Vector3 lowPoint = new Vector3(starPosition.x + Random.Range(0.1f, 0.3f), targetPosition.y - 1f, 0f);
+		Vector3 playerScorePosition = GameObject.Find("PlayerScore").transform.position;
 		Vector3[] path = new Vector3[5]
 		{
 			createdStarEffect.transform.position,
-			(vector + createdStarEffect.transform.position) / 2f + Vector3.left * 0.2f,
-			vector,
-			(vector + position3) / 2f + Vector3.right * 0.2f,
-			position3
+			(lowPoint + createdStarEffect.transform.position) / 2f + Vector3.left * 0.2f,
+			lowPoint,
+			(lowPoint + playerScorePosition) / 2f + Vector3.right * 0.2f,
+			playerScorePosition
 		};
 		createdStarEffect.transform.DOPath(path, 0.7f, PathType.CatmullRom, PathMode.Ignore, 10).SetEase(Ease.InSine).OnComplete(delegate
 		{
@@ -1616,7 +1613,7 @@ public class InputManager : MonoBehaviour
 		{
 			GetComponent<ScoreController>().EarnScore(0, true);
 		}
-		global::UnityEngine.Object.Destroy(createdStarEffect);
+		Destroy(createdStarEffect);
 		createdStarEffect = null;
 		if (submitSet)
 		{
@@ -1638,7 +1635,7 @@ public class InputManager : MonoBehaviour
 	{
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{
-			if ((bool)GetComponent<StoreController>() && GetComponent<StoreController>().storePanelState)
+			if (GetComponent<StoreController>() && GetComponent<StoreController>().storePanelState)
 			{
 				GetComponent<StoreController>().StorePanelActivation(false);
 			}
@@ -1647,7 +1644,7 @@ public class InputManager : MonoBehaviour
 				Back();
 			}
 		}
-		if (Input.GetMouseButtonDown(0) && (bool)groupController && !groupController.isSliding)
+		if (Input.GetMouseButtonDown(0) && groupController && !groupController.isSliding)
 		{
 			if (dots.Count == 0)
 			{

@@ -96,6 +96,8 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        /// <summary>Degrees per radian.</summary>
+        public const float Rad2Deg = 57.29578f;
         public static float Max(float a, float b) { return Math.Max(a, b); }
         public static int Max(int a, int b) { return Math.Max(a, b); }
         public static float Min(float a, float b) { return Math.Min(a, b); }
