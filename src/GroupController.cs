@@ -113,8 +113,7 @@ public class GroupController : MonoBehaviour {
                         // This steps through the grid's layouts in a cycle. With three layouts and
                         // the current one at 2, the next is 0.
                         modeListIndex = (modeListIndex + 1) % allActiveList.Count;
-                        var targetType = allActiveList[modeListIndex];
-                        targetSortingType = targetType;
+                        targetSortingType = allActiveList[modeListIndex];
                         var targetList = targetSortingType.Split('-');
                         Debug.Log("Sorting Type: " + targetSortingType);
                         // Each pass handles the child now in slot index. Child names have the form
@@ -171,8 +170,8 @@ public class GroupController : MonoBehaviour {
                         // The raycaster turns back on only after the tiles have snapped into
                         // place, so taps during the slide are ignored.
                         Invoke("ResetRaycast", 1.2f);
-                        int counter2 = 0;
-                        // The outer loop repeats the scan once per child, so counter2 can climb
+                        int nextSlot = 0;
+                        // The outer loop repeats the scan once per child, so nextSlot can climb
                         // 0,1,2,... even when the target of the next slot sits earlier in the
                         // child list than the one just placed.
                         for (var i = 0; i < transform.childCount; i++)
@@ -181,13 +180,13 @@ public class GroupController : MonoBehaviour {
                             {
                                 if (transform.GetChild(j).name.Contains("*"))
                                 {
-                                    if (int.Parse(transform.GetChild(j).name.Split('*')[1]) == counter2)
+                                    if (int.Parse(transform.GetChild(j).name.Split('*')[1]) == nextSlot)
                                     {
                                         // Sibling order has to match the slot order before the
                                         // sorting orders are restored, because layerList is
                                         // indexed by slot.
                                         transform.GetChild(j).SetSiblingIndex(int.Parse(transform.GetChild(j).name.Split('*')[1]));
-                                        counter2++;
+                                        nextSlot++;
                                     }
                                 }
                             }
@@ -291,11 +290,11 @@ public class GroupController : MonoBehaviour {
         var targetList = targetSortingType.Split('-');
         Debug.Log("Sorting Type: " + targetSortingType);
         // Tile index maps to a position in Chars through the layout. For words "CAT","DOG" and a
-        // layout entry of 4: "CAT" ends at index 2, so the counter is 1 and the tile is named
+        // layout entry of 4: "CAT" ends at index 2, so wordIndex is 1 and the tile is named
         // "4-1" with the letter O.
         for (var index = 0; index < targetList.Length; index++)
         {
-            var counter = 0;
+            var wordIndex = 0;
             var currentString = string.Empty;
             for (var i = 0; i < currentWordObject.WordList.Count; i++)
             {
@@ -304,7 +303,7 @@ public class GroupController : MonoBehaviour {
                 // concatenation so far.
                 if (int.Parse(targetList[index]) > currentString.Length - 1)
                 {
-                    counter++;
+                    wordIndex++;
                 }
                 else
                 {
@@ -312,7 +311,7 @@ public class GroupController : MonoBehaviour {
                 }
             }
 
-            transform.GetChild(index).name = targetList[index] + "-" + counter;
+            transform.GetChild(index).name = targetList[index] + "-" + wordIndex;
             transform.GetChild(index).GetChild(0).GetComponent<Text>().text = currentWordObject.Chars.Substring(
                 int.Parse(targetList[index]), 1);
         }
@@ -379,8 +378,7 @@ public class GroupController : MonoBehaviour {
         // arrives as its tile resolves.
         var delayTime = 0.2f * delay;
         CreateSolveStar(targetGameObject.transform.position, delayTime);
-        var delayObject = new WaitForSeconds(delayTime);
-        yield return delayObject;
+        yield return new WaitForSeconds(delayTime);
         // InputManager.isActive is set to true before each TouchDot call, so the scripted touch
         // goes through even while the raycaster is off.
         Camera.main.GetComponent<InputManager>().isActive = true;
@@ -603,21 +601,21 @@ public class GroupController : MonoBehaviour {
                     }
                 }
 
-                var targetCurrentWordIndex = 0;
+                var charIndex = 0;
                 for (int i = 0; i < currentWordObject.Chars.Length; i++)
                 {
                     if (currentWordObject.Chars.Substring(i, 1) == targetUniqueChar.ToUpper(new System.Globalization.CultureInfo("tr-TR", false)))
                     {
-                        targetCurrentWordIndex = i;
+                        charIndex = i;
                         break;
                     }
                 }
 
                 // Tiles whose layout entry is "0" are never given a restraint.
-                if (targetList[targetIndex].ToString() != "0")
+                if (targetList[targetIndex] != "0")
                 {
                     // Entry format is "restraint_tileIndex_charIndex", which SetCopies parses.
-                    localCopies.Add(restraintIndex + "_" + targetIndex + "_" + targetCurrentWordIndex);
+                    localCopies.Add(restraintIndex + "_" + targetIndex + "_" + charIndex);
                 }
             }
         }
@@ -625,51 +623,50 @@ public class GroupController : MonoBehaviour {
 
     private List<string> GetUniqueCharList()
     {
-        List<string> list = new List<string>();
-        string mergedWigithspace = string.Empty;
+        List<string> uniqueChars = new List<string>();
+        string mergedWords = string.Empty;
         for (int i = 0; i < currentWordObject.WordList.Count; i++)
         {
-            mergedWigithspace += currentWordObject.WordList[i];
+            mergedWords += currentWordObject.WordList[i];
         }
 
-        mergedWigithspace = mergedWigithspace.ToUpper(new System.Globalization.CultureInfo("tr-TR", false));
+        mergedWords = mergedWords.ToUpper(new System.Globalization.CultureInfo("tr-TR", false));
 
-        for (int i = 0; i < mergedWigithspace.Length; i++)
+        for (int i = 0; i < mergedWords.Length; i++)
         {
             // Each letter is used as a regex pattern, so it counts the letter's occurrences across
             // all words. Letters that appear once are kept.
-            if (Regex.Matches(mergedWigithspace, mergedWigithspace.Substring(i, 1)).Count == 1)
+            if (Regex.Matches(mergedWords, mergedWords.Substring(i, 1)).Count == 1)
             {
-                list.Add(mergedWigithspace.Substring(i, 1));
+                uniqueChars.Add(mergedWords.Substring(i, 1));
             }
         }
 
-        return list;
+        return uniqueChars;
     }
 
-    private string GetWordIndex(string targetWord)
+    private string GetWordIndex(string tileName)
     {
         // Removing "Frozen" keeps the word-index part readable after SetFrozen renames a tile.
-        targetWord = targetWord.Replace("Frozen", string.Empty);
-        string retIndex = targetWord.Split('-')[1];
-        return retIndex;
+        tileName = tileName.Replace("Frozen", string.Empty);
+        return tileName.Split('-')[1];
     }
 
     private List<string> GetMultiCharList()
     {
-        List<string> list = new List<string>();
-        string mergedWigithspace = string.Empty;
+        List<string> multiChars = new List<string>();
+        string mergedTileText = string.Empty;
         for (int i = 0; i < transform.childCount; i++)
         {
-            mergedWigithspace += transform.GetChild(i).GetChild(0).GetComponent<Text>().text;
+            mergedTileText += transform.GetChild(i).GetChild(0).GetComponent<Text>().text;
         }
 
-        Debug.Log("********************* MİXED WORDS = " + mergedWigithspace);
+        Debug.Log("********************* MİXED WORDS = " + mergedTileText);
         for (int i = 0; i < transform.childCount; i++)
         {
             var currentChar = transform.GetChild(i).GetChild(0).GetComponent<Text>().text;
             List<string> matchIndexes = new List<string>();
-            foreach (Match char_match in Regex.Matches(mergedWigithspace, currentChar))
+            foreach (Match char_match in Regex.Matches(mergedTileText, currentChar))
             {
                 // Each tile text is one letter, so a match's index in the concatenation is also
                 // the child index.
@@ -684,12 +681,12 @@ public class GroupController : MonoBehaviour {
             // Only letters that appear in more than one word are kept.
             if (matchIndexes.Count > 1)
             {
-                list.Add(currentChar);
+                multiChars.Add(currentChar);
                 Debug.Log("********************* Birden fazla eşleşme : " + currentChar);
             }
         }
 
-        return list;
+        return multiChars;
     }
 
     public void SetRandomFrozen()
@@ -704,19 +701,19 @@ public class GroupController : MonoBehaviour {
             var multiCharList = GetMultiCharList();
             if (multiCharList.Count > 0 && Random.Range(0, 100) < 65)
             {
-                var targettedMultiList = multiCharList[Random.Range(0, multiCharList.Count)];
+                var targetLetter = multiCharList[Random.Range(0, multiCharList.Count)];
                 int targetIndex = 0;
-                var counter2 = 0;
+                var matchCount = 0;
                 for (int i = 0; i < targetList.Length; i++)
                 {
-                    if (transform.GetChild(i).GetChild(0).GetComponent<Text>().text == targettedMultiList)
+                    if (transform.GetChild(i).GetChild(0).GetComponent<Text>().text == targetLetter)
                     {
-                        counter2 ++;
+                        matchCount ++;
                     }
                     
                     // The second tile showing the letter is frozen, never the first. If there is
                     // no second one, index 0 is frozen and frozenGameObject stays unset.
-                    if (transform.GetChild(i).GetChild(0).GetComponent<Text>().text == targettedMultiList && counter2 > 1)
+                    if (transform.GetChild(i).GetChild(0).GetComponent<Text>().text == targetLetter && matchCount > 1)
                     {
                         targetIndex = i;
                         frozenGameObject = transform.GetChild(i).gameObject;
@@ -734,29 +731,29 @@ public class GroupController : MonoBehaviour {
     {
         // The random pick uses whatever seed was set last, so it repeats along with the level's
         // seeded draws.
-        var boxPos = transform.GetChild(Random.Range(0, transform.childCount)).gameObject;
-        if (frozenGameObject == null || GetWordIndex(frozenGameObject.name) != GetWordIndex(boxPos.name))
+        var candidateTile = transform.GetChild(Random.Range(0, transform.childCount)).gameObject;
+        if (frozenGameObject == null || GetWordIndex(frozenGameObject.name) != GetWordIndex(candidateTile.name))
         {
-            var extraFlag = true;
+            var canBeGolden = true;
             // Animators 1–3 belong to tiles given a restraint. Those are never made golden; the
             // default animator 0 is allowed.
             for (int i = 1; i < 4; i++)
             {
-                if (boxPos.transform.Find("CellSprite").gameObject.GetComponent<Animator>())
+                if (candidateTile.transform.Find("CellSprite").gameObject.GetComponent<Animator>())
                 {
-                    if (boxPos.transform.Find("CellSprite").gameObject.GetComponent<Animator>().runtimeAnimatorController == Camera.main.GetComponent<InputManager>().cellAnimators[i])
+                    if (candidateTile.transform.Find("CellSprite").gameObject.GetComponent<Animator>().runtimeAnimatorController == Camera.main.GetComponent<InputManager>().cellAnimators[i])
                     {
-                        extraFlag = false;
+                        canBeGolden = false;
                         break;
                     }
                 }
             }
 
-            if (extraFlag)
+            if (canBeGolden)
             {
-                boxPos.gameObject.tag = "Golden";
-                boxPos.transform.Find("CellSprite").GetComponent<SpriteRenderer>().color = new Color(1.0f, 1.0f, 0.4f, 1.0f);
-                boxPos.transform.Find("CellSprite").gameObject.AddComponent<_2dxFX_Shiny_Reflect>().GetCopyOf(Resources.Load<GameObject>("GoldenSprite").GetComponent<_2dxFX_Shiny_Reflect>());    
+                candidateTile.gameObject.tag = "Golden";
+                candidateTile.transform.Find("CellSprite").GetComponent<SpriteRenderer>().color = new Color(1.0f, 1.0f, 0.4f, 1.0f);
+                candidateTile.transform.Find("CellSprite").gameObject.AddComponent<_2dxFX_Shiny_Reflect>().GetCopyOf(Resources.Load<GameObject>("GoldenSprite").GetComponent<_2dxFX_Shiny_Reflect>());    
             }
             
             // The golden tutorial runs once a golden-eligible tile was picked, even if that tile
@@ -774,45 +771,45 @@ public class GroupController : MonoBehaviour {
         for (int i = 0; i < localCopies.Count; i++)
         {
             var restraintIndex = int.Parse(localCopies[i].Split('_')[0]);
-            var targetCharIndex = int.Parse(localCopies[i].Split('_')[1]);
-            var targetWordIndex = int.Parse(localCopies[i].Split('_')[2]);
+            var tileIndex = int.Parse(localCopies[i].Split('_')[1]);
+            var charIndex = int.Parse(localCopies[i].Split('_')[2]);
             switch (restraintIndex)
             {
                 case 1:
-                    transform.GetChild(targetCharIndex).Find("CellSprite").gameObject.AddComponent<Animator>().runtimeAnimatorController = Camera.main.GetComponent<InputManager>().cellAnimators[1];
-                    transform.GetChild(targetCharIndex).Find("Text").GetComponent<Text>().color = Camera.main.GetComponent<InputManager>().cellColors[1];
+                    transform.GetChild(tileIndex).Find("CellSprite").gameObject.AddComponent<Animator>().runtimeAnimatorController = Camera.main.GetComponent<InputManager>().cellAnimators[1];
+                    transform.GetChild(tileIndex).Find("Text").GetComponent<Text>().color = Camera.main.GetComponent<InputManager>().cellColors[1];
                     break;
                 case 2:
-                    transform.GetChild(targetCharIndex).Find("CellSprite").gameObject.AddComponent<Animator>().runtimeAnimatorController = Camera.main.GetComponent<InputManager>().cellAnimators[2];
-                    transform.GetChild(targetCharIndex).Find("Text").GetComponent<Text>().color = Camera.main.GetComponent<InputManager>().cellColors[2];
+                    transform.GetChild(tileIndex).Find("CellSprite").gameObject.AddComponent<Animator>().runtimeAnimatorController = Camera.main.GetComponent<InputManager>().cellAnimators[2];
+                    transform.GetChild(tileIndex).Find("Text").GetComponent<Text>().color = Camera.main.GetComponent<InputManager>().cellColors[2];
                     break;
                 case 3:
-                    transform.GetChild(targetCharIndex).Find("CellSprite").gameObject.AddComponent<Animator>().runtimeAnimatorController = Camera.main.GetComponent<InputManager>().cellAnimators[3];
-                    transform.GetChild(targetCharIndex).Find("Text").GetComponent<Text>().color = Camera.main.GetComponent<InputManager>().cellColors[3];
+                    transform.GetChild(tileIndex).Find("CellSprite").gameObject.AddComponent<Animator>().runtimeAnimatorController = Camera.main.GetComponent<InputManager>().cellAnimators[3];
+                    transform.GetChild(tileIndex).Find("Text").GetComponent<Text>().color = Camera.main.GetComponent<InputManager>().cellColors[3];
                     break;
             }
 
-            SetCopyBottom(restraintIndex, targetWordIndex);
+            SetCopyBottom(restraintIndex, charIndex);
         }
     }
 
-    public void SetCopyBottom(int copyType, int wordIndex)
+    public void SetCopyBottom(int copyType, int charIndex)
     {
         switch (copyType)
         {
             case 1:
-                copyObjectListLinear[wordIndex].transform.parent.GetChild(1).GetComponent<SpriteRenderer>().sprite = Resources.Load<GameObject>("Block/Green").GetComponent<SpriteRenderer>().sprite;
+                copyObjectListLinear[charIndex].transform.parent.GetChild(1).GetComponent<SpriteRenderer>().sprite = Resources.Load<GameObject>("Block/Green").GetComponent<SpriteRenderer>().sprite;
                 break;
             case 2:
-                copyObjectListLinear[wordIndex].transform.parent.GetChild(1).GetComponent<SpriteRenderer>().sprite = Resources.Load<GameObject>("Block/Blue").GetComponent<SpriteRenderer>().sprite;
+                copyObjectListLinear[charIndex].transform.parent.GetChild(1).GetComponent<SpriteRenderer>().sprite = Resources.Load<GameObject>("Block/Blue").GetComponent<SpriteRenderer>().sprite;
                 break;
             case 3:
-                copyObjectListLinear[wordIndex].transform.parent.GetChild(1).GetComponent<SpriteRenderer>().sprite = Resources.Load<GameObject>("Block/Pink").GetComponent<SpriteRenderer>().sprite;
+                copyObjectListLinear[charIndex].transform.parent.GetChild(1).GetComponent<SpriteRenderer>().sprite = Resources.Load<GameObject>("Block/Pink").GetComponent<SpriteRenderer>().sprite;
                 break;
         }
 
         // Scaling the slot to 0.4 reveals it, the same size Copy uses for hinted letters.
-        iTween.ScaleTo(copyObjectListLinear[wordIndex], iTween.Hash("scale", Vector3.one * 0.4f, "time", 0.2f, "easetype", iTween.EaseType.easeOutBack));
+        iTween.ScaleTo(copyObjectListLinear[charIndex], iTween.Hash("scale", Vector3.one * 0.4f, "time", 0.2f, "easetype", iTween.EaseType.easeOutBack));
     }
 
     public void SetFrozen()
@@ -830,16 +827,16 @@ public class GroupController : MonoBehaviour {
             frozenObject.tag = "Frozen";
             frozenObject.name = "Honey";
             // The "Frozen" suffix on the tile name is what GetWordIndex removes.
-            GameObject gameObjectHolder = transform.GetChild(currentWordObject.FrozenList[i]).gameObject;
-            frozenObject.transform.SetParent(gameObjectHolder.transform);
+            GameObject frozenTile = transform.GetChild(currentWordObject.FrozenList[i]).gameObject;
+            frozenObject.transform.SetParent(frozenTile.transform);
 
-            GameObject cellSpriteObject = gameObjectHolder.transform.Find("CellSprite").gameObject;
+            GameObject cellSpriteObject = frozenTile.transform.Find("CellSprite").gameObject;
             frozenObject.AddComponent<SpriteRenderer>();
             frozenObject.GetComponent<SpriteRenderer>().sortingOrder = cellSpriteObject.GetComponent<SpriteRenderer>().sortingOrder + 1;
             frozenObject.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("honey");
 
             frozenObject.transform.localPosition = Vector3.zero;
-            gameObjectHolder.name = gameObjectHolder.name + "Frozen";
+            frozenTile.name = frozenTile.name + "Frozen";
             // Zero times anything is zero, so the honey overlay starts at scale zero.
             frozenObject.transform.localScale = (Vector3.zero * 26.2f);
         }
@@ -899,18 +896,17 @@ public class GroupController : MonoBehaviour {
 
     public void Copy()
     {
-        bool isOK = true;
+        bool allSlotsRevealed = true;
 
         for (int i = 0; i < copyObjectList.Count; i++)
         {
-            var temp = copyObjectList[i].transform.localScale;
-            if (temp.x == 0.0f)
+            if (copyObjectList[i].transform.localScale.x == 0.0f)
             {
-                isOK = false;
+                allSlotsRevealed = false;
             }
         }
 
-        if (!isOK)
+        if (!allSlotsRevealed)
         {
             // && binds tighter than ||: a hint is used when one is owned and letters remain, or,
             // on level 1, before the hint tutorial is done.
@@ -1021,7 +1017,7 @@ public class GroupController : MonoBehaviour {
         isSliding = true;
     }
 
-    private void IphoneXCheck(Transform _bottomCanvas)
+    private void IphoneXCheck(Transform wordRow)
     {
         float width = Screen.width;
         float height = Screen.height;
@@ -1029,25 +1025,25 @@ public class GroupController : MonoBehaviour {
         // Screens narrower than half their height get the smallest scale.
         if (ratio < 0.5f) //x_ratio = 0.46154
         {
-            iTween.ScaleTo(_bottomCanvas.gameObject,
+            iTween.ScaleTo(wordRow.gameObject,
                 iTween.Hash("delay", 0.2f, "scale", Vector3.one * 0.65f, "time", 1.5f, "easetype",
                     iTween.EaseType.easeOutBack, "islocal", true));
-            if (_bottomCanvas.parent.childCount == 3)
+            if (wordRow.parent.childCount == 3)
             {
-                _bottomCanvas.parent.GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector2(-53, _bottomCanvas.parent.GetChild(1).GetComponent<RectTransform>().anchoredPosition.y);
-                _bottomCanvas.parent.GetChild(1).GetComponent<RectTransform>().anchoredPosition = new Vector2(53, _bottomCanvas.parent.GetChild(1).GetComponent<RectTransform>().anchoredPosition.y);
+                wordRow.parent.GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector2(-53, wordRow.parent.GetChild(1).GetComponent<RectTransform>().anchoredPosition.y);
+                wordRow.parent.GetChild(1).GetComponent<RectTransform>().anchoredPosition = new Vector2(53, wordRow.parent.GetChild(1).GetComponent<RectTransform>().anchoredPosition.y);
             }
             Debug.Log("IPHONEX");
         }
-        else if (_bottomCanvas.transform.parent.childCount > 3)
+        else if (wordRow.transform.parent.childCount > 3)
         {
-            iTween.ScaleTo(_bottomCanvas.gameObject,
+            iTween.ScaleTo(wordRow.gameObject,
                 iTween.Hash("delay", 0.2f, "scale", Vector3.one * 0.72f, "time", 1.5f, "easetype",
                     iTween.EaseType.easeOutBack, "islocal", true));
         }
         else
         {
-            iTween.ScaleTo(_bottomCanvas.gameObject,
+            iTween.ScaleTo(wordRow.gameObject,
                 iTween.Hash("delay", 0.2f, "scale", Vector3.one * 0.82f, "time", 1.5f, "easetype",
                     iTween.EaseType.easeOutBack, "islocal", true));
         }
