@@ -67,8 +67,8 @@ public class DataController : MonoBehaviour
             {
                 using (Stream filestream = File.Open(Application.persistentDataPath + "/AllWordGames.dat", FileMode.Open))
                 {
-                    BinaryFormatter bf1 = new BinaryFormatter();
-                    allWordGames = (AllWordGames)bf1.Deserialize(filestream);
+                    BinaryFormatter formatter = new BinaryFormatter();
+                    allWordGames = (AllWordGames)formatter.Deserialize(filestream);
 
                     PlayerPrefs.SetInt("LevelCount", allWordGames.wordGames.Count);
                     isCompleted = true;
@@ -155,9 +155,9 @@ public class DataController : MonoBehaviour
         try
         {
             using FileStream filestream = new FileStream(Application.persistentDataPath + "/AllWordGames.dat", FileMode.Create);
-            BinaryFormatter bf1 = new BinaryFormatter();
+            BinaryFormatter formatter = new BinaryFormatter();
 
-            bf1.Serialize(filestream, allWordGames);
+            formatter.Serialize(filestream, allWordGames);
             filestream.Close();
 
             PlayerPrefs.SetInt("CurrentVersion", iteration);
@@ -223,10 +223,10 @@ public class DataController : MonoBehaviour
         try
         {
             FileStream filestream = new FileStream(Application.persistentDataPath + "/AllWordGamesClone.txt", FileMode.Create);
-            BinaryFormatter bf1 = new BinaryFormatter();
+            BinaryFormatter formatter = new BinaryFormatter();
             byte[] byteString = Encoding.Default.GetBytes(jsonStr);
             string jsonString = Encoding.UTF8.GetString(byteString);
-            bf1.Serialize(filestream, jsonString);
+            formatter.Serialize(filestream, jsonString);
             filestream.Close();
             isCompleted = true;
         }
@@ -349,8 +349,8 @@ public class DataController : MonoBehaviour
         {
             TextAsset bindata = Resources.Load("AllWordGames") as TextAsset;
             Stream stream = new MemoryStream(bindata.bytes);
-            var bf1 = new BinaryFormatter();
-            this.allWordGames = bf1.Deserialize(stream) as AllWordGames;
+            var formatter = new BinaryFormatter();
+            this.allWordGames = formatter.Deserialize(stream) as AllWordGames;
 
             PlayerPrefs.SetInt("LevelCount", allWordGames.wordGames.Count);
             isCompleted = true;
@@ -480,26 +480,25 @@ public class WordGameObject : MonoBehaviour
 public class WordObject
 {
     public int order;
-    [UnityEngine.SerializeField]
+    [SerializeField]
     private List<string> wordList;
-    [UnityEngine.SerializeField]
+    [SerializeField]
     private string chars;
-    [UnityEngine.SerializeField]
+    [SerializeField]
     private string category;
-    [UnityEngine.SerializeField]
+    [SerializeField]
     private string gridType;
-    [UnityEngine.SerializeField]
+    [SerializeField]
     private List<string> copies;
-    [UnityEngine.SerializeField]
+    [SerializeField]
     private List<int> frozenList;
-    [UnityEngine.SerializeField]
+    [SerializeField]
     private List<int> indexList;
 
 
     public WordObject()
     {
         wordList = new List<string>();
-        List<string> currentScreenCopies = new List<string>();
         copies = new List<string>();
     }
 
@@ -536,13 +535,13 @@ public class WordObject
         set { category = value; }
     }
 
-    public void AddCopy(string _char)
+    public void AddCopy(string copy)
     {
         if (copies == null)
         {
             copies = new List<string>();
         }
-        copies.Add(_char);
+        copies.Add(copy);
     }
     public List<string> Copies
     {
@@ -550,13 +549,13 @@ public class WordObject
         set { copies = value; }
     }
 
-    public void AddFrozen(int _char)
+    public void AddFrozen(int frozenIndex)
     {
         if (frozenList == null)
         {
             frozenList = new List<int>();
         }
-        frozenList.Add(_char);
+        frozenList.Add(frozenIndex);
     }
     public List<int> FrozenList
     {
@@ -579,8 +578,8 @@ public class WordObject
     }
 }
 
-[UnityEngine.CreateAssetMenu(fileName = "Data", menuName = "Words", order = 1)]
-public class Words : UnityEngine.ScriptableObject
+[CreateAssetMenu(fileName = "Data", menuName = "Words", order = 1)]
+public class Words : ScriptableObject
 {
     public List<WordObject> wordList;
 }
@@ -643,10 +642,10 @@ public class WordsController : MonoBehaviour
             int wordCount = index + 3;
             int set = dropDownSet.transform.GetChild(index).GetComponent<Dropdown>().value;
             Debug.Log(wordCount + "_" + set);
-            GameObject Temp = Resources.Load<GameObject>("Packages/" + (wordCount) + "/" + set);
-            Temp.GetComponent<SlotManager>().currentWord = inputField.text;
-            Temp.GetComponent<SlotManager>().category = catergoryInputField.text;
-            createdGrid = Instantiate(Temp);
+            GameObject gridPrefab = Resources.Load<GameObject>("Packages/" + (wordCount) + "/" + set);
+            gridPrefab.GetComponent<SlotManager>().currentWord = inputField.text;
+            gridPrefab.GetComponent<SlotManager>().category = catergoryInputField.text;
+            createdGrid = Instantiate(gridPrefab);
 
             String gridName = createdGrid.name;
             gridName = gridName.Replace("(Clone)", String.Empty);
@@ -654,8 +653,8 @@ public class WordsController : MonoBehaviour
 
             createdGrid.transform.SetParent(GameObject.Find("WordCanvas_1").transform);
 
-            createdGrid.transform.localScale = Temp.transform.localScale;
-            createdGrid.transform.localPosition = Temp.transform.localPosition;
+            createdGrid.transform.localScale = gridPrefab.transform.localScale;
+            createdGrid.transform.localPosition = gridPrefab.transform.localPosition;
         }
     }
 
@@ -861,16 +860,16 @@ public class AdManager : AdSingleton<AdManager>
     {
         if (!GetComponent<UnityAdsInitializer>().isReady(true))
         {
-            if ((bool)GameObject.Find("GiftIcon"))
+            if (GameObject.Find("GiftIcon"))
             {
-                GameObject.Find("GiftIcon").GetComponent<UnityEngine.UI.Button>().interactable = false;
+                GameObject.Find("GiftIcon").GetComponent<Button>().interactable = false;
             }
         }
         else
         {
-            if ((bool)GameObject.Find("GiftIcon"))
+            if (GameObject.Find("GiftIcon"))
             {
-                GameObject.Find("GiftIcon").GetComponent<UnityEngine.UI.Button>().interactable = true;
+                GameObject.Find("GiftIcon").GetComponent<Button>().interactable = true;
             }
         }
     }

@@ -46,11 +46,11 @@ public class MenuController : MonoBehaviour
     {
         float width = Screen.width;
         float height = Screen.height;
-        float resolution = width / height;
+        float aspectRatio = width / height;
 
         // A width-to-height ratio below 0.47 marks a very tall screen, e.g. 1125/2436 ≈ 0.46. On
         // such screens the Mail and Sound buttons move 50 units down.
-        if (resolution < 0.47f)
+        if (aspectRatio < 0.47f)
         {
             Vector2 mailPosition = GameObject.Find("Mail").GetComponent<RectTransform>().anchoredPosition;
             GameObject.Find("Mail").GetComponent<RectTransform>().anchoredPosition = new Vector2(mailPosition.x, mailPosition.y - 50f);
@@ -191,10 +191,10 @@ public class MenuController : MonoBehaviour
             PlayerPrefs.SetInt("MagicLevelNumber", 40);
         }
         
-        bool notifFlag=false;
+        bool isFirstLaunch=false;
         if (PlayerPrefs.GetInt("First2") == 0)
         {
-            notifFlag = true;
+            isFirstLaunch = true;
             PlayerPrefs.SetInt("Music", 1);
             PlayerPrefs.SetInt("Sound", 1);
             PlayerPrefs.SetInt("First2", 1);
@@ -204,13 +204,13 @@ public class MenuController : MonoBehaviour
             PlayerPrefs.SetInt("LastSubmittedLevel", 0);
             PlayerPrefs.SetInt("LastSubmittedSet", 0);
             // Both dates are backdated one day so the first dayCheck sees exactly 1 day and the
-            // day-0 gift is available. notifFlag keeps the panel from opening on this first
+            // day-0 gift is available. isFirstLaunch keeps the panel from opening on this first
             // launch.
-            PlayerPrefs.SetString("PlayDate", System.DateTime.Now.AddDays(-1).ToString("o"));
-            PlayerPrefs.SetString("RewardDate", System.DateTime.Now.AddDays(-1).ToString("o"));
+            PlayerPrefs.SetString("PlayDate", DateTime.Now.AddDays(-1).ToString("o"));
+            PlayerPrefs.SetString("RewardDate", DateTime.Now.AddDays(-1).ToString("o"));
            // The seed is the product of the clock fields, so any zero field gives 0. For example,
            // 14:00:33 gives 14*0*33 = 0, and the largest value is 23*59*59 = 80063.
-           int seedNumber =System.DateTime.Now.Hour*System.DateTime.Now.Minute*System.DateTime.Now.Second;           
+           int seedNumber =DateTime.Now.Hour*DateTime.Now.Minute*DateTime.Now.Second;           
             Debug.Log("Seed: "+ seedNumber);
             PlayerPrefs.SetInt("Seed",seedNumber);
            
@@ -222,7 +222,7 @@ public class MenuController : MonoBehaviour
         bool giftAvailable =dayCheck();
         SetDailyPanelState();
         // The panel opens automatically only when a gift is due and this is not the first launch.
-        if (giftAvailable && !notifFlag)
+        if (giftAvailable && !isFirstLaunch)
         {
             OpenDailyPanel();
         }
@@ -260,7 +260,7 @@ public class MenuController : MonoBehaviour
         // reads it. TimeSpan.Days truncates, so 23h59m since the last claim still counts as 0 days.
         DateTime oldDate = PlayerPrefsController.ParseDate(lastDate);
         DateTime newDate = DateTime.Now;
-        TimeSpan different = newDate.Subtract(oldDate);
+        TimeSpan elapsed = newDate.Subtract(oldDate);
 
         int giftIndex = PlayerPrefs.GetInt("GiftIndex");
         // Seven child slots are expected under giftPanel, one per day. Slots before GiftIndex show
@@ -279,7 +279,7 @@ public class MenuController : MonoBehaviour
                 giftPackage.transform.DOKill();
                 giftPackage.transform.eulerAngles = Vector2.zero;
             }
-            else if (i == giftIndex && different.Days>=1)
+            else if (i == giftIndex && elapsed.Days>=1)
             {
                 giftPanel.transform.GetChild(i).GetComponent<Image>().enabled = true;
                 giftPanel.transform.GetChild(i).GetComponent<Button>().enabled = true;
@@ -428,10 +428,9 @@ public class MenuController : MonoBehaviour
         DateTime oldDate = PlayerPrefsController.ParseDate(lastDate);
 
         DateTime newDate = DateTime.Now;
-        TimeSpan different = newDate.Subtract(oldDate);
-        string saveDate;
+        TimeSpan elapsed = newDate.Subtract(oldDate);
 
-        if (different.Days >= 1)
+        if (elapsed.Days >= 1)
         {
             switch (dayIndex)
             {
@@ -480,10 +479,9 @@ public class MenuController : MonoBehaviour
                 // GiftIndex is advanced and PlayDate is saved together. A second tap on the same
                 // day then sees Days < 1 and grants nothing.
                 PlayerPrefs.SetInt("GiftIndex", PlayerPrefs.GetInt("GiftIndex") + 1);
-                saveDate = newDate.ToString("o");
-                PlayerPrefs.SetString("PlayDate", saveDate);
+                PlayerPrefs.SetString("PlayDate", newDate.ToString("o"));
         }
-        else if (different.Days < 1)
+        else if (elapsed.Days < 1)
         {
             packageIcon.GetComponent<Image>().sprite = packagePassiveImage;
 
@@ -801,20 +799,20 @@ public class MenuController : MonoBehaviour
     /// </summary>
     bool dayCheck()
     {
-        bool b=false;
+        bool giftAvailable=false;
         string lastDate = PlayerPrefs.GetString("PlayDate");
         DateTime oldDate = PlayerPrefsController.ParseDate(lastDate);
 
         DateTime newDate = DateTime.Now;
-        TimeSpan different = newDate.Subtract(oldDate);
+        TimeSpan elapsed = newDate.Subtract(oldDate);
         // Two or more whole days since the last claim breaks the streak, so it restarts at day 0.
-        // b stays false, so the panel does not open by itself.
-        if(different.Days>1)
+        // giftAvailable stays false, so the panel does not open by itself.
+        if(elapsed.Days>1)
         {
             PlayerPrefs.SetInt("GiftIndex", 0);
             giftIcon.SetActive(true);
         }
-        else if(different.Days==1)
+        else if(elapsed.Days==1)
         {
             // After all seven days have been claimed, the next day starts the cycle again at index
             // 0.
@@ -822,12 +820,12 @@ public class MenuController : MonoBehaviour
             {
                 PlayerPrefs.SetInt("GiftIndex", 0);
             }
-            b = true;
+            giftAvailable = true;
             giftIcon.SetActive(true);
             Debug.Log("Passive");
             
         }
-        else if(different.Days<1)
+        else if(elapsed.Days<1)
         {
             packageIcon.transform.DOKill();
             packageButton.GetComponent<Button>().interactable = false;
@@ -837,7 +835,7 @@ public class MenuController : MonoBehaviour
             Debug.Log("Active");
         }
       
-        return b;
+        return giftAvailable;
     }
     public void UpdateGame()
     {
