@@ -271,12 +271,12 @@ public class CreateFormField
         // the same last part.
         System.Random random = new System.Random();
 
-        System.DateTime date1 = new System.DateTime(1970, 1, 1, 8, 0, 0, System.DateTimeKind.Utc);
-        double nowTime = (DateTime.UtcNow - date1).TotalSeconds;
-        string str = Application.systemLanguage + "-" + string.Format("{0:X}", Convert.ToInt32(nowTime));
-        str = str + "-" + string.Format("{0:X}", Convert.ToInt64(Time.time * 1000000.0f));
-        str = str + "-" + string.Format("{0:X}", random.Next(1000000000));
-        return str;
+        DateTime referenceTime = new DateTime(1970, 1, 1, 8, 0, 0, DateTimeKind.Utc);
+        double secondsSinceReference = (DateTime.UtcNow - referenceTime).TotalSeconds;
+        string uniqueId = Application.systemLanguage + "-" + string.Format("{0:X}", Convert.ToInt32(secondsSinceReference));
+        uniqueId = uniqueId + "-" + string.Format("{0:X}", Convert.ToInt64(Time.time * 1000000.0f));
+        uniqueId = uniqueId + "-" + string.Format("{0:X}", random.Next(1000000000));
+        return uniqueId;
     }
 
     /// <summary>

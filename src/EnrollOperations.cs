@@ -153,7 +153,6 @@ public class EnrollOperations : MonoBehaviour
 
         bool success = false;
         string response = string.Empty;
-        GameObject userObject = GameObject.Find("UserObject");
 
         if (www.error != null)
         {
@@ -224,7 +223,6 @@ public class EnrollOperations : MonoBehaviour
         // The body is parsed before the error check, so on a failed request a parse of the error
         // text is still built, but success stays false.
         string response = System.Text.RegularExpressions.Regex.Unescape(www.text);
-        GameObject userObject = GameObject.Find("UserObject");
 
         ResponseParser parser = new ResponseParser();
         JSONObject json = new JSONObject(response);

@@ -81,7 +81,7 @@ public class LoginOperations : MonoBehaviour
             success = parser.parseOperationSuccess(json);
             if (success)
             {
-                string body = parser.parseOperationID(json);
+                parser.parseOperationID(json);
 
                 // userItem is created lazily so command results can be copied in even if the
                 // inspector left it empty.
@@ -90,24 +90,24 @@ public class LoginOperations : MonoBehaviour
                     userItem = new UserItem();
                 }
  
-                List<CommandListItem.CommandList> opCommand = parser.parseOptionsCommands(json);
+                List<CommandListItem.CommandList> commands = parser.parseOptionsCommands(json);
 
-                if (opCommand != null)
+                if (commands != null)
                 {
-                    if (opCommand.Count > 0)
+                    if (commands.Count > 0)
                     {                                                                      
                         // Commands are applied in server order; a later CHANNEL_REFRESHED
                         // overwrites Type after USER_REFRESHED has set the user fields.
-                        for (int i = 0; i < opCommand.Count; i++)
+                        for (int i = 0; i < commands.Count; i++)
                         {
-                            if (opCommand[i] == CommandListItem.CommandList.USER_REFRESHED)
+                            if (commands[i] == CommandListItem.CommandList.USER_REFRESHED)
                             {
-                                CommandUserItem op = (CommandUserItem)parser.parseOptionsItems(json, opCommand[i]);
-                                if (op != null)
+                                CommandUserItem userCommand = (CommandUserItem)parser.parseOptionsItems(json, commands[i]);
+                                if (userCommand != null)
                                 {
-                                    userItem.Id = op.Id;
-                                    userItem.Caption = op.Caption;
-                                    userItem.Cover = op.Cover;
+                                    userItem.Id = userCommand.Id;
+                                    userItem.Caption = userCommand.Caption;
+                                    userItem.Cover = userCommand.Cover;
 
                                 }
                                 else
@@ -115,15 +115,15 @@ public class LoginOperations : MonoBehaviour
                                     Debug.Log("CommandItem_Parser Error");
                                 }
                             }
-                            else if (opCommand[i] == CommandListItem.CommandList.CHANNEL_REFRESHED)
+                            else if (commands[i] == CommandListItem.CommandList.CHANNEL_REFRESHED)
                             {
-                                CommandChannelItem op = (CommandChannelItem)parser.parseOptionsItems(json, opCommand[i]);
-                                if (op != null)
+                                CommandChannelItem channelCommand = (CommandChannelItem)parser.parseOptionsItems(json, commands[i]);
+                                if (channelCommand != null)
                                 {
-                                    channelId = op.Id;
-                                    channelTag = op.Tag;
+                                    channelId = channelCommand.Id;
+                                    channelTag = channelCommand.Tag;
                                     // The channel tag doubles as the user's Type.
-                                    userItem.Type = op.Tag;
+                                    userItem.Type = channelCommand.Tag;
                                 }
                                 else
                                 {
@@ -335,7 +335,7 @@ public class LoginOperations : MonoBehaviour
             success = parser.parseOperationSuccess(json);
             if (success)
             {
-                string body = parser.parseOperationID(json);
+                parser.parseOperationID(json);
 
                 yield return "true";
             }

@@ -93,19 +93,19 @@ public class ResponseParser
         {
             JSONObject jsonOptions = json.GetField("options");
 
-            foreach (JSONObject jt in jsonOptions.GetField("commands").list)
+            foreach (JSONObject command in jsonOptions.GetField("commands").list)
             {
                 // Uses a case-sensitive match against the enum name, so "api_refreshed" would be
                 // ignored.
-                if (jt.str.Equals(CommandListItem.CommandList.API_REFRESHED.ToString()))
+                if (command.str.Equals(CommandListItem.CommandList.API_REFRESHED.ToString()))
                 {
                     commandList.Add(CommandListItem.CommandList.API_REFRESHED);
                 }
-                else if (jt.str.Equals(CommandListItem.CommandList.USER_REFRESHED.ToString()))
+                else if (command.str.Equals(CommandListItem.CommandList.USER_REFRESHED.ToString()))
                 {
                     commandList.Add(CommandListItem.CommandList.USER_REFRESHED);
                 }
-                else if (jt.str.Equals(CommandListItem.CommandList.CHANNEL_REFRESHED.ToString()))
+                else if (command.str.Equals(CommandListItem.CommandList.CHANNEL_REFRESHED.ToString()))
                 {
                     commandList.Add(CommandListItem.CommandList.CHANNEL_REFRESHED);
                 }
@@ -162,11 +162,11 @@ public class ResponseParser
             else if (type == CommandListItem.CommandList.CHANNEL_REFRESHED)
             {
                 JSONObject jsonChannel = jsonOptions.GetField("channel");
-                CommandChannelItem chanelItem = new CommandChannelItem();
-                chanelItem.Id = jsonChannel.GetField("id").str;
-                chanelItem.Tag = jsonChannel.GetField("tag").str;
+                CommandChannelItem channelItem = new CommandChannelItem();
+                channelItem.Id = jsonChannel.GetField("id").str;
+                channelItem.Tag = jsonChannel.GetField("tag").str;
 
-                item = chanelItem;
+                item = channelItem;
             }
         }
         catch

@@ -256,24 +256,24 @@ public class ScoreServiceEvents : MonoBehaviour
 
     public void ParseCurrentUser(JSONObject currentUser)
     {
-        Transform leaderboardPanel = leaderBoardPanel.transform.GetChild(2);
-        Debug.Log("Panel Name : " + leaderboardPanel.transform.GetChild(4).name);
+        Transform loadedView = leaderBoardPanel.transform.GetChild(2);
+        Debug.Log("Panel Name : " + loadedView.transform.GetChild(4).name);
         // This overload fills the total tab's own row at child 0 of the player-rows container
         // (child 4 of the loaded panel). The rank is the raw float, so it may not print as a whole
         // number.
-        leaderboardPanel.transform.GetChild(4).GetChild(0).GetChild(1).GetComponent<InputField>().text = currentUser.GetField("title").str;
-        leaderboardPanel.transform.GetChild(4).GetChild(0).GetChild(2).GetComponent<Text>().text = currentUser.GetField("score").f.ToString("N", nfi);
-        leaderboardPanel.transform.GetChild(4).GetChild(0).GetChild(3).GetComponent<Text>().text = currentUser.GetField("order").f + ".";
+        loadedView.transform.GetChild(4).GetChild(0).GetChild(1).GetComponent<InputField>().text = currentUser.GetField("title").str;
+        loadedView.transform.GetChild(4).GetChild(0).GetChild(2).GetComponent<Text>().text = currentUser.GetField("score").f.ToString("N", nfi);
+        loadedView.transform.GetChild(4).GetChild(0).GetChild(3).GetComponent<Text>().text = currentUser.GetField("order").f + ".";
     }
 
     public void ParseCurrentUser(JSONObject leaderboardData,int panelIndex)
     {
-        Transform leaderboardPanel = leaderBoardPanel.transform.GetChild(2);
-        leaderboardPanel.transform.GetChild(4).GetChild(panelIndex).GetChild(1).GetComponent<InputField>().text = leaderboardData.GetField("title").str;
-        leaderboardPanel.transform.GetChild(4).GetChild(panelIndex).GetChild(2).GetComponent<Text>().text = leaderboardData.GetField("score").f.ToString("N", nfi);
+        Transform loadedView = leaderBoardPanel.transform.GetChild(2);
+        loadedView.transform.GetChild(4).GetChild(panelIndex).GetChild(1).GetComponent<InputField>().text = leaderboardData.GetField("title").str;
+        loadedView.transform.GetChild(4).GetChild(panelIndex).GetChild(2).GetComponent<Text>().text = leaderboardData.GetField("score").f.ToString("N", nfi);
         // The rank is cast to int so it prints as "12." rather than a float string. panelIndex
         // follows the tab order: 1 monthly, 2 weekly, 3 daily.
-        leaderboardPanel.transform.GetChild(4).GetChild(panelIndex).GetChild(3).GetComponent<Text>().text = (int)leaderboardData.GetField("order").f + ".";
+        loadedView.transform.GetChild(4).GetChild(panelIndex).GetChild(3).GetComponent<Text>().text = (int)leaderboardData.GetField("order").f + ".";
     }
 
     public void ParseMonthResponse(JSONObject leaderboardMonth, string profileID = "")
@@ -305,7 +305,7 @@ public class ScoreServiceEvents : MonoBehaviour
             {
                 if (!item.GetField("me").b || leaderboardMonth.list.Count < 11)
                 {
-                    GameObject prefab = Instantiate(Resources.Load<GameObject>("LeaderboardItem")) as GameObject;
+                    GameObject prefab = Instantiate(Resources.Load<GameObject>("LeaderboardItem"));
                     // After re-parenting, scale and position are reset so the new row uses the
                     // layout's values instead of keeping its world transform.
                     prefab.transform.SetParent(scrollPanelMonth.transform);
@@ -318,7 +318,7 @@ public class ScoreServiceEvents : MonoBehaviour
             }
             else
             {
-                GameObject prefab = Instantiate(Resources.Load<GameObject>("LeaderboardItem")) as GameObject;
+                GameObject prefab = Instantiate(Resources.Load<GameObject>("LeaderboardItem"));
                 prefab.transform.SetParent(scrollPanelMonth.transform);
                 prefab.transform.localScale = Vector3.one;
                 prefab.transform.localPosition = Vector2.zero;
@@ -359,7 +359,7 @@ public class ScoreServiceEvents : MonoBehaviour
             {
                 if (!item.GetField("me").b || leaderboardWeek.list.Count < 11)
                 {
-                    GameObject prefab = Instantiate(Resources.Load<GameObject>("LeaderboardItem")) as GameObject;
+                    GameObject prefab = Instantiate(Resources.Load<GameObject>("LeaderboardItem"));
                     prefab.transform.SetParent(scrollPanelWeek.transform);
                     prefab.transform.localScale = Vector3.one;
                     prefab.transform.localPosition = Vector2.zero;
@@ -370,7 +370,7 @@ public class ScoreServiceEvents : MonoBehaviour
             }
             else
             {
-                GameObject prefab = Instantiate(Resources.Load<GameObject>("LeaderboardItem")) as GameObject;
+                GameObject prefab = Instantiate(Resources.Load<GameObject>("LeaderboardItem"));
                 prefab.transform.SetParent(scrollPanelWeek.transform);
                 prefab.transform.localScale = Vector3.one;
                 prefab.transform.localPosition = Vector2.zero;
@@ -409,7 +409,7 @@ public class ScoreServiceEvents : MonoBehaviour
             {
                 if (!item.GetField("me").b || leaderboardDay.list.Count < 11)
                 {
-                    GameObject prefab = Instantiate(Resources.Load<GameObject>("LeaderboardItem")) as GameObject;
+                    GameObject prefab = Instantiate(Resources.Load<GameObject>("LeaderboardItem"));
                     prefab.transform.SetParent(scrollPanelDay.transform);
                     prefab.transform.localScale = Vector3.one;
                     prefab.transform.localPosition = Vector2.zero;
@@ -420,7 +420,7 @@ public class ScoreServiceEvents : MonoBehaviour
             }
             else
             {
-                GameObject prefab = Instantiate(Resources.Load<GameObject>("LeaderboardItem")) as GameObject;
+                GameObject prefab = Instantiate(Resources.Load<GameObject>("LeaderboardItem"));
                 prefab.transform.SetParent(scrollPanelDay.transform);
                 prefab.transform.localScale = Vector3.one;
                 prefab.transform.localPosition = Vector2.zero;
@@ -444,7 +444,6 @@ public class ScoreServiceEvents : MonoBehaviour
         leaderBoardPanel.transform.GetChild(1).gameObject.SetActive(false);
         leaderBoardPanel.transform.GetChild(2).gameObject.SetActive(true);
 
-        Transform leaderboardPanel = leaderBoardPanel.transform.GetChild(2);
 
         //Parse Leaderboard
         JSONObject list = leaderboardJson.GetField("data").GetField("total");
@@ -466,7 +465,7 @@ public class ScoreServiceEvents : MonoBehaviour
             {
                 if (item.GetField("me").b == false || list.list.Count < 11)
                 {
-                    GameObject prefab = Instantiate(Resources.Load<GameObject>("LeaderboardItem")) as GameObject;
+                    GameObject prefab = Instantiate(Resources.Load<GameObject>("LeaderboardItem"));
                     prefab.transform.SetParent(scrollPanel.transform);
                     prefab.transform.localScale = Vector3.one;
                     prefab.transform.localPosition = Vector2.zero;
@@ -477,7 +476,7 @@ public class ScoreServiceEvents : MonoBehaviour
             }
             else
             {
-                GameObject prefab = Instantiate(Resources.Load<GameObject>("LeaderboardItem")) as GameObject;
+                GameObject prefab = Instantiate(Resources.Load<GameObject>("LeaderboardItem"));
                 prefab.transform.SetParent(scrollPanel.transform);
                 prefab.transform.localScale = Vector3.one;
                 prefab.transform.localPosition = Vector2.zero;
@@ -558,7 +557,6 @@ public class ScoreServiceEvents : MonoBehaviour
         yield return www;
         bool success = false;
         string response = string.Empty;
-        GameObject userObject = GameObject.Find("UserObject");
         // On a transport error, success stays false and nothing is yielded, so the caller receives
         // no result.
         if (www.error != null)

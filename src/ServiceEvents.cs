@@ -162,21 +162,20 @@ public class ServiceEvents : MonoBehaviour
 		yield return www;
 		bool success = false;
 		string response = string.Empty;
-		GameObject userObject = GameObject.Find ("UserObject");
 		if (www.error != null) {
 			Debug.Log (System.Text.RegularExpressions.Regex.Unescape (www.error));
 		} else {
 			response = System.Text.RegularExpressions.Regex.Unescape (www.text);
 			Debug.Log ("Send Message" + response);
-			JSONObject jSONObject = new JSONObject (response, -2, false, false);
+			JSONObject serverJson = new JSONObject (response, -2, false, false);
 			ResponseParser responseParser = new ResponseParser ();
-			success = responseParser.parseOperationSuccess (jSONObject);
+			success = responseParser.parseOperationSuccess (serverJson);
 			if (!success) {
 				systemError = true;
 				// If the response has no error.code field, GetField returns null and .str throws.
 				// The catch then clears systemError so the generic error state is shown instead.
 				try {
-					SendMessageContentErrors (jSONObject.GetField ("error").GetField ("code").str);
+					SendMessageContentErrors (serverJson.GetField ("error").GetField ("code").str);
 				} catch (System.Exception) {
 					systemError = false;	
 				}
@@ -219,15 +218,14 @@ public class ServiceEvents : MonoBehaviour
 		yield return www;
 		bool success = false;
 		string response = string.Empty;
-		GameObject userObject = GameObject.Find ("UserObject");
 		if (www.error != null) {
 			Debug.Log (System.Text.RegularExpressions.Regex.Unescape (www.error));
 		} else {
 			response = System.Text.RegularExpressions.Regex.Unescape (www.text);
 			Debug.Log (response);
-			JSONObject jSONObject = new JSONObject (response, -2, false, false);
+			JSONObject serverJson = new JSONObject (response, -2, false, false);
 			ResponseParser responseParser = new ResponseParser ();
-			success = responseParser.parseOperationSuccess (jSONObject);
+			success = responseParser.parseOperationSuccess (serverJson);
 		}
 		if (success) {
 			yield return "true";
@@ -284,11 +282,11 @@ public class ServiceEvents : MonoBehaviour
 			} else {
 				response = System.Text.RegularExpressions.Regex.Unescape (www.text);
 				Debug.Log (response);
-				JSONObject jSONObject = new JSONObject (response, -2, false, false);
+				JSONObject serverJson = new JSONObject (response, -2, false, false);
 				ResponseParser responseParser = new ResponseParser ();
-				success = responseParser.parseOperationSuccess (jSONObject);
+				success = responseParser.parseOperationSuccess (serverJson);
 				if (success) {
-					var user = jSONObject.GetField ("data").GetField ("title").str;
+					var user = serverJson.GetField ("data").GetField ("title").str;
 					Debug.Log ("Kullanıcı Adı: " + user);
 				} else {
 					Debug.Log ("Kullanıcı Adı Alınamadı");
@@ -339,18 +337,17 @@ public class ServiceEvents : MonoBehaviour
 		yield return www;
 		bool success = false;
 		string response = string.Empty;
-		GameObject userObject = GameObject.Find ("UserObject");
 		if (www.error != null) {
 			Debug.Log (System.Text.RegularExpressions.Regex.Unescape (www.error));
 		} else {
 			response = System.Text.RegularExpressions.Regex.Unescape (www.text);
 			Debug.Log ("Service Url : " + SERVER_URL+getLeaderboardUrl);
 			Debug.Log ("Leader Board Leaders : " + response);
-			JSONObject jSONObject = new JSONObject (response, -2, false, false);
+			JSONObject serverJson = new JSONObject (response, -2, false, false);
 			ResponseParser responseParser = new ResponseParser ();
-			success = responseParser.parseOperationSuccess (jSONObject);
+			success = responseParser.parseOperationSuccess (serverJson);
 			if (success) {
-				GetComponent <ScoreServiceEvents> ().ParseLeaderboardLeaders (jSONObject);
+				GetComponent <ScoreServiceEvents> ().ParseLeaderboardLeaders (serverJson);
 			}
 		}
 		if (success) {
@@ -411,23 +408,22 @@ public class ServiceEvents : MonoBehaviour
 		yield return www;
 		bool success = false;
 		string response = string.Empty;
-		GameObject userObject = GameObject.Find ("UserObject");
 		if (www.error != null) {
 			Debug.Log (System.Text.RegularExpressions.Regex.Unescape (www.error));
 		} else {
 			response = System.Text.RegularExpressions.Regex.Unescape (www.text);
 			Debug.Log ("Service Url : " + SERVER_URL+getLeaderboardUrl);
 			Debug.Log ("Leader Board" + response);
-			JSONObject jSONObject = new JSONObject (response, -2, false, false);
+			JSONObject serverJson = new JSONObject (response, -2, false, false);
 			ResponseParser responseParser = new ResponseParser ();
-			success = responseParser.parseOperationSuccess (jSONObject);
+			success = responseParser.parseOperationSuccess (serverJson);
 			if (success) {
-				GetComponent <ScoreServiceEvents> ().ParseLeaderboard (jSONObject);
+				GetComponent <ScoreServiceEvents> ().ParseLeaderboard (serverJson);
 				// The ranking parsers run before SetLeaders, and empty strings are passed as
 				// profile_id. The type-based fetch passes the player's id.
-				GetComponent <ScoreServiceEvents> ().ParseMonthResponse (jSONObject.GetField ("data").GetField ("monthly"), string.Empty);
-				GetComponent <ScoreServiceEvents> ().ParseWeekResponse (jSONObject.GetField ("data").GetField ("weekly"), string.Empty);
-				GetComponent <ScoreServiceEvents> ().ParseDayResponse (jSONObject.GetField ("data").GetField ("daily"), string.Empty);
+				GetComponent <ScoreServiceEvents> ().ParseMonthResponse (serverJson.GetField ("data").GetField ("monthly"), string.Empty);
+				GetComponent <ScoreServiceEvents> ().ParseWeekResponse (serverJson.GetField ("data").GetField ("weekly"), string.Empty);
+				GetComponent <ScoreServiceEvents> ().ParseDayResponse (serverJson.GetField ("data").GetField ("daily"), string.Empty);
 				GetComponent <ScoreServiceEvents> ().SetLeaders ();
 				// Clears the full-sync flag only after every board has been parsed.
 				PlayerPrefs.SetInt ("SyncAllScores", 0);
@@ -479,23 +475,22 @@ public class ServiceEvents : MonoBehaviour
 		yield return www;
 		bool success = false;
 		string response = string.Empty;
-		GameObject userObject = GameObject.Find ("UserObject");
 		if (www.error != null) {
 			Debug.Log (System.Text.RegularExpressions.Regex.Unescape (www.error));
 		} else {
 			response = System.Text.RegularExpressions.Regex.Unescape (www.text);
 			Debug.Log ("Service Url : " + SERVER_URL+getLeaderboardUrl);
 			Debug.Log ("Leader Board" + response);
-			JSONObject jSONObject = new JSONObject (response, -2, false, false);
+			JSONObject serverJson = new JSONObject (response, -2, false, false);
 			ResponseParser responseParser = new ResponseParser ();
-			success = responseParser.parseOperationSuccess (jSONObject);
+			success = responseParser.parseOperationSuccess (serverJson);
 			if (success) {
 				// Uses the *_board fields, not the monthly, weekly and daily fields of the
 				// combined leaderboard response, and tags rows with the player's profile_id.
-				var profile_id = jSONObject.GetField ("data").GetField ("profile_id").str;
-				GetComponent <ScoreServiceEvents> ().ParseMonthResponse (jSONObject.GetField ("data").GetField ("monthly_board"), profile_id);
-				GetComponent <ScoreServiceEvents> ().ParseWeekResponse (jSONObject.GetField ("data").GetField ("weekly_board"), profile_id);
-				GetComponent <ScoreServiceEvents> ().ParseDayResponse (jSONObject.GetField ("data").GetField ("daily_board"), profile_id);
+				var profile_id = serverJson.GetField ("data").GetField ("profile_id").str;
+				GetComponent <ScoreServiceEvents> ().ParseMonthResponse (serverJson.GetField ("data").GetField ("monthly_board"), profile_id);
+				GetComponent <ScoreServiceEvents> ().ParseWeekResponse (serverJson.GetField ("data").GetField ("weekly_board"), profile_id);
+				GetComponent <ScoreServiceEvents> ().ParseDayResponse (serverJson.GetField ("data").GetField ("daily_board"), profile_id);
 			}
 		}
 		if (success) {

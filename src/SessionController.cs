@@ -27,8 +27,8 @@ public class SessionController : MonoBehaviour
         System.Random random = new System.Random();
         // The epoch start is 08:00 UTC rather than midnight, so every timestamp is 28800 seconds
         // smaller than a Unix time.
-        DateTime epochStart = new System.DateTime(1970, 1, 1, 8, 0, 0, System.DateTimeKind.Utc);
-        double timestamp = (System.DateTime.UtcNow - epochStart).TotalSeconds;
+        DateTime epochStart = new DateTime(1970, 1, 1, 8, 0, 0, DateTimeKind.Utc);
+        double timestamp = (DateTime.UtcNow - epochStart).TotalSeconds;
         // Time.time * 1000000 passes int.MaxValue after about 2147 seconds of play (roughly 36
         // minutes), so it is converted to a long.
         string uniqueID = Application.systemLanguage +
