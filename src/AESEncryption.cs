@@ -14,27 +14,26 @@ public static class AESEncryption{
     }
 
     public static string Encrypt(string plainText, string password){
-        byte[] plainTextBytes = System.Text.Encoding.UTF8.GetBytes(plainText);
+        byte[] plainTextBytes = Encoding.UTF8.GetBytes(plainText);
         byte[] encryptedBytes = Encrypt(plainTextBytes, password);
-        return System.Convert.ToBase64String(encryptedBytes);
+        return Convert.ToBase64String(encryptedBytes);
     }
 
     public static byte[] Encrypt(byte[] plainTextBytes, string password){
         byte[] salt = randomBytes(8);
-        byte[] passwordBytes = System.Text.Encoding.UTF8.GetBytes(password);
+        byte[] passwordBytes = Encoding.UTF8.GetBytes(password);
 
         MD5 md5 = MD5.Create();
 
-        int n = passwordBytes.Length + salt.Length;
-        byte[] passwordPlusSalt = new byte[n];
+        int passwordPlusSaltLength = passwordBytes.Length + salt.Length;
+        byte[] passwordPlusSalt = new byte[passwordPlusSaltLength];
 
         Buffer.BlockCopy(passwordBytes, 0, passwordPlusSalt, 0, passwordBytes.Length);
         Buffer.BlockCopy(salt, 0, passwordPlusSalt, passwordBytes.Length, salt.Length);
 
         byte[] hash = md5.ComputeHash(passwordPlusSalt);
 
-        int n2 = hash.Length + n;
-        byte[] hashPlus = new byte[n2];
+        byte[] hashPlus = new byte[hash.Length + passwordPlusSaltLength];
         Buffer.BlockCopy(hash, 0, hashPlus, 0, hash.Length);
         Buffer.BlockCopy(passwordPlusSalt, 0, hashPlus, hash.Length, passwordPlusSalt.Length);
 
@@ -67,11 +66,11 @@ public static class AESEncryption{
 
         aes.Clear();
 
-        int n3 = encryptedBytes.Length + 8 + 8;
+        int totalLength = encryptedBytes.Length + 8 + 8;
 
         byte[] saltedBytes = Encoding.UTF8.GetBytes("Salted__");
 
-        byte[] total = new byte[n3];
+        byte[] total = new byte[totalLength];
         Buffer.BlockCopy(saltedBytes, 0, total, 0, saltedBytes.Length);
         Buffer.BlockCopy(salt, 0, total, 8, salt.Length);
         Buffer.BlockCopy(encryptedBytes, 0, total, 16, encryptedBytes.Length);
@@ -116,9 +115,9 @@ public static class AESEncryption{
             }
 
             if(hasSalt){
-                int n = encrypted.Length - 16;
-                ciphertextBytes = new byte[n];
-                Buffer.BlockCopy(encrypted, 16, ciphertextBytes, 0, n);
+                int ciphertextLength = encrypted.Length - 16;
+                ciphertextBytes = new byte[ciphertextLength];
+                Buffer.BlockCopy(encrypted, 16, ciphertextBytes, 0, ciphertextLength);
             }else{
                 salt = new byte[0];
                 ciphertextBytes = encrypted;
@@ -128,16 +127,15 @@ public static class AESEncryption{
 
             MD5 md5 = MD5.Create();
             
-            int n2 = passwordBytes.Length + salt.Length;
-            byte[] passwordPlusSalt = new byte[n2];
+            int passwordPlusSaltLength = passwordBytes.Length + salt.Length;
+            byte[] passwordPlusSalt = new byte[passwordPlusSaltLength];
 
             Buffer.BlockCopy(passwordBytes, 0, passwordPlusSalt, 0, passwordBytes.Length);
             Buffer.BlockCopy(salt, 0, passwordPlusSalt, passwordBytes.Length, salt.Length);
 
             byte[] hash = md5.ComputeHash(passwordPlusSalt);
 
-            int n3 = hash.Length + n2;
-            byte[] hashPlus = new byte[n3];
+            byte[] hashPlus = new byte[hash.Length + passwordPlusSaltLength];
             Buffer.BlockCopy(hash, 0, hashPlus, 0, hash.Length);
             Buffer.BlockCopy(passwordPlusSalt, 0, hashPlus, hash.Length, passwordPlusSalt.Length);
 

@@ -10,9 +10,9 @@ public class AdSingleton<Instance> : MonoBehaviour where Instance : AdSingleton<
     {
         if (isPersistant)
         {
-            if (!AdSingleton<Instance>.instance)
+            if (!instance)
             {
-                AdSingleton<Instance>.instance = this as Instance;
+                instance = this as Instance;
             }
             else
             {
@@ -22,7 +22,7 @@ public class AdSingleton<Instance> : MonoBehaviour where Instance : AdSingleton<
         }
         else
         {
-            AdSingleton<Instance>.instance = this as Instance;
+            instance = this as Instance;
         }
 
     }

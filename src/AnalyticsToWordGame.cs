@@ -31,9 +31,9 @@ public class AnalyticsToWordGame : MonoBehaviour {
             List<string> copies = new List<string>();
             for (int i = 0; i < dataByLevelArray.Length; i++)
             {
-                string str = dataByLevelArray[i];
+                string record = dataByLevelArray[i];
 
-                copies.Add(str.Split('/')[0] + "_" + str.Split('/')[1] + "-" + str.Split('/')[2] + "-" + str.Split('/')[4]);
+                copies.Add(record.Split('/')[0] + "_" + record.Split('/')[1] + "-" + record.Split('/')[2] + "-" + record.Split('/')[4]);
             }
             currentWordObject.Copies = copies;
         }

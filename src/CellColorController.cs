@@ -79,8 +79,8 @@ public class CellColorController : MonoBehaviour
             }
             else
             {
-                Color honeyTextColor = new Color(textMainPassiveColor.r, textMainPassiveColor.g, textMainPassiveColor.b, .50f);
-                cellText.DOColor(honeyTextColor, 1f);
+                Color passiveTextColor = new Color(textMainPassiveColor.r, textMainPassiveColor.g, textMainPassiveColor.b, .50f);
+                cellText.DOColor(passiveTextColor, 1f);
             }
         }
     }

@@ -136,15 +136,15 @@ public class CheckPosition : MonoBehaviour
 
         EventTrigger trigger = transform.GetChild(0).gameObject.AddComponent<EventTrigger>();
 
-        EventTrigger.Entry entry = new EventTrigger.Entry();
-        entry.eventID = EventTriggerType.PointerEnter;
-        entry.callback.AddListener((data) => { PointerEntered();});
-        trigger.triggers.Add(entry);
+        EventTrigger.Entry enterEntry = new EventTrigger.Entry();
+        enterEntry.eventID = EventTriggerType.PointerEnter;
+        enterEntry.callback.AddListener((data) => { PointerEntered();});
+        trigger.triggers.Add(enterEntry);
 
-        EventTrigger.Entry entry2 = new EventTrigger.Entry();
-        entry2.eventID = EventTriggerType.PointerExit;
-        entry2.callback.AddListener((data) => { PointerExit(); });
-        trigger.triggers.Add(entry2);
+        EventTrigger.Entry exitEntry = new EventTrigger.Entry();
+        exitEntry.eventID = EventTriggerType.PointerExit;
+        exitEntry.callback.AddListener((data) => { PointerExit(); });
+        trigger.triggers.Add(exitEntry);
     }
 
     void PointerEntered()

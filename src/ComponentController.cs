@@ -11,7 +11,7 @@ public class ComponentController : MonoBehaviour {
     public GameObject mainGameObject;
     public GameObject refGameObject;
 	void Start () {
-        Text myComponent = refGameObject.GetComponent<Text>().GetCopyOf(mainGameObject.GetComponent<Text>());
+        refGameObject.GetComponent<Text>().GetCopyOf(mainGameObject.GetComponent<Text>());
 	}
 	
 	// Update is called once per frame

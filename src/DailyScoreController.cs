@@ -49,18 +49,17 @@ public class DailyScoreController : MonoBehaviour {
 
 	public void AddDailyScore(int value)
 	{
-		string LastScore = PlayerPrefs.GetString("LastDailyScore");
+		string lastScoreDateText = PlayerPrefs.GetString("LastDailyScore");
 		// Saved in the round-trip format, so a change of the device's culture still reads it.
-		DateTime dt = PlayerPrefsController.ParseDate( LastScore );
-		DateTime now = DateTime.Now;
+		DateTime lastScoreDate = PlayerPrefsController.ParseDate( lastScoreDateText );
 
-		TimeSpan timeReference = now.Subtract(dt);
+		TimeSpan elapsed = DateTime.Now.Subtract(lastScoreDate);
 
-		Debug.Log("Zaman Farkı : "+timeReference.Hours);
+		Debug.Log("Zaman Farkı : "+elapsed.Hours);
 		// TotalHours is the whole span, so this fires when the clock moved backwards by more than
 		// one hour, however many days; the score is then discarded, not added, and the last time
 		// restarts from now.
-		if(timeReference.TotalHours < -1)
+		if(elapsed.TotalHours < -1)
 		{
 			Debug.Log("Reset All Scores");
 			ResetAllScores();
@@ -129,9 +128,7 @@ public class DailyScoreController : MonoBehaviour {
 		
 			// Example entry: "2024-3-5 00:00:00*120", date first and score after "*", newest day
 			// first.
-			string data = year + "-" + month + "-" + day + " 00:00:00" + "*"+GetDayScore(dateTime);
-			
-			dailyScoreList.Add(data);
+			dailyScoreList.Add(year + "-" + month + "-" + day + " 00:00:00" + "*"+GetDayScore(dateTime));
 		}
 	}
 
@@ -193,10 +190,10 @@ public class DailyScoreController : MonoBehaviour {
 			response = Regex.Unescape(www.text);
 			Debug.Log("SetUser DailyScore " + response);
 			
-			JSONObject j = new JSONObject(response); 
+			JSONObject responseJson = new JSONObject(response); 
 			ResponseParser responseParser = new ResponseParser();
 			
-			success = responseParser.parseOperationSuccess(j);
+			success = responseParser.parseOperationSuccess(responseJson);
 		}
 		
 		if(success)

@@ -3,14 +3,14 @@ using UnityEngine;
 public class Decoder : MonoBehaviour
 {
 
-	string mainText;
+	string encryptedText;
 	// Use this for initialization
 	void Start ()
 	{
 		// Round-trip check: encrypts a fixed text with the player UUID as key, and Space logs the
 		// decryption.
-		mainText = AESEncryption.Encrypt("122334", PlayerPrefs.GetString("PlayerUUID"));
-		Debug.Log(mainText);
+		encryptedText = AESEncryption.Encrypt("122334", PlayerPrefs.GetString("PlayerUUID"));
+		Debug.Log(encryptedText);
 
 	}
 
@@ -18,7 +18,7 @@ public class Decoder : MonoBehaviour
 	{
 		if(Input.GetKeyDown(KeyCode.Space))
 		{
-			Debug.Log(AESEncryption.Decrypt(mainText, PlayerPrefs.GetString("PlayerUUID")));
+			Debug.Log(AESEncryption.Decrypt(encryptedText, PlayerPrefs.GetString("PlayerUUID")));
 		}
 	}
 	

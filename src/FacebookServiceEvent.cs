@@ -55,7 +55,6 @@ public class FacebookServiceEvent : MonoBehaviour
 		yield return www;
 		bool success = false;
 		string response = string.Empty;
-		GameObject userObject = GameObject.Find ("UserObject");
 		if (www.error != null) {
 			Debug.Log (System.Text.RegularExpressions.Regex.Unescape (www.error));
 		} else {

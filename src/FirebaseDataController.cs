@@ -14,25 +14,25 @@ public class FirebaseDataController : MonoBehaviour
 		
 	public bool logSceneName = true;
 
-	Firebase.DependencyStatus dependencyStatus = Firebase.DependencyStatus.UnavailableOther;
+	DependencyStatus dependencyStatus = DependencyStatus.UnavailableOther;
 	// Use this for initialization
 	void Start () 
 	{
 		dependencyStatus = FirebaseApp.CheckDependencies();
 
-		if (dependencyStatus != Firebase.DependencyStatus.Available)
+		if (dependencyStatus != DependencyStatus.Available)
 		{
 
 			// The continuation is scheduled on the main thread, where InitializeFirebase's
 			// InvokeRepeating must run.
-			Firebase.FirebaseApp.FixDependenciesAsync().ContinueWith((task =>
+			FirebaseApp.FixDependenciesAsync().ContinueWith((task =>
 			{
-				dependencyStatus = Firebase.FirebaseApp.CheckDependencies();
+				dependencyStatus = FirebaseApp.CheckDependencies();
 
-				if (dependencyStatus == Firebase.DependencyStatus.Available) {
+				if (dependencyStatus == DependencyStatus.Available) {
 					InitializeFirebase();
 				} else {
-					UnityEngine.Debug.LogError(
+					Debug.LogError(
 					"Could not resolve all Firebase dependencies: " + dependencyStatus);
 				}
 			}), System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext());
@@ -96,7 +96,7 @@ public class FirebaseDataController : MonoBehaviour
         Debug.Log("SendIntegerData: " + eventName + " - " + eventDescription + " - " + value);
     }
 
-	public void SendMultipleData(string eventName, Firebase.Analytics.Parameter[] parameters)
+	public void SendMultipleData(string eventName, Parameter[] parameters)
 	{
 	}
 

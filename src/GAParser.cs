@@ -109,15 +109,15 @@ public class GAParser : MonoBehaviour
 				SubFormation subFormation = new SubFormation(gridLength, gridType, sortingType, showCount, simpleTime);
 				// Rows with the same level and layer merge into one LevelLayer as extra
 				// sub-formations.
-				int posInArr = isLevelExist(AllLevels[levelNumber], layerNumber);
+				int layerIndex = FindLayerIndex(AllLevels[levelNumber], layerNumber);
 
-				if(posInArr == -1)
+				if(layerIndex == -1)
 				{
 					AllLevels[levelNumber].Add(new LevelLayer(levelNumber, layerNumber, subFormation));
 				}
 				else
 				{
-					AllLevels[levelNumber][posInArr].AddFormation(subFormation);
+					AllLevels[levelNumber][layerIndex].AddFormation(subFormation);
 				}
 			}
 		}
@@ -126,11 +126,11 @@ public class GAParser : MonoBehaviour
 
 
 
-	int isLevelExist(List<LevelLayer> allLevels, int layerNo)
+	int FindLayerIndex(List<LevelLayer> levelLayers, int layerNo)
 	{
-		for(int i = 0; i < allLevels.Count; i++)
+		for(int i = 0; i < levelLayers.Count; i++)
 		{
-			if(allLevels[i].layer == layerNo)
+			if(levelLayers[i].layer == layerNo)
 			{
 				return i;
 			}

@@ -54,7 +54,6 @@ public class LevelCompleteService : MonoBehaviour
 		yield return www;
 		bool success = false;
 		string response = string.Empty;
-		GameObject userObject = GameObject.Find ("UserObject");
 		if (www.error != null) {
 			Debug.Log (System.Text.RegularExpressions.Regex.Unescape (www.error));
 		} else {

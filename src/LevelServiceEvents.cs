@@ -180,10 +180,10 @@ public class LevelServiceEvents : Singleton<LevelServiceEvents>
 			response = Regex.Unescape(www.text);
 			Debug.Log("SendLevelStat  > " + response);
 			
-			JSONObject j = new JSONObject(response); 
+			JSONObject responseJson = new JSONObject(response); 
 			ResponseParser responseParser = new ResponseParser();
 			
-			success = responseParser.parseOperationSuccess(j);
+			success = responseParser.parseOperationSuccess(responseJson);
 		}
 		
 		// The log after each yield runs only if the caller keeps stepping the enumerator.

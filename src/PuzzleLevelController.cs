@@ -53,7 +53,7 @@ public class PuzzleLevelController : MonoBehaviour {
     // Generate the word list which will use later in the game
     private void GenerateSingleWordObject(string category, string innerPuzzleSet) {
         wordObject = new WordObject();
-        List<string> charList = new List<string>();
+        List<string> words = new List<string>();
 
         // Spaces are stripped first so "ab, cd" splits into "ab" and "cd".
         innerPuzzleSet = innerPuzzleSet.Replace(" ", string.Empty);
@@ -66,25 +66,25 @@ public class PuzzleLevelController : MonoBehaviour {
             // Drops single-letter and empty pieces, such as those left by a trailing comma.
             if (tempWordArray[i].Length > 1)
             {
-                charList.Add(tempWordArray[i]);
+                words.Add(tempWordArray[i]);
 
             }
         }
    
         // Shortest first; List.Sort is not stable, so the order of equal-length words is not
         // fixed.
-        charList.Sort((a, b) => a.Length.CompareTo(b.Length));
+        words.Sort((a, b) => a.Length.CompareTo(b.Length));
 
         string newWord = string.Empty;
         // newWord and wordString are concatenated but never read.
-        for (int i = 0; i < charList.Count; i++)
+        for (int i = 0; i < words.Count; i++)
         {
-            newWord += charList[i];
-            wordString += charList[i];
+            newWord += words[i];
+            wordString += words[i];
         }
 
         wordObject.Category = category;
-        wordObject.WordList = charList;
+        wordObject.WordList = words;
 
         wordGame.AddWordObject(wordObject);
     }

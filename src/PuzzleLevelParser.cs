@@ -60,7 +60,7 @@ public class PuzzleLevelParser : MonoBehaviour {
     private void GenerateSingleWordObject(string category, string innerPuzzleSet)
     {
         wordObject = new WordObject();
-        List<string> charList = new List<string>();
+        List<string> words = new List<string>();
 
         // Removes spaces before splitting, so commas alone separate the words.
         innerPuzzleSet = innerPuzzleSet.Replace(" ", string.Empty);
@@ -73,24 +73,24 @@ public class PuzzleLevelParser : MonoBehaviour {
             // Keeps only pieces of at least two characters.
             if (tempWordArray[i].Length > 1)
             {
-                charList.Add(tempWordArray[i]);
+                words.Add(tempWordArray[i]);
 
             }
         }
 
         // Sorts by length, shortest first; equal lengths have no guaranteed order.
-        charList.Sort((a, b) => a.Length.CompareTo(b.Length));
+        words.Sort((a, b) => a.Length.CompareTo(b.Length));
 
         string newWord = string.Empty;
-        for (int i = 0; i < charList.Count; i++)
+        for (int i = 0; i < words.Count; i++)
         {
-            newWord += charList[i];
-            wordString += charList[i];
+            newWord += words[i];
+            wordString += words[i];
         }
 
         wordObject.Category = category;
-        // charList is assigned directly, not copied.
-        wordObject.WordList = charList;
+        // words is assigned directly, not copied.
+        wordObject.WordList = words;
 
         wordGame.AddWordObject(wordObject);
     }

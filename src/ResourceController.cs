@@ -9,8 +9,8 @@ public class ResourceController : MonoBehaviour {
     public AllWordGames myInstance;
     // Use this for initialization
     void Start () {
-        var loadedService = Resources.Load("AllWordGames") as TextAsset;
-        var stream = new MemoryStream(loadedService.bytes);
+        var wordGamesAsset = Resources.Load("AllWordGames") as TextAsset;
+        var stream = new MemoryStream(wordGamesAsset.bytes);
         var formatter = new BinaryFormatter();
         // The "as" cast yields null if the stored object is not AllWordGames.
         myInstance = formatter.Deserialize(stream) as AllWordGames;

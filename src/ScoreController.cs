@@ -59,13 +59,13 @@ public class ScoreController : MonoBehaviour {
         }
         CheckScoreText();
     }
-    string scoreLenght;
+    string scoreString;
 	void Start () {
         // cachedSizeDelta is zero only before the first sizing, so this runs once.
         if (cachedSizeDelta == Vector2.zero)
         {
-            scoreLenght = string.Empty + playerScore;
-            lastScoreLenght = scoreLenght.Length;
+            scoreString = string.Empty + playerScore;
+            lastScoreLenght = scoreString.Length;
             // Width grows by 20 per digit: a score of 350 gives 26.1 + 60 = 86.1.
             playerScoreText.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(26.1f + (lastScoreLenght * 20), 38.6f);
             cachedSizeDelta = playerScoreText.gameObject.GetComponent<RectTransform>().sizeDelta;
@@ -78,10 +78,10 @@ public class ScoreController : MonoBehaviour {
     /// </summary>
     public void CheckScoreText() {
         // The width is set for the score being animated to, so its digits fit when it arrives.
-        scoreLenght = string.Empty + targetScore;
-        if (lastScoreLenght != scoreLenght.Length)
+        scoreString = string.Empty + targetScore;
+        if (lastScoreLenght != scoreString.Length)
         {
-            lastScoreLenght = scoreLenght.Length;
+            lastScoreLenght = scoreString.Length;
             cachedSizeDelta.x = 26.1f + (lastScoreLenght * 20);
             playerScoreText.gameObject.GetComponent<RectTransform>().sizeDelta = cachedSizeDelta;
         }

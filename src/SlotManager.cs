@@ -90,7 +90,7 @@ public class SlotManager : MonoBehaviour {
             jumpingObjects.Add(transform.GetChild(i).gameObject);
             transform.GetChild(i).localScale = Vector3.zero;
         }
-        for (int i = 0, j = jumpingObjects.Count; i < j; i++)
+        for (int i = 0, letterCount = jumpingObjects.Count; i < letterCount; i++)
         {
             GameObject _tempChar = jumpingObjects[Random.Range(0,jumpingObjects.Count)];
             StartCoroutine(ScaleDelay(i * 0.1f, _tempChar));               

@@ -14,18 +14,18 @@ public class UserEnrollListener : MonoBehaviour
         // without a null check.
         WaitPanel = GameObject.Find("CanvasWaitPanel").transform.GetChild(0).gameObject;
 
-        GameObject go = GameObject.Find("ServerOperations");
-        if (go != null)
+        GameObject serverOperations = GameObject.Find("ServerOperations");
+        if (serverOperations != null)
         {
             // The wait panel is passed to EnrollOperations before any request runs, so it can be
             // shown during server calls.
-            go.GetComponent<EnrollOperations>().WaitPanel = WaitPanel;
+            serverOperations.GetComponent<EnrollOperations>().WaitPanel = WaitPanel;
         }
         else
             Debug.Log("ServerOperations Object is NULL");
 
-        GameObject go1 = GameObject.Find("UserObject");
-        if (go1 != null)
+        GameObject userObject = GameObject.Find("UserObject");
+        if (userObject != null)
         {
             // Existing listeners are removed first so the sign-up and log-in buttons each call the
             // controller once.
@@ -33,17 +33,17 @@ public class UserEnrollListener : MonoBehaviour
             SigninButton.onClick.AddListener(() =>
             {
                 // Argument 0 is used by the sign-up button and 1 by the log-in button.
-                go1.GetComponent<SessionController>().userController(0);
+                userObject.GetComponent<SessionController>().userController(0);
             });
 
             LoginButton.onClick.RemoveAllListeners();
             LoginButton.onClick.AddListener(() =>
             {
-                go1.GetComponent<SessionController>().userController(1);
+                userObject.GetComponent<SessionController>().userController(1);
             });
 
             // The token check only starts when UserObject exists.
-            StartCoroutine(go1.GetComponent<SessionController>().CheckToken());
+            StartCoroutine(userObject.GetComponent<SessionController>().CheckToken());
         }
         else
             Debug.Log("UserObject is NULL");

@@ -14,20 +14,20 @@ public class UserEnrollListenerMain : MonoBehaviour
         // this scene.
         if (tokenFlag == false)
         {
-            GameObject go = GameObject.Find("ServerOperations");
-            if (go != null)
+            GameObject serverOperations = GameObject.Find("ServerOperations");
+            if (serverOperations != null)
             {
-                go.GetComponent<EnrollOperations>().WaitPanel = WaitPanel;
+                serverOperations.GetComponent<EnrollOperations>().WaitPanel = WaitPanel;
             }
             else
                 Debug.Log("ServerOperations Object is NULL");
 
-            GameObject go1 = GameObject.Find("UserObject");
-            if (go1 != null)
+            GameObject userObject = GameObject.Find("UserObject");
+            if (userObject != null)
             {
                 if (checkTokenFlag == false)
                 {
-                    StartCoroutine(go1.GetComponent<SessionController>().CheckToken());
+                    StartCoroutine(userObject.GetComponent<SessionController>().CheckToken());
                     checkTokenFlag = true;
                     tokenFlag = true;
                 }

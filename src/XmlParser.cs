@@ -11,24 +11,22 @@ public class XmlParser : MonoBehaviour
 
     public List<PuzzleLevel> PuzzleList()
     {
-        List<PuzzleLevel> puzzleLevel = new List<PuzzleLevel>();
+        List<PuzzleLevel> puzzleLevels = new List<PuzzleLevel>();
 
         XmlDocument myXmlDoc = new XmlDocument();
         // With no resolver, external entities and DTDs are not fetched while loading.
         myXmlDoc.XmlResolver = null;
         // Returns null if no "Levels" asset exists, and then LoadXml throws.
         TextAsset textAsset = (TextAsset)Resources.Load("Levels", typeof(TextAsset));
-        // xmldoc is created but never used.
-        XmlDocument xmldoc = new XmlDocument();
 
         //Load the Inner XMLFile into an xmldoc
         myXmlDoc.LoadXml(textAsset.text);
 
         //Find the item element and give all elements in the inner xml file to the list
-        XmlNodeList name = myXmlDoc.GetElementsByTagName("item");
+        XmlNodeList items = myXmlDoc.GetElementsByTagName("item");
 
         //Cycle through the elements in the list and output each using foreach.
-        foreach (XmlNode node in name)
+        foreach (XmlNode node in items)
         {
             // Every item needs a category child, or the indexer returns null and this throws.
             string category = node["category"].InnerXml;
@@ -43,8 +41,8 @@ public class XmlParser : MonoBehaviour
                 }
             }
 
-            puzzleLevel.Add(new PuzzleLevel(category,sets));
+            puzzleLevels.Add(new PuzzleLevel(category,sets));
         }
-        return puzzleLevel;
+        return puzzleLevels;
     }
 }
